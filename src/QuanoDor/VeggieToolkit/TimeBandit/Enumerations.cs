@@ -1,0 +1,35 @@
+namespace QuanoDor.VeggieToolkit.TimeBandit
+{
+    /// <summary>
+    /// Members take implicit values from 0 in order, so reordering changes their numbers.
+    /// </summary>
+    internal enum AdjustStatus
+    {
+        Ok,
+        NoAdjustmentMade,
+        EventsNotAdjusted,
+    }
+
+    internal enum AdjustmentDisplayType
+    {
+        ProjectRuler,
+        Seconds,
+        Milliseconds,
+        Frames,
+        Percent,
+        Rate
+    }
+
+    /// <summary>
+    /// The numeric values follow declaration order: VelocityFirst is 0 and Slicing is 4.
+    /// </summary>
+    internal enum AdjustmentMode
+    {
+        VelocityFirst,
+        VelocityOnly,
+        PlaybackRateFirst,
+        PlaybackRateOnly,
+        Slicing,
+    }
+
+}
