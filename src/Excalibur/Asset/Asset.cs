@@ -466,7 +466,7 @@ namespace Excalibur.Asset
                 StartPosition += EventLength;
             }
             if (chkAdjHeight) {
-                Excalibur.EventTools.EventTools ET = new Excalibur.EventTools.EventTools(Vegas);
+                EventTools.EventTools ET = new EventTools.EventTools(Vegas);
                 ET.MatchAspect();
                 // Only video tracks are visited, so every event cast to VideoEvent here comes from
                 // a video track.

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Excalibur.Script;
 using Sony.Vegas;
  
 

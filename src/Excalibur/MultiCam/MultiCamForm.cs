@@ -177,9 +177,9 @@ namespace Excalibur.MultiCam
                     buildTallyList(cmbTColor);
                     countVidTracks();
                     SetRenderersAndTemplates(cmbSRenderType);
-                    picSync.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind\MultiCam\Sync.js.png"));
-                    picMultiCam.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind\MultiCam\MultiCam.js.png"));
-                    picTally.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind\MultiCam\Tally.js.png"));
+                    picSync.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind/MultiCam/Sync.js.png"));
+                    picMultiCam.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind/MultiCam/MultiCam.js.png"));
+                    picTally.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind/MultiCam/Tally.js.png"));
                 }
             }
             this.excalibur = this.EntryPointParent as Excalibur;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Excalibur;
-using QuanoDorControls;
 
 ///	<summary>
 ///	PipTwirl class

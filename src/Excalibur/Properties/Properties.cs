@@ -18,7 +18,7 @@ namespace Excalibur.Properties
         /// </summary>
         public void SetVideo(bool VMute, bool VLock, bool VLoop, bool VAspect, bool VInterlace, bool ChangePB, string PBRate, bool ChangeUS, string USRate, bool SetAlpha, int AlphaType, bool SetResample, int ResampleType, bool SetFO, int FOType, bool SetPA, string PixelAspectString)
         {
-            ExVegasUtils.Common utils = new ExVegasUtils.Common(Vegas);
+            Common utils = new Common(Vegas);
             Single playbackRate = Convert.ToSingle(PBRate);
             Single underSampleRate = Convert.ToSingle(USRate);
             // Parsed even when SetPA is false, so an unparsable string still throws.

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using QuanoDor.Controls.EntryPoint;
-using VExtras;
 using IO = System.IO;
 using QuanoDor;
 using QuanoDor.VUExcal;
@@ -134,8 +133,8 @@ namespace Excalibur.Properties
 				#region Set images
 				// Both images are read from beside the script file, and Bitmap throws if a file is
 				// absent.
-				picVProp.Image = new Bitmap(IO.Path.Combine(IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind\Properties\VideoProperties.js.png"));
-				picAProp.Image = new Bitmap(IO.Path.Combine(IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind\Properties\AudioProperties.js.png"));
+				picVProp.Image = new Bitmap(IO.Path.Combine(IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind/Properties/VideoProperties.js.png"));
+				picAProp.Image = new Bitmap(IO.Path.Combine(IO.Path.GetDirectoryName(VegasInfo.ScriptFile), @"Ind/Properties/AudioProperties.js.png"));
 				#endregion
 			}
 			// This is reached both when the creg check fails and when the form stays open as a

@@ -151,7 +151,7 @@ namespace Excalibur.QL
                     }
                 }
             }
-            Excalibur.EventTools.EventTools ETools = new Excalibur.EventTools.EventTools(Vegas);
+            EventTools.EventTools ETools = new EventTools.EventTools(Vegas);
             ETools.Logo(true, xPos, yPos);
         }
         

@@ -135,7 +135,7 @@ namespace Excalibur.QL
                 // The icon is loaded relative to the script file's directory; a missing file
                 // throws.
                 picQL.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile),
-                    "Ind\\QL\\QuickLabel.js.png"));
+                    "Ind/QL/QuickLabel.js.png"));
                 
                 if (configInfo.QLFont != null)
                 {

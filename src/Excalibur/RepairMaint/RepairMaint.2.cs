@@ -153,16 +153,16 @@ public class RepairMaint : DockableEntryPointForm {
 
 		// Icons sit under Ind\Repair beside the script file. A missing image throws and aborts the
 		// start.
-		this.picAlignAV.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\AlignAV.js.png"));
-		this.picSaveVeg.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\SaveVeg.js.png"));
-		this.picFFix.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\FrameFix.js.png"));
-		this.picFUnused.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\FindUnused.js.png"));
-		this.picOrphan.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\Orphan.js.png"));
-		this.picRAE.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\RemoveAllEffects.js.png"));
-		this.picRPC.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\ResetPanCrop.js.png"));
-		this.picReg.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\Reg2CmdMarks.js.png"));
-		this.picStitch.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\Stitch.js.png"));
-		this.picSmooth.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind\\Repair\\KeyframeSmoothness.js.png"));
+		this.picAlignAV.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/AlignAV.js.png"));
+		this.picSaveVeg.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/SaveVeg.js.png"));
+		this.picFFix.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/FrameFix.js.png"));
+		this.picFUnused.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/FindUnused.js.png"));
+		this.picOrphan.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/Orphan.js.png"));
+		this.picRAE.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/RemoveAllEffects.js.png"));
+		this.picRPC.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/ResetPanCrop.js.png"));
+		this.picReg.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/Reg2CmdMarks.js.png"));
+		this.picStitch.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/Stitch.js.png"));
+		this.picSmooth.Image = new Bitmap(Path.Combine(Path.GetDirectoryName(VegasInfo.ScriptFile),"Ind/Repair/KeyframeSmoothness.js.png"));
 
 		// Without an Excalibur host, tooltips keep their designer default and never follow the
 		// host's setting.

@@ -202,12 +202,12 @@ namespace Excalibur.Timeline
 				// Icons are resolved relative to the script file's folder. The Bitmap constructor
 				// throws if a file is missing, which would abort OnStart before base.OnStart is
 				// reached.
-				picDeleteMarkers.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\DeleteMarkers.js.png"));
-				picEGC.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\ExtractGoodClips.js.png"));
-				picFourPoints.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\FourPoints.js.png"));
-				picGap.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\Gap.js.png"));
-				picMarker.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\Marker.js.png"));
-				picSelectEvents.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Timeline\SelectEvents.js.png"));
+				picDeleteMarkers.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/DeleteMarkers.js.png"));
+				picEGC.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/ExtractGoodClips.js.png"));
+				picFourPoints.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/FourPoints.js.png"));
+				picGap.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/Gap.js.png"));
+				picMarker.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/Marker.js.png"));
+				picSelectEvents.Image = new Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Timeline/SelectEvents.js.png"));
 			}
 
 			excalibur = EntryPointParent as Excalibur;

@@ -101,8 +101,8 @@ namespace Excalibur.VidEff
 				}
 				
 				// Icons are loaded from the Ind\Vid-Eff folder beside the running script file.
-				picStutter.Image = new System.Drawing.Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Vid-Eff\StutteringVideo.js.png"));
-				picStrobe.Image = new System.Drawing.Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind\Vid-Eff\Strobe.js.png"));
+				picStutter.Image = new System.Drawing.Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Vid-Eff/StutteringVideo.js.png"));
+				picStrobe.Image = new System.Drawing.Bitmap(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(QuanoDor.VUExcal.VegasInfo.ScriptFile), @"Ind/Vid-Eff/Strobe.js.png"));
 			}
 			
             excalibur = EntryPointParent as Excalibur;

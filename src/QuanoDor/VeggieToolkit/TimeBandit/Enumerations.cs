@@ -20,16 +20,4 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
         Rate
     }
 
-    /// <summary>
-    /// The numeric values follow declaration order: VelocityFirst is 0 and Slicing is 4.
-    /// </summary>
-    internal enum AdjustmentMode
-    {
-        VelocityFirst,
-        VelocityOnly,
-        PlaybackRateFirst,
-        PlaybackRateOnly,
-        Slicing,
-    }
-
 }

@@ -1,5 +1,4 @@
 using QuanoDor.Controls.Diags;
-using QuanoDorUtils;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -502,7 +501,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 			this.Controls.Add(this.actionButton);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "TimeBandit";
-			this.ShowHint = WeifenLuo.WinFormsUI.DockState.Document;
+			this.ShowHint = WeifenLuo.WinFormsUI.Docking.DockState.Document;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Time Bandit";
 			((System.ComponentModel.ISupportInitialize)(this.statusBarPanel)).EndInit();
@@ -645,7 +644,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
             }
             // Saved as an index; see the restore in InitProjectInfo.
             configInfo.AdjustmentModeSelection = this.adjustmentModeCombobox.SelectedIndex;
-            configInfo.Save();
+            configInfo.Update();
 
             Tracer.Exiting();
         }
