@@ -58,8 +58,8 @@ namespace Excalibur
 
 			AddPanel(new Timeline.TimelineForm());
 			AddPanel(new MultiCam.MultiCamForm());
-			AddPanel(new PipTwirl.PipTwirlForm());
-			AddPanel(new Velocity.VelocityForm());
+			//TMP AddPanel(new PipTwirl.PipTwirlForm());
+			//TMP AddPanel(new Velocity.VelocityForm());
 			AddPanel(new Properties.PropertiesForm());
 			AddPanel(new QL.QLForm());
 			AddPanel(new RepairMaint.RepairMaint());
@@ -77,30 +77,38 @@ namespace Excalibur
 				this.StartPosition = FormStartPosition.Manual;
 				this.Location = this.configInfo.Location;
 			}
-			foreach (TabPage page in this.tabPanels.TabPages)
-			{
-				if (page.Controls[0].GetType().FullName == this.configInfo.ActiveType)
-					this.tabPanels.SelectedTab = page;
-			}
 			base.OnStart(e);
 		}
 
 		/// <summary>
-		/// Starts a panel with this window as its parent and hosts it in a tab of its own; a panel
-		/// whose start was cancelled (the trial check refused it) gets no tab.
+		/// Starts a panel with this window as its parent; a panel whose start was cancelled (the
+		/// trial check refused it) is left out.
 		/// </summary>
 		private void AddPanel(DockableEntryPointForm panel)
 		{
-			if (!StartChild(panel))
-				return;
-			panel.TopLevel = false;
-			panel.FormBorderStyle = FormBorderStyle.None;
-			panel.Dock = DockStyle.Fill;
-			panel.Visible = true;
-			TabPage page = new TabPage(panel.Text);
-			page.Controls.Add(panel);
-			this.tabPanels.TabPages.Add(page);
-			this.panels.Add(panel);
+			if (StartChild(panel))
+				this.panels.Add(panel);
+		}
+
+		/// <summary>
+		/// Hosts each panel in a tab of its own. The tabs are added after this form's own scaling
+		/// (base.OnLoad), so each panel is scaled once, by its own OnLoad.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			foreach (Form panel in this.panels)
+			{
+				panel.TopLevel = false;
+				panel.FormBorderStyle = FormBorderStyle.None;
+				panel.Dock = DockStyle.Fill;
+				panel.Visible = true;
+				TabPage page = new TabPage(panel.Text);
+				page.Controls.Add(panel);
+				this.tabPanels.TabPages.Add(page);
+				if (panel.GetType().FullName == this.configInfo.ActiveType)
+					this.tabPanels.SelectedTab = page;
+			}
 		}
 
 		/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using Sony.Vegas;
 
 namespace QuanoDor.VUExcal {

@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Sony.Vegas;
+using Xunit;
+
+// The panels share static state (VegasInfo, the registry, the settings file): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Excalibur.Tests
+{
+    /// <summary>Runs the program's own starts the way Vegas does, answering the dialogs they open.</summary>
+    static class Harness
+    {
+        /// <summary>The test output folder: a ready script folder (Excalibur.dll, Ind/, Cams/...).</summary>
+        public static readonly string Folder = Path.GetDirectoryName(typeof(Harness).Assembly.Location);
+
+        /// <summary>The texts of the message boxes answered during the last Answer call.</summary>
+        public static readonly List<string> Messages = new List<string>();
+
+        const string TrialKey = @"Software\Sony Media Software\Vegas\Scripts\";
+        static bool trialStarted;
+
+        public static RegistryKey TrialRecord()
+        {
+            return Registry.CurrentUser.CreateSubKey(TrialKey);
+        }
+
+        /// <summary>Clears the trial record; creg's own first-run path then starts the trial.</summary>
+        public static void ClearTrial()
+        {
+            using (RegistryKey key = TrialRecord()) {
+                key.DeleteValue("Excalibur5", false);
+                key.DeleteValue("ic", false);
+            }
+            trialStarted = false;
+        }
+
+        public static void StartTrial()
+        {
+            if (trialStarted) return;
+            ClearTrial();
+            bool ok = false;
+            Answer(() => ok = new Common(new Vegas()).creg());
+            Assert.True(ok);
+            trialStarted = true;
+        }
+
+        /// <summary>
+        /// Runs action while a timer answers each window that opens: onDialog may handle it (return
+        /// true); otherwise a message box's text is recorded and every window is closed.
+        /// </summary>
+        public static void Answer(Action action, Func<Form, bool> onDialog = null)
+        {
+            Messages.Clear();
+            var seen = new HashSet<Form>();
+            using (var timer = new Timer { Interval = 150 }) {
+                timer.Tick += (s, e) => {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) {
+                        if (!f.Visible || !f.TopLevel) continue;
+                        FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        if (text != null && seen.Add(f)) Messages.Add((string)text.GetValue(f));
+                        if (onDialog == null || !onDialog(f)) f.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>Runs a script of the script folder (or a full path) in the stand-in editor.</summary>
+        public static void Run(Vegas vegas, string script, Func<Form, bool> onDialog = null)
+        {
+            StartTrial();
+            Answer(() => ScriptRunner.Run(vegas, Path.Combine(Folder, script)), onDialog);
+        }
+
+        /// <summary>A project opened from the stand-in project file text (media paths relative to a temp folder).</summary>
+        public static Vegas Open(string projectXml)
+        {
+            string dir = TempDir();
+            string file = Path.Combine(dir, "project.xml");
+            File.WriteAllText(file, projectXml);
+            var vegas = new Vegas();
+            ProjectFile.Load(vegas, file);
+            return vegas;
+        }
+
+        public static string TempDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "excalibur-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
