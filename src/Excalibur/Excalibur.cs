@@ -134,8 +134,12 @@ namespace Excalibur
 
 			foreach (Form panel in this.panels)
 			{
-				if (!panel.IsDisposed)
-					panel.Close();
+				if (panel.IsDisposed)
+					continue;
+				// A panel whose tab was never shown has no window yet, and Close would dispose it
+				// without running its OnClosing: its window is made first.
+				IntPtr handle = panel.Handle;
+				panel.Close();
 			}
 			base.OnClosing(e);
 		}

@@ -105,7 +105,7 @@ namespace Sony.Vegas
             foreach (Media m in p.MediaPool) w.PoolEntry(root, m);
             MediaBin rb = p.MediaPool.RootMediaBin;
             if (rb.Items.Count > 0 || rb.Bins.Count > 0) w.Bin(root, rb);
-            using (var xw = XmlWriter.Create(path, new XmlWriterSettings { Indent = true, IndentChars = "  " })) w.Doc.Save(xw);
+            using (var xw = XmlWriter.Create(path, new XmlWriterSettings { Indent = true, IndentChars = "  ", Encoding = new System.Text.UTF8Encoding(false) })) w.Doc.Save(xw);
         }
 
         class Reader
@@ -282,7 +282,7 @@ namespace Sony.Vegas
                     Set(x, "Stream", k.MediaStream == null ? 0 : k.StreamIndex, 0);
                     Set(x, "Offset", k.Offset, 0.0);
                     Set(x, "Name", k.Name, k.Media is Subclip ? ((Subclip)k.Media).Name : Path.GetFileName(k.MediaPath ?? ""));
-                    Set(x, "Active", k == ev.ActiveTake, false);
+                    Set(x, "Active", k == ev.ActiveTake, k == ev.Takes[0]);
                 }
                 VideoEvent ve = ev as VideoEvent;
                 if (ve == null) return;

@@ -17,7 +17,7 @@ namespace Excalibur.Tests
     static class Harness
     {
         /// <summary>The test output folder: a ready script folder (Excalibur.dll, Ind/, Cams/...).</summary>
-        public static readonly string Folder = Path.GetDirectoryName(typeof(Harness).Assembly.Location);
+        public static readonly string Folder = Path.GetDirectoryName(new Uri(typeof(Harness).Assembly.CodeBase).LocalPath);
 
         /// <summary>The texts of the message boxes answered during the last Answer call.</summary>
         public static readonly List<string> Messages = new List<string>();
