@@ -58,8 +58,8 @@ namespace Excalibur
 
 			AddPanel(new Timeline.TimelineForm());
 			AddPanel(new MultiCam.MultiCamForm());
-			//TMP AddPanel(new PipTwirl.PipTwirlForm());
-			//TMP AddPanel(new Velocity.VelocityForm());
+			AddPanel(new PipTwirl.PipTwirlForm());
+			AddPanel(new Velocity.VelocityForm());
 			AddPanel(new Properties.PropertiesForm());
 			AddPanel(new QL.QLForm());
 			AddPanel(new RepairMaint.RepairMaint());

@@ -13,6 +13,7 @@
 //     <Effect PlugIn="Sony Sepia" Preset[none]/>
 //     <Event Start Length Name Selected Mute Locked Loop[true] PlaybackRate[1] FadeIn FadeOut>
 //       <Take Media="clip.avi" Subclip[none] Stream[0] Offset[0] Name[file name] Active[first take]/>
+//       <Transition At="In|Out" PlugIn="Sony Dissolve" Preset[none]/>  transition of the fade in/out
 //       <Envelope .../>  <Effect .../>                                 (video events)
 //       <Keyframe Position Bounds="tlx,tly,trx,try,brx,bry,blx,bly" Rotation[0] Smoothness[0]/>
 //     </Event>                                                         [no Keyframe: full frame]
@@ -180,6 +181,8 @@ namespace Sony.Vegas
                     ev.Takes.Add(k);
                     if (Bool(x, "Active", false)) ev.ActiveTake = k;
                 }
+                foreach (XmlElement x in e.SelectNodes("Transition"))
+                    (Str(x, "At", "In") == "Out" ? ev.FadeOut : ev.FadeIn).Transition = Effect(x);
                 VideoEvent ve = ev as VideoEvent;
                 if (ve == null) return;
                 Effects(e, ve.Effects);
@@ -197,11 +200,14 @@ namespace Sony.Vegas
 
             static void Effects(XmlElement e, Effects effects)
             {
-                foreach (XmlElement x in e.SelectNodes("Effect")) {
-                    PlugInNode n = PlugIns.Find(Str(x, "PlugIn", ""));
-                    if (n == null) throw new FormatException("Unknown plug-in '" + Str(x, "PlugIn", "") + "'");
-                    effects.Add(new Effect(n) { Preset = Str(x, "Preset", null) });
-                }
+                foreach (XmlElement x in e.SelectNodes("Effect")) effects.Add(Effect(x));
+            }
+
+            static Effect Effect(XmlElement x)
+            {
+                PlugInNode n = PlugIns.Find(Str(x, "PlugIn", ""));
+                if (n == null) throw new FormatException("Unknown plug-in '" + Str(x, "PlugIn", "") + "'");
+                return new Effect(n) { Preset = Str(x, "Preset", null) };
             }
 
             static void Envelopes(XmlElement e, Envelopes envelopes)
@@ -284,6 +290,8 @@ namespace Sony.Vegas
                     Set(x, "Name", k.Name, k.Media is Subclip ? ((Subclip)k.Media).Name : Path.GetFileName(k.MediaPath ?? ""));
                     Set(x, "Active", k == ev.ActiveTake, k == ev.Takes[0]);
                 }
+                foreach (Fade f in new[] { ev.FadeIn, ev.FadeOut })
+                    if (f.Transition != null) Effect(e, "Transition", f.Transition).SetAttribute("At", f == ev.FadeIn ? "In" : "Out");
                 VideoEvent ve = ev as VideoEvent;
                 if (ve == null) return;
                 Envelopes(e, ve.Envelopes);
@@ -310,11 +318,15 @@ namespace Sony.Vegas
 
             void Effects(XmlElement parent, Effects effects)
             {
-                foreach (Effect fx in effects) {
-                    XmlElement x = Add(parent, "Effect");
-                    x.SetAttribute("PlugIn", fx.PlugIn.Name);
-                    Set(x, "Preset", fx.Preset, null);
-                }
+                foreach (Effect fx in effects) Effect(parent, "Effect", fx);
+            }
+
+            XmlElement Effect(XmlElement parent, string name, Effect fx)
+            {
+                XmlElement x = Add(parent, name);
+                x.SetAttribute("PlugIn", fx.PlugIn.Name);
+                Set(x, "Preset", fx.Preset, null);
+                return x;
             }
 
             void Envelopes(XmlElement parent, Envelopes envelopes)

@@ -179,16 +179,6 @@ namespace Excalibur.PipTwirl
 		}
 
 		#region Designer generated code
-		private System.Windows.Forms.Label NewLabel(string name, string text, int x, int y, int width)
-		{
-			System.Windows.Forms.Label label = new System.Windows.Forms.Label();
-			label.Location = new System.Drawing.Point(x, y);
-			label.Name = name;
-			label.Size = new System.Drawing.Size(width, 16);
-			label.Text = text;
-			return label;
-		}
-
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
@@ -205,20 +195,20 @@ namespace Excalibur.PipTwirl
 			btnMultiPIP = new System.Windows.Forms.Button();
 			btnNewsTwirl = new System.Windows.Forms.Button();
 			btnTilt = new System.Windows.Forms.Button();
-			lblvwWidth = NewLabel("lblvwWidth", "Width", 200, 20, 48);
-			lblvwHeight = NewLabel("lblvwHeight", "Height", 320, 20, 48);
-			lblvwBorder = NewLabel("lblvwBorder", "Border", 440, 20, 48);
+			lblvwWidth = new System.Windows.Forms.Label();
+			lblvwHeight = new System.Windows.Forms.Label();
+			lblvwBorder = new System.Windows.Forms.Label();
 			numvwWidth = new System.Windows.Forms.NumericUpDown();
 			numvwHeight = new System.Windows.Forms.NumericUpDown();
 			cmbvwBorderList = new System.Windows.Forms.ComboBox();
 			chkvwGoDown = new System.Windows.Forms.CheckBox();
 			chkISA = new System.Windows.Forms.CheckBox();
 			chkTrackPos = new System.Windows.Forms.CheckBox();
-			lblrpSize = NewLabel("lblrpSize", "Begin Size", 200, 20, 64);
-			lblrpESize = NewLabel("lblrpESize", "End Size", 336, 20, 56);
-			lblrpBorder = NewLabel("lblrpBorder", "Border", 464, 20, 48);
-			lblrpBAngle = NewLabel("lblrpBAngle", "Begin Angle", 200, 52, 64);
-			lblrpEAngle = NewLabel("lblrpEAngle", "End Angle", 336, 52, 56);
+			lblrpSize = new System.Windows.Forms.Label();
+			lblrpESize = new System.Windows.Forms.Label();
+			lblrpBorder = new System.Windows.Forms.Label();
+			lblrpBAngle = new System.Windows.Forms.Label();
+			lblrpEAngle = new System.Windows.Forms.Label();
 			numrpSize = new System.Windows.Forms.NumericUpDown();
 			numrpESize = new System.Windows.Forms.NumericUpDown();
 			txtrpBorder = new System.Windows.Forms.TextBox();
@@ -226,51 +216,45 @@ namespace Excalibur.PipTwirl
 			txtrpEAngle = new System.Windows.Forms.TextBox();
 			chkrpBW = new System.Windows.Forms.CheckBox();
 			chkrpBlur = new System.Windows.Forms.CheckBox();
-			lblPipSize = NewLabel("lblPipSize", "Size", 200, 20, 48);
-			lblPIPLoc = NewLabel("lblPIPLoc", "Location", 320, 20, 56);
-			lblPIPBorder = NewLabel("lblPIPBorder", "Border", 536, 20, 48);
-			lblSelTime = NewLabel("lblSelTime", "Transition Time", 440, 52, 88);
+			lblPipSize = new System.Windows.Forms.Label();
+			lblPIPLoc = new System.Windows.Forms.Label();
+			lblPIPBorder = new System.Windows.Forms.Label();
+			lblSelTime = new System.Windows.Forms.Label();
 			numPipSize = new System.Windows.Forms.NumericUpDown();
 			cmbPIPLoc = new System.Windows.Forms.ComboBox();
 			cmbPIPBorder = new System.Windows.Forms.ComboBox();
 			chkSelArea = new System.Windows.Forms.CheckBox();
 			txtSelTime = new System.Windows.Forms.TextBox();
-			lblWS = NewLabel("lblWS", "Style", 200, 24, 48);
+			lblWS = new System.Windows.Forms.Label();
 			cmbWS = new System.Windows.Forms.ComboBox();
-			lblntBegSize = NewLabel("lblntBegSize", "Begin Size", 200, 20, 64);
-			lblntEndSize = NewLabel("lblntEndSize", "End Size", 336, 20, 56);
-			lblntNumSpins = NewLabel("lblntNumSpins", "Spins", 464, 20, 40);
-			lblNoSpin = NewLabel("lblNoSpin", "Hold (% of clip)", 200, 52, 96);
+			lblntBegSize = new System.Windows.Forms.Label();
+			lblntEndSize = new System.Windows.Forms.Label();
+			lblntNumSpins = new System.Windows.Forms.Label();
+			lblNoSpin = new System.Windows.Forms.Label();
 			numntBegSize = new System.Windows.Forms.NumericUpDown();
 			numntEndSize = new System.Windows.Forms.NumericUpDown();
 			txtntNumSpins = new System.Windows.Forms.TextBox();
 			numNoSpin = new System.Windows.Forms.NumericUpDown();
-			lblSpAngle = NewLabel("lblSpAngle", "Angle", 200, 24, 48);
+			lblSpAngle = new System.Windows.Forms.Label();
 			txtSpAngle = new System.Windows.Forms.TextBox();
-			((System.ComponentModel.ISupportInitialize)(numvwWidth)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numvwHeight)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numrpSize)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numrpESize)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numPipSize)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numntBegSize)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numntEndSize)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(numNoSpin)).BeginInit();
-			grpWall.SuspendLayout();
-			grpRP.SuspendLayout();
-			grpPIP.SuspendLayout();
-			grpMultiPIP.SuspendLayout();
-			grpNewsTwirl.SuspendLayout();
-			grpTilt.SuspendLayout();
 			SuspendLayout();
-			// Video Wall
 			grpWall.Controls.AddRange(new System.Windows.Forms.Control[] {
 				btnWall, lblvwWidth, numvwWidth, lblvwHeight, numvwHeight, lblvwBorder, cmbvwBorderList, chkvwGoDown, chkISA, chkTrackPos});
 			grpWall.Location = new System.Drawing.Point(4, 0);
 			grpWall.Name = "grpWall";
 			grpWall.Size = new System.Drawing.Size(832, 80);
-			grpWall.TabIndex = 1;
-			grpWall.TabStop = false;
-			btnWall.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblvwWidth.Location = new System.Drawing.Point(200, 20);
+			lblvwWidth.Name = "lblvwWidth";
+			lblvwWidth.Size = new System.Drawing.Size(48, 16);
+			lblvwWidth.Text = "Width";
+			lblvwHeight.Location = new System.Drawing.Point(320, 20);
+			lblvwHeight.Name = "lblvwHeight";
+			lblvwHeight.Size = new System.Drawing.Size(48, 16);
+			lblvwHeight.Text = "Height";
+			lblvwBorder.Location = new System.Drawing.Point(440, 20);
+			lblvwBorder.Name = "lblvwBorder";
+			lblvwBorder.Size = new System.Drawing.Size(48, 16);
+			lblvwBorder.Text = "Border";
 			btnWall.Location = new System.Drawing.Point(8, 16);
 			btnWall.Name = "btnWall";
 			btnWall.Size = new System.Drawing.Size(152, 32);
@@ -295,33 +279,46 @@ namespace Excalibur.PipTwirl
 			cmbvwBorderList.Name = "cmbvwBorderList";
 			cmbvwBorderList.Size = new System.Drawing.Size(160, 21);
 			toolTip1.SetToolTip(cmbvwBorderList, "Border effect preset added to each cell.");
-			chkvwGoDown.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkvwGoDown.Location = new System.Drawing.Point(200, 52);
 			chkvwGoDown.Name = "chkvwGoDown";
 			chkvwGoDown.Size = new System.Drawing.Size(184, 16);
 			chkvwGoDown.Text = "Fill Down First";
 			toolTip1.SetToolTip(chkvwGoDown, "Fill the wall column by column instead of row by row.");
-			chkISA.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkISA.Location = new System.Drawing.Point(400, 52);
 			chkISA.Name = "chkISA";
 			chkISA.Size = new System.Drawing.Size(184, 16);
 			chkISA.Text = "Ignore Safe Area";
 			toolTip1.SetToolTip(chkISA, "Use the full screen. Unchecked keeps the wall inside the safe area.");
-			chkTrackPos.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkTrackPos.Location = new System.Drawing.Point(600, 52);
 			chkTrackPos.Name = "chkTrackPos";
 			chkTrackPos.Size = new System.Drawing.Size(200, 16);
 			chkTrackPos.Text = "Keep Track Position Same";
 			toolTip1.SetToolTip(chkTrackPos, "Give every event on a track the same cell, one cell per video track.");
-			// Round-edge PIP
 			grpRP.Controls.AddRange(new System.Windows.Forms.Control[] {
 				btnRP, lblrpSize, numrpSize, lblrpESize, numrpESize, lblrpBorder, txtrpBorder, lblrpBAngle, txtrpBAngle, lblrpEAngle, txtrpEAngle, chkrpBW, chkrpBlur});
 			grpRP.Location = new System.Drawing.Point(4, 80);
 			grpRP.Name = "grpRP";
 			grpRP.Size = new System.Drawing.Size(832, 80);
-			grpRP.TabIndex = 2;
-			grpRP.TabStop = false;
-			btnRP.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblrpSize.Location = new System.Drawing.Point(200, 20);
+			lblrpSize.Name = "lblrpSize";
+			lblrpSize.Size = new System.Drawing.Size(64, 16);
+			lblrpSize.Text = "Begin Size";
+			lblrpESize.Location = new System.Drawing.Point(336, 20);
+			lblrpESize.Name = "lblrpESize";
+			lblrpESize.Size = new System.Drawing.Size(56, 16);
+			lblrpESize.Text = "End Size";
+			lblrpBorder.Location = new System.Drawing.Point(464, 20);
+			lblrpBorder.Name = "lblrpBorder";
+			lblrpBorder.Size = new System.Drawing.Size(48, 16);
+			lblrpBorder.Text = "Border";
+			lblrpBAngle.Location = new System.Drawing.Point(200, 52);
+			lblrpBAngle.Name = "lblrpBAngle";
+			lblrpBAngle.Size = new System.Drawing.Size(64, 16);
+			lblrpBAngle.Text = "Begin Angle";
+			lblrpEAngle.Location = new System.Drawing.Point(336, 52);
+			lblrpEAngle.Name = "lblrpEAngle";
+			lblrpEAngle.Size = new System.Drawing.Size(56, 16);
+			lblrpEAngle.Text = "End Angle";
 			btnRP.Location = new System.Drawing.Point(8, 16);
 			btnRP.Name = "btnRP";
 			btnRP.Size = new System.Drawing.Size(152, 32);
@@ -350,27 +347,37 @@ namespace Excalibur.PipTwirl
 			txtrpEAngle.Name = "txtrpEAngle";
 			txtrpEAngle.Size = new System.Drawing.Size(56, 20);
 			toolTip1.SetToolTip(txtrpEAngle, "Angle in degrees at the end of the event.");
-			chkrpBW.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkrpBW.Location = new System.Drawing.Point(600, 20);
 			chkrpBW.Name = "chkrpBW";
 			chkrpBW.Size = new System.Drawing.Size(200, 16);
 			chkrpBW.Text = "Black and White Background";
 			toolTip1.SetToolTip(chkrpBW, "Make the background copy black and white.");
-			chkrpBlur.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkrpBlur.Location = new System.Drawing.Point(600, 48);
 			chkrpBlur.Name = "chkrpBlur";
 			chkrpBlur.Size = new System.Drawing.Size(200, 16);
 			chkrpBlur.Text = "Blur Background";
 			toolTip1.SetToolTip(chkrpBlur, "Blur the background copy.");
-			// PIP
 			grpPIP.Controls.AddRange(new System.Windows.Forms.Control[] {
 				btnPIP, lblPipSize, numPipSize, lblPIPLoc, cmbPIPLoc, lblPIPBorder, cmbPIPBorder, chkSelArea, lblSelTime, txtSelTime});
 			grpPIP.Location = new System.Drawing.Point(4, 160);
 			grpPIP.Name = "grpPIP";
 			grpPIP.Size = new System.Drawing.Size(832, 80);
-			grpPIP.TabIndex = 3;
-			grpPIP.TabStop = false;
-			btnPIP.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblPipSize.Location = new System.Drawing.Point(200, 20);
+			lblPipSize.Name = "lblPipSize";
+			lblPipSize.Size = new System.Drawing.Size(48, 16);
+			lblPipSize.Text = "Size";
+			lblPIPLoc.Location = new System.Drawing.Point(320, 20);
+			lblPIPLoc.Name = "lblPIPLoc";
+			lblPIPLoc.Size = new System.Drawing.Size(56, 16);
+			lblPIPLoc.Text = "Location";
+			lblPIPBorder.Location = new System.Drawing.Point(536, 20);
+			lblPIPBorder.Name = "lblPIPBorder";
+			lblPIPBorder.Size = new System.Drawing.Size(48, 16);
+			lblPIPBorder.Text = "Border";
+			lblSelTime.Location = new System.Drawing.Point(440, 52);
+			lblSelTime.Name = "lblSelTime";
+			lblSelTime.Size = new System.Drawing.Size(88, 16);
+			lblSelTime.Text = "Transition Time";
 			btnPIP.Location = new System.Drawing.Point(8, 16);
 			btnPIP.Name = "btnPIP";
 			btnPIP.Size = new System.Drawing.Size(152, 32);
@@ -394,7 +401,6 @@ namespace Excalibur.PipTwirl
 			cmbPIPBorder.Name = "cmbPIPBorder";
 			cmbPIPBorder.Size = new System.Drawing.Size(160, 21);
 			toolTip1.SetToolTip(cmbPIPBorder, "Border effect preset added to the inset (whole events only).");
-			chkSelArea.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			chkSelArea.Location = new System.Drawing.Point(200, 52);
 			chkSelArea.Name = "chkSelArea";
 			chkSelArea.Size = new System.Drawing.Size(184, 16);
@@ -404,14 +410,14 @@ namespace Excalibur.PipTwirl
 			txtSelTime.Name = "txtSelTime";
 			txtSelTime.Size = new System.Drawing.Size(80, 20);
 			toolTip1.SetToolTip(txtSelTime, "Time taken to move into and out of the inset (selection area only).");
-			// Multi PIP
 			grpMultiPIP.Controls.AddRange(new System.Windows.Forms.Control[] {btnMultiPIP, lblWS, cmbWS});
 			grpMultiPIP.Location = new System.Drawing.Point(4, 240);
 			grpMultiPIP.Name = "grpMultiPIP";
 			grpMultiPIP.Size = new System.Drawing.Size(832, 56);
-			grpMultiPIP.TabIndex = 4;
-			grpMultiPIP.TabStop = false;
-			btnMultiPIP.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblWS.Location = new System.Drawing.Point(200, 24);
+			lblWS.Name = "lblWS";
+			lblWS.Size = new System.Drawing.Size(48, 16);
+			lblWS.Text = "Style";
 			btnMultiPIP.Location = new System.Drawing.Point(8, 16);
 			btnMultiPIP.Name = "btnMultiPIP";
 			btnMultiPIP.Size = new System.Drawing.Size(152, 32);
@@ -424,15 +430,27 @@ namespace Excalibur.PipTwirl
 			cmbWS.Name = "cmbWS";
 			cmbWS.Size = new System.Drawing.Size(200, 21);
 			toolTip1.SetToolTip(cmbWS, "Layout and timing of the three copies.");
-			// News Twirl
 			grpNewsTwirl.Controls.AddRange(new System.Windows.Forms.Control[] {
 				btnNewsTwirl, lblntBegSize, numntBegSize, lblntEndSize, numntEndSize, lblntNumSpins, txtntNumSpins, lblNoSpin, numNoSpin});
 			grpNewsTwirl.Location = new System.Drawing.Point(4, 296);
 			grpNewsTwirl.Name = "grpNewsTwirl";
 			grpNewsTwirl.Size = new System.Drawing.Size(832, 80);
-			grpNewsTwirl.TabIndex = 5;
-			grpNewsTwirl.TabStop = false;
-			btnNewsTwirl.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblntBegSize.Location = new System.Drawing.Point(200, 20);
+			lblntBegSize.Name = "lblntBegSize";
+			lblntBegSize.Size = new System.Drawing.Size(64, 16);
+			lblntBegSize.Text = "Begin Size";
+			lblntEndSize.Location = new System.Drawing.Point(336, 20);
+			lblntEndSize.Name = "lblntEndSize";
+			lblntEndSize.Size = new System.Drawing.Size(56, 16);
+			lblntEndSize.Text = "End Size";
+			lblntNumSpins.Location = new System.Drawing.Point(464, 20);
+			lblntNumSpins.Name = "lblntNumSpins";
+			lblntNumSpins.Size = new System.Drawing.Size(40, 16);
+			lblntNumSpins.Text = "Spins";
+			lblNoSpin.Location = new System.Drawing.Point(200, 52);
+			lblNoSpin.Name = "lblNoSpin";
+			lblNoSpin.Size = new System.Drawing.Size(96, 16);
+			lblNoSpin.Text = "Hold (% of clip)";
 			btnNewsTwirl.Location = new System.Drawing.Point(8, 16);
 			btnNewsTwirl.Name = "btnNewsTwirl";
 			btnNewsTwirl.Size = new System.Drawing.Size(152, 32);
@@ -458,14 +476,14 @@ namespace Excalibur.PipTwirl
 			numNoSpin.Name = "numNoSpin";
 			numNoSpin.Size = new System.Drawing.Size(56, 20);
 			toolTip1.SetToolTip(numNoSpin, "Part of the event, at its end, that is held without spinning (percent).");
-			// Tilt
 			grpTilt.Controls.AddRange(new System.Windows.Forms.Control[] {btnTilt, lblSpAngle, txtSpAngle});
 			grpTilt.Location = new System.Drawing.Point(4, 376);
 			grpTilt.Name = "grpTilt";
 			grpTilt.Size = new System.Drawing.Size(832, 56);
-			grpTilt.TabIndex = 6;
-			grpTilt.TabStop = false;
-			btnTilt.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			lblSpAngle.Location = new System.Drawing.Point(200, 24);
+			lblSpAngle.Name = "lblSpAngle";
+			lblSpAngle.Size = new System.Drawing.Size(48, 16);
+			lblSpAngle.Text = "Angle";
 			btnTilt.Location = new System.Drawing.Point(8, 16);
 			btnTilt.Name = "btnTilt";
 			btnTilt.Size = new System.Drawing.Size(152, 32);
@@ -483,20 +501,6 @@ namespace Excalibur.PipTwirl
 			DockPadding.Top = 3;
 			Name = "PipTwirlForm";
 			Text = "PIP/Twirl";
-			((System.ComponentModel.ISupportInitialize)(numvwWidth)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numvwHeight)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numrpSize)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numrpESize)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numPipSize)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numntBegSize)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numntEndSize)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(numNoSpin)).EndInit();
-			grpWall.ResumeLayout(false);
-			grpRP.ResumeLayout(false);
-			grpPIP.ResumeLayout(false);
-			grpMultiPIP.ResumeLayout(false);
-			grpNewsTwirl.ResumeLayout(false);
-			grpTilt.ResumeLayout(false);
 			ResumeLayout(false);
 		}
 		#endregion
