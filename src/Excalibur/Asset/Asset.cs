@@ -464,6 +464,7 @@ namespace Excalibur.Asset
                     Common.AddFile("A4", AudName);
                 }
                 StartPosition += EventLength;
+                Vegas.Cursor = StartPosition;
             }
             if (chkAdjHeight) {
                 EventTools.EventTools ET = new EventTools.EventTools(Vegas);
