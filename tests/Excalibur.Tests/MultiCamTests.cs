@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Sony.Vegas;
+using Xunit;
+using MC = Excalibur.MultiCam.MultiCam;
+
+namespace Excalibur.Tests
+{
+    public class MultiCamTests
+    {
+        /// <summary>A camera file: the stand-in's render header gives it video, audio and a length.</summary>
+        static string Cam(string dir, string name, double seconds)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, "Sony.Vegas stand-in render\nLength=" + (long)(seconds * 1e7) + "\nVideo=720x480\nAudio=1\n");
+            return path;
+        }
+
+        /// <summary>Two 20 s cameras A and B (video and audio tracks) and the given markers.</summary>
+        static Vegas TwoCams(string markers, string extra = "", int cursor = 0)
+        {
+            string dir = Harness.TempDir(), a = Cam(dir, "a.avi", 20), b = Cam(dir, "b.avi", 20);
+            string track = "<Track Type='{0}' Name='{1}'><Event Start='0' Length='20000'><Take Media='{2}'/></Event></Track>";
+            return Harness.Open("<Project Cursor='" + cursor + "'>" + extra
+                + string.Format(track, "Video", "A", a) + string.Format(track, "Audio", "A", a)
+                + string.Format(track, "Video", "B", b) + string.Format(track, "Audio", "B", b) + markers + "</Project>");
+        }
+
+        static double Ms(Timecode t) { return Math.Round(t.ToMilliseconds()); }
+
+        /// <summary>"start+length@offset:file" of each event of the first track of that name and kind.</summary>
+        static string Events(Vegas v, string name, bool video = true)
+        {
+            Track t = v.Project.Tracks.Cast<Track>().First(x => x.Name == name && x.IsVideo() == video);
+            return string.Join(" ", t.Events.Cast<TrackEvent>().Select(e => Ms(e.Start) + "+" + Ms(e.Length) + "@"
+                + Ms(e.ActiveTake.Offset) + ":" + Path.GetFileName(e.ActiveTake.MediaPath)));
+        }
+
+        static string Names(Vegas v)
+        {
+            return string.Join(",", v.Project.Tracks.Cast<Track>().Select(t => (t.IsVideo() ? "V" : "A") + t.Name));
+        }
+
+        static string Markers(Vegas v)
+        {
+            return string.Join(" ", v.Project.Markers.Cast<Marker>().Select(m => m.Label + "@" + Ms(m.Position)));
+        }
+
+        static T Find<T>(Control c, string name) where T : Control
+        {
+            return (T)c.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Opens the Excalibur window on its Multi-Cam tab and runs act on the panel after the
+        /// window shows; an open-file dialog is answered with files.
+        /// </summary>
+        static void Window(Vegas vegas, Action<Control> act, params string[] files)
+        {
+            bool acted = false;
+            Harness.Run(vegas, "Excalibur.dll", f => {
+                if (f is global::Excalibur.Excalibur) {
+                    if (!acted) {
+                        acted = true;
+                        TabControl tabs = f.Controls.OfType<TabControl>().First();
+                        TabPage page = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Multi-Cam");
+                        tabs.SelectedTab = page;
+                        // Later, outside this timer tick, so a modal dialog it opens is answered too.
+                        f.BeginInvoke(new Action(() => act(page.Controls[0])));
+                    }
+                    return true;
+                }
+                if (f.GetType().Name == "DialogForm" && files.Length > 0) {
+                    object dlg = Field(f, "owner");
+                    ((ComboBox)Field(dlg, "fileNameComboBox")).Text = string.Join(" ", files.Select(x => "\"" + x + "\""));
+                    ((Button)Field(dlg, "openSaveButton")).PerformClick();
+                    return true;
+                }
+                return false;
+            });
+        }
+
+        static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType) {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        [Fact]
+        public void AddFilesAndSetTracksPutsEachCameraOnItsOwnTracks()
+        {
+            Vegas vegas = Harness.Open("<Project/>");
+            string dir = Path.GetDirectoryName(vegas.Project.FilePath);
+            string a = Cam(dir, "a.avi", 10), b = Cam(dir, "b.avi", 6);
+            Window(vegas, p => {
+                Find<Button>(p, "btnAdd").PerformClick();
+                Find<Button>(p, "btnSetTracks").PerformClick();
+            }, a, b);
+            Assert.Equal("V1,A1,V2,A2", Names(vegas));
+            Assert.Equal("0+10000@0:a.avi", Events(vegas, "1"));
+            Assert.Equal("0+10000@0:a.avi", Events(vegas, "1", false));
+            Assert.Equal("0+6000@0:b.avi", Events(vegas, "2"));
+            Assert.Equal("0+6000@0:b.avi", Events(vegas, "2", false));
+            Assert.Equal(2, vegas.Project.Groups.Cast<object>().Count());
+        }
+
+        [Fact]
+        public void SyncScriptAlignsCamerasAndBuildsTheGridTallyAndOverlay()
+        {
+            // Camera A's sync point is at 3 s, B's at 5 s: A moves 2 s later.
+            Vegas vegas = TwoCams("<Marker Position='3000' Label='AS'/><Marker Position='5000' Label='bs'/>");
+            Harness.Run(vegas, "Ind/MultiCam/Sync.js");
+            Assert.Equal("VMasterTally,VMasterOverlay,VA,AA,VB,AB,VMasterTally2", Names(vegas));
+            Assert.Equal("2000+20000@0:a.avi", Events(vegas, "A"));
+            Assert.Equal("2000+20000@0:a.avi", Events(vegas, "A", false));
+            Assert.Equal("0+20000@0:b.avi", Events(vegas, "B"));
+            Assert.All(vegas.Project.Tracks.Cast<Track>().Where(t => t.IsAudio()),
+                t => Assert.Contains(t.Envelopes.Cast<Envelope>(), e => e.Type == EnvelopeType.Volume));
+            Assert.Equal("", Markers(vegas));
+            Assert.DoesNotContain(vegas.Project.Tracks.Cast<Track>().SelectMany(t => t.Events.Cast<TrackEvent>()), e => e.Selected);
+            // One tally clip per camera from half the project length on, each in its camera's grid cell.
+            Assert.Equal("11000+1000@0:TallyRed.png 12000+1000@0:TallyRed.png", Events(vegas, "MasterTally2"));
+            Track tally = vegas.Project.Tracks[6];
+            Assert.Equal("A,B", string.Join(",", tally.Events.Cast<TrackEvent>().Select(e => e.Name)));
+            for (int cell = 0; cell < 2; cell++) {
+                double x = -(cell * 720 + 720 * 2 / 10.0), y = -480 * 2 / 10.0;
+                foreach (Track t in new[] { vegas.Project.Tracks[2 + 2 * cell], tally }) {
+                    VideoMotionBounds b = ((VideoEvent)t.Events[t == tally ? cell : 0]).VideoMotion.Keyframes[0].Bounds;
+                    Assert.Equal(x, b.TopLeft.X, 3);
+                    Assert.Equal(y, b.TopLeft.Y, 3);
+                    Assert.Equal(x + 720 * 1.2 * 2, b.BottomRight.X, 3);
+                }
+            }
+            // The 2x2 overlay from the toolbar script's own folder covers the project.
+            Assert.Equal("0+22000@0:4.png", Events(vegas, "MasterOverlay"));
+            Assert.Equal(Path.Combine(Harness.Folder, "Ind", "MultiCam", "4.png"), vegas.Project.Tracks[1].Events[0].ActiveTake.MediaPath);
+        }
+
+        /// <summary>Cameras A and B after Sync: the MasterTally track and a tally clip per camera on MasterTally2.</summary>
+        static Vegas Synced(string markers, int cursor = 0, string tallyFile = null)
+        {
+            string clip = "<Event Start='{0}' Length='1000' Name='{1}'><Take Media='" + (tallyFile ?? Path.Combine(Harness.Folder, "TallyRed.png")) + "'/></Event>";
+            return TwoCams(markers, "<Track Name='MasterTally'/><Track Name='MasterTally2'>"
+                + string.Format(clip, 10000, "A") + string.Format(clip, 11000, "B") + "</Track>", cursor);
+        }
+
+        const string CamMarkers = "<Marker Position='4000' Label='A'/><Marker Position='7000' Label='&gt;note'/><Marker Position='10000' Label='b'/>";
+
+        [Fact]
+        public void TallyScriptShowsEachCameraFromItsMarkerOn()
+        {
+            Vegas vegas = Synced(CamMarkers);
+            Harness.Run(vegas, "Ind/MultiCam/Tally.js");
+            Assert.Equal("4000+6000@0:TallyRed.png 10000+10000@0:TallyRed.png", Events(vegas, "MasterTally"));
+            Assert.Equal("A,B", string.Join(",", vegas.Project.Tracks[0].Events.Cast<TrackEvent>().Select(e => e.Name)));
+        }
+
+        [Fact]
+        public void TallyResetPutsTheChosenTallyImageOnEveryCameraAndRebuildsTheTally()
+        {
+            string old = Path.Combine(Harness.TempDir(), "Old.png");
+            File.Copy(Path.Combine(Harness.Folder, "TallyRed.png"), old);
+            Vegas vegas = Synced(CamMarkers, 0, old);
+            Window(vegas, p => {
+                Assert.Equal("TallyRed.png", Find<ComboBox>(p, "cmbTColor").Text);
+                Find<Button>(p, "btnTallyReset").PerformClick();
+            });
+            Assert.Equal("10000+1000@0:TallyRed.png 11000+1000@0:TallyRed.png", Events(vegas, "MasterTally2"));
+            Assert.All(vegas.Project.Tracks[1].Events.Cast<TrackEvent>(), e => Assert.Single(e.Takes));
+            Assert.Equal("4000+6000@0:TallyRed.png 10000+10000@0:TallyRed.png", Events(vegas, "MasterTally"));
+        }
+
+        [Fact]
+        public void MultiCamScriptCutsTheMasterTrackAtTheCameraMarkers()
+        {
+            Vegas vegas = TwoCams("<Marker Position='2000' Label='A'/><Marker Position='6000' Label='B'/><Marker Position='12000' Label='a'/>");
+            Harness.Run(vegas, "Ind/MultiCam/MultiCam.js");
+            Assert.Equal("Multi-Cam complete! 3 edits.", Harness.Messages.Single());
+            Assert.Equal("VMaster,VA,AA,VB,AB", Names(vegas));
+            // Each marker closes the stretch of the camera before it; the last camera runs to its clip's end.
+            Assert.Equal("2000+4000@2000:a.avi 6000+6000@6000:b.avi 12000+8000@12000:a.avi", Events(vegas, "Master"));
+            // The other camera at the same moment is added as a take.
+            string[] other = { "b.avi", "a.avi", "b.avi" };
+            for (int i = 0; i < 3; i++) {
+                TrackEvent e = vegas.Project.Tracks[0].Events[i];
+                Assert.Equal(2, e.Takes.Count);
+                Take t = e.Takes.Cast<Take>().Single(k => k != e.ActiveTake);
+                Assert.Equal(other[i], Path.GetFileName(t.MediaPath));
+                Assert.Equal(Ms(e.ActiveTake.Offset), Ms(t.Offset));
+            }
+            Assert.Equal(">@0 A@2000 B@6000 a@12000", Markers(vegas));
+        }
+
+        [Fact]
+        public void NewCameraWritesACameraScriptThatMarksThatCameraAtTheCursor()
+        {
+            string script = Path.Combine(Harness.Folder, "Cams", "CamB.js");
+            try {
+                Vegas vegas = Synced("<Marker Position='4000' Label='A'/>", 10000);
+                Window(vegas, p => {
+                    Find<TextBox>(p, "txtCamName").Text = "B";
+                    Find<Button>(p, "btnNewCamera").PerformClick();
+                });
+                Assert.Contains("Main.Start(Vegas, ScriptFile);", File.ReadAllText(script));
+                Assert.Contains("Args=\"CAMB\"", File.ReadAllText(script + ".config"));
+                Harness.Run(vegas, script);
+                Assert.Equal("A@4000 B@10000", Markers(vegas));
+                Assert.Equal("4000+6000@0:TallyRed.png 10000+10000@0:TallyRed.png", Events(vegas, "MasterTally"));
+            } finally {
+                File.Delete(script);
+                File.Delete(script + ".config");
+            }
+        }
+    }
+}
