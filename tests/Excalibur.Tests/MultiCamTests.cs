@@ -217,5 +217,152 @@ namespace Excalibur.Tests
                 File.Delete(script + ".config");
             }
         }
+
+        [Fact]
+        public void SyncFromTheWindowWithABiggerGridRendersThePipView()
+        {
+            Vegas vegas = TwoCams("<Marker Position='3000' Label='AS'/><Marker Position='5000' Label='BS'/>");
+            Window(vegas, p => {
+                Find<ComboBox>(p, "PIPBox").SelectedIndex = 2;   // 16 cells: forces Ignore Safe Area
+                Find<CheckBox>(p, "chkSRenderPIP").Checked = true;
+                Find<Button>(p, "btnSync").PerformClick();
+            });
+            Assert.Equal("VMasterTally,VMasterPIP,VMasterOverlay,VA,AA,VB,AB,VMasterTally2", Names(vegas));
+            Assert.Equal("0+22000@0:MC-PIPView.avi", Events(vegas, "MasterPIP"));
+            Assert.Equal(Path.Combine(Harness.Folder, "16.png"), vegas.Project.Tracks[2].Events[0].ActiveTake.MediaPath);
+            for (int cell = 0; cell < 2; cell++) {
+                VideoMotionBounds b = ((VideoEvent)vegas.Project.Tracks[3 + 2 * cell].Events[0]).VideoMotion.Keyframes[0].Bounds;
+                Assert.Equal(-cell * 720, b.TopLeft.X, 3);
+                Assert.Equal(720 * 4 - cell * 720, b.BottomRight.X, 3);
+            }
+        }
+
+        [Fact]
+        public void SetTracksByCameraNamePutsFilesOfOneCameraEndToEnd()
+        {
+            Vegas vegas = Harness.Open("<Project/>");
+            string dir = Path.GetDirectoryName(vegas.Project.FilePath);
+            string still = Path.Combine(dir, "Cstill.png");
+            File.Copy(Path.Combine(Harness.Folder, "TallyRed.png"), still);
+            var list = new ListBox { SelectionMode = SelectionMode.MultiExtended };
+            list.Items.AddRange(new object[] { Cam(dir, "Acam1.avi", 5), Cam(dir, "Bcam.avi", 4), Cam(dir, "Acam2.avi", 3), still });
+            for (int i = 0; i < list.Items.Count; i++) list.SetSelected(i, true);
+            new MC(vegas).SetTracks(list.SelectedItems, true);
+            Assert.Equal("VA,AA,VB,AB,VC", Names(vegas));
+            Assert.Equal("0+5000@0:Acam1.avi 5000+3000@0:Acam2.avi", Events(vegas, "A"));
+            Assert.Equal("0+5000@0:Acam1.avi 5000+3000@0:Acam2.avi", Events(vegas, "A", false));
+            Assert.Equal("0+5000@0:Cstill.png", Events(vegas, "C"));
+            Assert.Equal(3, vegas.Project.Groups.Cast<object>().Count());   // a still has no audio to group with
+        }
+
+        [Theory]
+        [InlineData("<Marker Position='1000' Label='SYNC'/>", 3000, 1000)]          // the earliest clip goes to SYNC
+        [InlineData("<Marker Position='1000' Label='SYNC'/><CommandMarker Position='1500' Parameter='x'/>", 3500, 1500)]
+        [InlineData("", 2000, 0)]
+        public void SyncAlignsTheCameraSyncMarksAndMovesThemToTheSyncPoint(string sync, int aStart, int bStart)
+        {
+            Vegas vegas = TwoCams("<Marker Position='3000' Label='AS'/><Marker Position='5000' Label='BS'/>" + sync);
+            new MC(vegas).SyncWizard(false, 4, true, false, false, Harness.Folder + "/x", "", false, false, false, null, null);
+            Assert.Equal(aStart + "+20000@0:a.avi", Events(vegas, "A", false));
+            Assert.Equal(bStart + "+20000@0:b.avi", Events(vegas, "B"));
+            Assert.Empty(vegas.Project.Markers);
+            Assert.All(vegas.Project.Tracks.Cast<Track>(), t => Assert.Empty(t.Envelopes));
+        }
+
+        [Theory]
+        [InlineData("A@2000 B@6000 X@10000 Y@14000", 0, 0, true, false, "2000+4000:a 6000+4000:b 10000+4000:a 14000+6000:b", "4 edits.")]
+        [InlineData("A@2000 B@6000 A@12000", 5000, 8000, false, false, "6000+6000:b 12000+1033:a", "3 edits.")]
+        [InlineData("A@2000 B@6000 A@12000", 0, 0, false, false, null, "No Area was Selected")]
+        [InlineData("A@2000 A@6000 B@12000", 0, 0, false, true, null, "Consecutive markers were found at: \n00:00:02:00 and 00:00:06:00\nIs this OK?")]
+        public void MultiCamOptions(string marks, int selStart, int selLength, bool alt, bool consec, string master, string message)
+        {
+            Vegas vegas = TwoCams(string.Concat(marks.Split(' ').Select(m => "<Marker Position='" + m.Split('@')[1] + "' Label='" + m.Split('@')[0] + "'/>")));
+            vegas.SelectionStart = new Timecode(selStart);
+            vegas.SelectionLength = new Timecode(selLength);
+            Harness.Answer(() => new MC(vegas).MCam("00:00:00:16", selLength > 0 || message.StartsWith("No"), false, alt, "", "", "", "",
+                false, true, false, consec, false, true, 0, false));
+            Assert.EndsWith(message, Harness.Messages.Last());
+            if (master == null)
+                Assert.DoesNotContain("Master", Names(vegas));
+            else
+                Assert.Equal(master, string.Join(" ", vegas.Project.Tracks[0].Events.Cast<TrackEvent>().Select(e =>
+                    Ms(e.Start) + "+" + Ms(e.Length) + ":" + Path.GetFileNameWithoutExtension(e.ActiveTake.MediaPath))));
+            Assert.DoesNotContain("END", Markers(vegas));
+        }
+
+        [Theory]
+        [InlineData("A", 0, 0, 0, 0)]          // one letter: no dissolve
+        [InlineData("AC", 0, 0, 0, 0)]
+        [InlineData("AD", 0, 1, 1, 0)]         // centred: this head and the previous tail by one length each
+        [InlineData("AB", 0, 2, 0, 0)]         // this head only, by twice
+        [InlineData("AA", 0, 0, 2, 0)]         // the previous tail only, by twice
+        [InlineData("AD00:00:02:00", 0, 1, 1, 2)]   // an explicit length, halved
+        [InlineData("A00:00:02:00", 1, 2, 0, 2)]    // no code: DissPos picks it (1 = B)
+        public void DissolveCodesOverlapTheCutAtTheCameraMarker(string label, int dissPos, int head, int tail, int explicitSeconds)
+        {
+            Vegas vegas = TwoCams("");
+            Track t = vegas.Project.Tracks[0];
+            TrackEvent prev = t.Events[0], ev = prev.Split(new Timecode(5000));
+            prev.FadeOut.Length = ev.FadeIn.Length = new Timecode(300);
+            new Common(vegas).ProcessDissolve(label, ev, true, false, new Timecode(500), dissPos, "B");
+            double d = explicitSeconds == 0 ? 500 : new Timecode("00:00:0" + explicitSeconds + ":00").ToMilliseconds() / 2;
+            Assert.Equal(5000 - head * d, ev.Start.ToMilliseconds(), 3);
+            Assert.Equal(15000 + head * d, ev.Length.ToMilliseconds(), 3);
+            Assert.Equal(5000 - head * d, ev.ActiveTake.Offset.ToMilliseconds(), 3);
+            Assert.Equal(5000 + tail * d, prev.Length.ToMilliseconds(), 3);
+            Assert.Equal(0, Ms(ev.FadeIn.Length));
+        }
+
+        [Theory]
+        [InlineData("AT:Sony Push:Push Left", "Sony Push", "Push Left")]
+        [InlineData("BT:$", "Sony Iris", "Diamond, Hard Edge")]     // T:! to T:$ name the four transition boxes
+        [InlineData("A", null, null)]
+        public void TransitionCodesPutThatTransitionOnTheCut(string label, string plugIn, string preset)
+        {
+            Vegas vegas = TwoCams("");
+            TrackEvent ev = vegas.Project.Tracks[0].Events[0];
+            new Common(vegas).ProcessTransition(label, ev, "t1", "t2", "t3", "Sony Iris:Diamond, Hard Edge");
+            Assert.Equal(plugIn, ev.FadeIn.Transition == null ? null : ev.FadeIn.Transition.PlugIn.Name);
+            Assert.Equal(preset, ev.FadeIn.Transition == null ? null : ev.FadeIn.Transition.Preset);
+        }
+
+        [Theory]
+        [InlineData("", "The MasterTally track could not be found.")]
+        [InlineData("<Track Name='MasterTally'/>", "The MasterTally2 track could not be found.")]
+        [InlineData("reset", "Sync has not yet been run so there is nothing to reset.")]
+        public void TallyNeedsTheTracksThatSyncMakes(string tracks, string message)
+        {
+            Vegas vegas = TwoCams("<Marker Position='4000' Label='A'/>", tracks == "reset" ? "" : tracks);
+            var mc = new MC(vegas);
+            Harness.Answer(() => {
+                if (tracks == "reset") mc.TallyReset("TallyRed.png", Harness.Folder + "/x", "00:00:00:16", 0);
+                else mc.TalleyWizard("00:00:00:16", 0);
+            });
+            Assert.StartsWith(message, Harness.Messages.Single());
+        }
+
+        [Fact]
+        public void SetTalleyOfOneMarkerRunsToTheNextTallyChange()
+        {
+            // With more markers than the tally camera count, a camera script sets only its own marker.
+            Vegas vegas = Synced("");
+            var mc = new MC(vegas);
+            mc.SetTalley(new Timecode(4000), "A", new Timecode(0), 0);
+            mc.SetTalley(new Timecode(12000), "B", new Timecode(0), 0);
+            mc.SetTalley(new Timecode(8000), "b", new Timecode(0), 0);
+            Assert.Equal("4000+4000@0:TallyRed.png 8000+4000@0:TallyRed.png 12000+8000@0:TallyRed.png", Events(vegas, "MasterTally"));
+            Assert.Equal("A,B,B", string.Join(",", vegas.Project.Tracks[0].Events.Cast<TrackEvent>().Select(e => e.Name)));
+        }
+
+        [Fact]
+        public void NewCamMakesTheNameAFileNameAndKeepsItInTheArgs()
+        {
+            string dir = Harness.TempDir();
+            Directory.CreateDirectory(Path.Combine(dir, "Cams"));
+            new MC(new Vegas()).NewCam("1!@#:x/y", Path.Combine(dir, "Excalibur.dll"));
+            string config = File.ReadAllText(Path.Combine(dir, "Cams", "Cam1123-x-y.js.config"));
+            Assert.Contains("Args=\"CAM1!@#:x/y\"", config);
+            Assert.Contains("Assembly=\"..\\Excalibur.dll\"", config);
+        }
     }
 }
