@@ -1,0 +1,198 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Sony.Vegas;
+using Xunit;
+
+namespace Excalibur.Tests
+{
+    public class PipTwirlTests
+    {
+        /// <summary>
+        /// Runs the Excalibur window, selects the tab holding the panel named panelName, lets act set
+        /// its controls (found by name) and click a tool button; the panel then closes the window.
+        /// </summary>
+        internal static void RunPanel(Vegas vegas, string panelName, Action<Func<string, Control>> act)
+        {
+            bool done = false;
+            int waits = 0;
+            Harness.Run(vegas, "Excalibur.dll", f => {
+                if (f.GetType().FullName != "Excalibur.Excalibur") return false;
+                if (done) return true;
+                var tabs = (TabControl)f.Controls.Find("tabPanels", true)[0];
+                TabPage page = tabs.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Controls[0].Name == panelName);
+                if (page == null) return ++waits < 100; // the tabs are not added yet
+                done = true;
+                tabs.SelectedTab = page;
+                Control panel = tabs.SelectedTab.Controls[0];
+                act(name => panel.Controls.Find(name, true)[0]);
+                return true;
+            });
+            Assert.True(done);
+            Assert.Empty(Harness.Messages);
+        }
+
+        /// <summary>A project (25 fps, 720x480) whose events play a stand-in video file.</summary>
+        internal static Vegas Open(string tracks)
+        {
+            string media = Path.Combine(Harness.TempDir(), "a.avi");
+            File.WriteAllText(media, "video");
+            return Harness.Open("<Project><Video FrameRate='25'/>" + tracks.Replace("MEDIA", media) + "</Project>");
+        }
+
+        internal static string Ev(double start, double length, bool selected = true)
+        {
+            return "<Event Start='" + start + "' Length='" + length + "' Selected='" + selected.ToString().ToLower() + "'><Take Media='MEDIA'/></Event>";
+        }
+
+        static VideoEvent Event(Vegas vegas, int track, int index)
+        {
+            return (VideoEvent)vegas.Project.Tracks[track].Events[index];
+        }
+
+        static VideoMotionKeyframe Key(VideoEvent ev, int i) { return ev.VideoMotion.Keyframes[i]; }
+
+        [Fact]
+        public void VideoWallButtonPlacesSelectedEventsInGridCellsWithBorder()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000) + Ev(8000, 4000, false) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                ((NumericUpDown)c("numvwWidth")).Value = 2;
+                ((NumericUpDown)c("numvwHeight")).Value = 2;
+                ((CheckBox)c("chkvwGoDown")).Checked = true;
+                ((ComboBox)c("cmbvwBorderList")).SelectedIndex = 2;
+                ((CheckBox)c("chkISA")).Checked = true;
+                ((CheckBox)c("chkTrackPos")).Checked = false;
+                ((Button)c("btnWall")).PerformClick();
+            });
+            // Cell (0,0), then going down, cell (0,1): a 2x2 wall of 720x480 cells.
+            VideoMotionKeyframe k = Key(Event(vegas, 0, 0), 0);
+            Assert.Equal(new[] { 0f, 0f, 1440f, 960f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
+            k = Key(Event(vegas, 0, 1), 0);
+            Assert.Equal(new[] { 0f, -480f, 1440f, 480f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
+            foreach (int i in new[] { 0, 1 }) {
+                Effect fx = Event(vegas, 0, i).Effects.Cast<Effect>().Single();
+                Assert.Equal("Sony Border", fx.PlugIn.Name);
+                Assert.Equal("Bevel", fx.Preset);
+                Assert.True(fx.ApplyBeforePanCrop);
+            }
+            Assert.Empty(Event(vegas, 0, 2).Effects.Cast<Effect>());
+            Assert.Equal(720f, Key(Event(vegas, 0, 2), 0).BottomRight.X);
+        }
+
+        static double Width(VideoMotionKeyframe k) { return Math.Sqrt(Math.Pow(k.TopRight.X - k.TopLeft.X, 2) + Math.Pow(k.TopRight.Y - k.TopLeft.Y, 2)); }
+
+        const double Deg = Math.PI / 180;
+
+        [Fact]
+        public void RoundEdgePipButtonAnimatesSizeAndAngleWithBorderAndBackground()
+        {
+            Vegas vegas = Open("<Track Name='Main'>" + Ev(1000, 4000) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                c("numrpSize").Text = "50";
+                c("numrpESize").Text = "80";
+                c("txtrpBorder").Text = "5";
+                c("txtrpBAngle").Text = "-15";
+                c("txtrpEAngle").Text = "15";
+                ((CheckBox)c("chkrpBW")).Checked = true;
+                ((CheckBox)c("chkrpBlur")).Checked = false;
+                ((Button)c("btnRP")).PerformClick();
+            });
+            Assert.Equal(new[] { "Main", "Border", "BG" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
+            VideoEvent ev = Event(vegas, 0, 0);
+            Assert.Equal(2, ev.VideoMotion.Keyframes.Count);
+            Assert.Equal(4000, Key(ev, 1).Position.ToMilliseconds());
+            Assert.Equal(720 / 0.5, Width(Key(ev, 0)), 2);
+            Assert.Equal(-15 * Deg, Key(ev, 0).Rotation, 6);
+            Assert.Equal(720 / 0.8, Width(Key(ev, 1)), 2);
+            Assert.Equal(15 * Deg, Key(ev, 1).Rotation, 6);
+            // The white border clip is 5 percent larger; the background copy is black and white only.
+            VideoEvent border = Event(vegas, 1, 0);
+            Assert.Equal("Sony Solid Color (White)", border.ActiveTake.MediaPath);
+            Assert.Equal(new[] { 1000.0, 4000.0 }, new[] { border.Start.ToMilliseconds(), border.Length.ToMilliseconds() });
+            Assert.Equal(720 / 0.55, Width(Key(border, 0)), 2);
+            Assert.Equal(720 / 0.85, Width(Key(border, 1)), 2);
+            VideoEvent bg = Event(vegas, 2, 0);
+            Assert.False(bg.Selected);
+            Assert.Equal(1000, bg.Start.ToMilliseconds());
+            Assert.Equal("100% Black and White", bg.Effects.Cast<Effect>().Single().Preset);
+            Assert.Equal(720, Width(Key(bg, 0)), 2);
+        }
+
+        [Fact]
+        public void PipButtonShrinksSelectedEventsIntoTheChosenCorner()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000, false) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                c("numPipSize").Text = "25";
+                ((ComboBox)c("cmbPIPLoc")).SelectedIndex = 2; // Upper Right
+                ((ComboBox)c("cmbPIPBorder")).SelectedIndex = 3;
+                ((CheckBox)c("chkSelArea")).Checked = false;
+                ((Button)c("btnPIP")).PerformClick();
+            });
+            // Viewing an area 4 times the frame, moved so the picture sits in the upper right.
+            VideoMotionKeyframe k = Key(Event(vegas, 0, 0), 0);
+            Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
+            Assert.Equal("Solid White Border", Event(vegas, 0, 0).Effects.Cast<Effect>().Single().Preset);
+            Assert.Equal(720f, Key(Event(vegas, 0, 1), 0).BottomRight.X);
+        }
+
+        [Fact]
+        public void MultiPipButtonStaggersThreeBorderedCopiesOverBlackAndWhite()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                ((ComboBox)c("cmbWS")).SelectedIndex = 0;
+                ((Button)c("btnMultiPIP")).PerformClick();
+            });
+            Assert.Equal(new[] { "", "wLeft", "wRight", "wBG" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
+            // Left, centre and right start 1, 2 and 3 tenths in and last 6 tenths.
+            Assert.Equal(new[] { 1000.0, 6000, 2000, 6000, 3000, 6000, 0, 10000 }, new[] { Event(vegas, 1, 0), Event(vegas, 0, 0), Event(vegas, 2, 0), Event(vegas, 3, 0) }
+                .SelectMany(e => new[] { e.Start.ToMilliseconds(), e.Length.ToMilliseconds() }));
+            foreach (int t in new[] { 0, 1, 2 })
+                Assert.Equal("Solid White Border", Event(vegas, t, 0).Effects.Cast<Effect>().Single().Preset);
+            Assert.Equal("100% Black and White", Event(vegas, 3, 0).Effects.Cast<Effect>().Single().Preset);
+            // At 23 percent, the side copies are pushed 1.2 frame widths (864) each way.
+            double half = 720 / 0.23 / 2;
+            Assert.Equal(360 - half, Key(Event(vegas, 0, 0), 0).TopLeft.X, 2);
+            Assert.Equal(360 - half + 864, Key(Event(vegas, 1, 0), 0).TopLeft.X, 2);
+            Assert.Equal(360 - half - 864, Key(Event(vegas, 2, 0), 0).TopLeft.X, 2);
+        }
+
+        [Fact]
+        public void NewsTwirlButtonSpinsInWhileGrowingThenHolds()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                c("numntBegSize").Text = "10";
+                c("numntEndSize").Text = "50";
+                c("txtntNumSpins").Text = "2";
+                c("numNoSpin").Text = "20";
+                ((Button)c("btnNewsTwirl")).PerformClick();
+            });
+            VideoEvent ev = Event(vegas, 0, 0);
+            Assert.Equal(8000, Key(ev, 1).Position.ToMilliseconds());
+            Assert.Equal(720 / 0.1, Width(Key(ev, 0)), 1);
+            Assert.Equal(720 * Deg, Key(ev, 0).Rotation, 6);
+            Assert.Equal(720 / 0.5, Width(Key(ev, 1)), 1);
+            Assert.Equal(0, Key(ev, 1).Rotation);
+        }
+
+        [Fact]
+        public void TiltButtonTurnsEveryKeyframeOfSelectedVideoEvents()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000).Replace("</Event>", "<Keyframe Position='0' Bounds='0,0,720,0,720,480,0,480'/><Keyframe Position='2000' Bounds='-360,-240,1080,-240,1080,720,-360,720'/></Event>")
+                + Ev(4000, 4000, false) + "</Track>");
+            RunPanel(vegas, "PipTwirlForm", c => {
+                c("txtSpAngle").Text = "30";
+                ((Button)c("btnTilt")).PerformClick();
+            });
+            VideoEvent ev = Event(vegas, 0, 0);
+            Assert.Equal(2, ev.VideoMotion.Keyframes.Count);
+            Assert.All(ev.VideoMotion.Keyframes, k => Assert.Equal(30 * Deg, k.Rotation, 9));
+            Assert.Equal(1440, Width(Key(ev, 1)), 2);
+            Assert.Equal(0, Key(Event(vegas, 0, 1), 0).Rotation);
+        }
+    }
+}

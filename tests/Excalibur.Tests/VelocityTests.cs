@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using Sony.Vegas;
+using Xunit;
+using static Excalibur.Tests.PipTwirlTests;
+
+namespace Excalibur.Tests
+{
+    public class VelocityTests
+    {
+        static TrackEvent Event(Vegas vegas, int track, int index) { return vegas.Project.Tracks[track].Events[index]; }
+
+        static double[] StartLengthRate(TrackEvent e)
+        {
+            return new[] { e.Start.ToMilliseconds(), e.Length.ToMilliseconds(), e.PlaybackRate, e.ActiveTake.Offset.ToMilliseconds() };
+        }
+
+        static string Take(double offset) { return "<Take Media='MEDIA' Offset='" + offset + "'/>"; }
+
+        [Fact]
+        public void PlaybackRateButtonKeepsTheMediaSpanOfSelectedEvents()
+        {
+            Vegas vegas = Open("<Track><Event Start='0' Length='8000' Selected='true'>" + Take(1000) + "</Event>"
+                + "<Event Start='8000' Length='4000' Selected='true' PlaybackRate='0.5'>" + Take(2000) + "</Event>" + Ev(12000, 4000, false) + "</Track>");
+            RunPanel(vegas, "VelocityForm", c => {
+                c("numPBpbRate").Text = "2";
+                ((System.Windows.Forms.Button)c("btnSetRate")).PerformClick();
+            });
+            Assert.Equal(new[] { 0, 4000, 2, 500.0 }, StartLengthRate(Event(vegas, 0, 0)));
+            // Back to rate 1 first (2 s of media from 1 s in), then rate 2.
+            Assert.Equal(new[] { 8000, 1000, 2, 500.0 }, StartLengthRate(Event(vegas, 0, 1)));
+            Assert.Equal(new[] { 12000, 4000, 1, 0.0 }, StartLengthRate(Event(vegas, 0, 2)));
+        }
+
+        [Fact]
+        public void DurationButtonSetsTheLengthOfSelectedEvents()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 8000) + Ev(8000, 4000, false) + "</Track><Track Type='Audio'>" + Ev(0, 8000) + "</Track>");
+            RunPanel(vegas, "VelocityForm", c => {
+                c("DurLenBox").Text = "00:00:03:05";
+                ((System.Windows.Forms.CheckBox)c("chkPDur")).Checked = false;
+                ((System.Windows.Forms.Button)c("btnDuration")).PerformClick();
+            });
+            Assert.Equal(3200, Event(vegas, 0, 0).Length.ToMilliseconds());
+            Assert.Equal(4000, Event(vegas, 0, 1).Length.ToMilliseconds());
+            Assert.Equal(3200, Event(vegas, 1, 0).Length.ToMilliseconds());
+        }
+
+        [Fact]
+        public void UndersampleButtonSetsTheRateOfSelectedVideoEvents()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000, false) + "</Track>");
+            RunPanel(vegas, "VelocityForm", c => {
+                c("numUnderSample").Text = "0.50";
+                ((System.Windows.Forms.Button)c("btnUSRate")).PerformClick();
+            });
+            Assert.Equal(0.5, ((VideoEvent)Event(vegas, 0, 0)).UnderSampleRate);
+            Assert.Equal(1, ((VideoEvent)Event(vegas, 0, 1)).UnderSampleRate);
+        }
+
+        [Fact]
+        public void VelocityWizardButtonSetsTheSpeedAndLengthOfSelectedEvents()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 9000) + Ev(9000, 4000, false) + "</Track>");
+            RunPanel(vegas, "VelocityForm", c => {
+                c("VSpeedBox").Text = "300";
+                ((System.Windows.Forms.CheckBox)c("chkFreeze")).Checked = false;
+                ((System.Windows.Forms.CheckBox)c("chkVMark")).Checked = false;
+                ((System.Windows.Forms.CheckBox)c("chkVCursor")).Checked = false;
+                ((System.Windows.Forms.Button)c("btnVelWiz")).PerformClick();
+            });
+            VideoEvent ev = (VideoEvent)Event(vegas, 0, 0);
+            EnvelopePoint p = ev.Envelopes.FindByType(EnvelopeType.Velocity).Points.Cast<EnvelopePoint>().Single();
+            Assert.Equal(new[] { 0, 3.0 }, new[] { p.X.ToMilliseconds(), p.Y });
+            Assert.Equal(3000, ev.Length.ToMilliseconds());
+            Assert.Empty(((VideoEvent)Event(vegas, 0, 1)).Envelopes.Cast<Envelope>());
+        }
+
+        [Fact]
+        public void DeSquiggleButtonReturnsSelectedEventsToRateOne()
+        {
+            Vegas vegas = Open("<Track><Event Start='0' Length='5000' Selected='true' PlaybackRate='2'>" + Take(1000) + "</Event></Track>");
+            RunPanel(vegas, "VelocityForm", c => ((System.Windows.Forms.Button)c("btnDeSquiggle")).PerformClick());
+            Assert.Equal(new[] { 0, 10000, 1, 2000.0 }, StartLengthRate(Event(vegas, 0, 0)));
+        }
+    }
+}
