@@ -67,10 +67,8 @@ namespace Excalibur.Tests
                 ((Button)c("btnWall")).PerformClick();
             });
             // Cell (0,0), then going down, cell (0,1): a 2x2 wall of 720x480 cells.
-            VideoMotionKeyframe k = Key(Event(vegas, 0, 0), 0);
-            Assert.Equal(new[] { 0f, 0f, 1440f, 960f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
-            k = Key(Event(vegas, 0, 1), 0);
-            Assert.Equal(new[] { 0f, -480f, 1440f, 480f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
+            Assert.Equal(new[] { 0f, 0f, 1440f, 960f }, Box(Key(Event(vegas, 0, 0), 0)));
+            Assert.Equal(new[] { 0f, -480f, 1440f, 480f }, Box(Key(Event(vegas, 0, 1), 0)));
             foreach (int i in new[] { 0, 1 }) {
                 Effect fx = Event(vegas, 0, i).Effects.Cast<Effect>().Single();
                 Assert.Equal("Sony Border", fx.PlugIn.Name);
@@ -132,8 +130,7 @@ namespace Excalibur.Tests
                 ((Button)c("btnPIP")).PerformClick();
             });
             // Viewing an area 4 times the frame, moved so the picture sits in the upper right.
-            VideoMotionKeyframe k = Key(Event(vegas, 0, 0), 0);
-            Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y });
+            Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, Box(Key(Event(vegas, 0, 0), 0)));
             Assert.Equal("Solid White Border", Event(vegas, 0, 0).Effects.Cast<Effect>().Single().Preset);
             Assert.Equal(720f, Key(Event(vegas, 0, 1), 0).BottomRight.X);
         }
@@ -193,6 +190,117 @@ namespace Excalibur.Tests
             Assert.All(ev.VideoMotion.Keyframes, k => Assert.Equal(30 * Deg, k.Rotation, 9));
             Assert.Equal(1440, Width(Key(ev, 1)), 2);
             Assert.Equal(0, Key(Event(vegas, 0, 1), 0).Rotation);
+        }
+
+        static float[] Box(VideoMotionKeyframe k) { return new[] { k.TopLeft.X, k.TopLeft.Y, k.BottomRight.X, k.BottomRight.Y }; }
+
+        static PipTwirl.PipTwirl Tools(Vegas vegas) { return new PipTwirl.PipTwirl(vegas); }
+
+        [Fact]
+        public void VideoWallRefusesGridsOutsideOneToTwenty()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + "</Track>");
+            Harness.Answer(() => Tools(vegas).MakeWall("0", "21", false, 1, true, false, false, "", "", false));
+            Assert.Equal(new[] { "The width cannot be less than 1", "The height cannot be more than 20" }, Harness.Messages);
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(Event(vegas, 0, 0), 0)));
+            Assert.Empty(Event(vegas, 0, 0).Effects.Cast<Effect>());
+        }
+
+        [Fact]
+        public void VideoWallGivesEachKeyframeTheNextCellAlongTheRow()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000).Replace("</Event>", "<Keyframe Position='0' Bounds='0,0,720,0,720,480,0,480'/><Keyframe Position='2000' Bounds='0,0,720,0,720,480,0,480'/></Event>")
+                + Ev(4000, 4000) + "</Track>");
+            Tools(vegas).MakeWall("2", "2", false, 0, true, false, false, "", "", false);
+            Assert.Equal(new[] { 0f, 0f, 1440f, 960f }, Box(Key(Event(vegas, 0, 0), 0)));
+            Assert.Equal(new[] { -720f, 0f, 720f, 960f }, Box(Key(Event(vegas, 0, 0), 1)));
+            Assert.Equal(new[] { 0f, -480f, 1440f, 480f }, Box(Key(Event(vegas, 0, 1), 0)));
+            Assert.Empty(Event(vegas, 0, 0).Effects.Cast<Effect>());
+        }
+
+        [Fact]
+        public void VideoWallKeepingTrackPositionGivesEachVideoTrackOneCellUntilTheGridIsFull()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000) + "</Track><Track Type='Audio'>" + Ev(0, 4000) + "</Track>"
+                + "<Track>" + Ev(0, 4000, false) + "</Track><Track>" + Ev(0, 4000) + "</Track>");
+            Tools(vegas).MakeWall("2", "1", false, 4, false, true, false, "", "", false);
+            // Outside the safe area: cells 1.2 frames large, shifted a tenth of the frame per cell.
+            foreach (int i in new[] { 0, 1 }) {
+                Assert.Equal(new[] { -144f, -48f, 1584f, 528f }, Box(Key(Event(vegas, 0, i), 0)));
+                Assert.Equal("Reset to None", Event(vegas, 0, i).Effects.Cast<Effect>().Single().Preset);
+            }
+            // The empty third track used cell (1,0); the grid was full for the last track.
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(Event(vegas, 3, 0), 0)));
+            Assert.Empty(Event(vegas, 3, 0).Effects.Cast<Effect>());
+        }
+
+        [Fact]
+        public void RoundEdgePipSkipsClipsOnItsOwnTracksAndNegativeBorder()
+        {
+            Vegas vegas = Open("<Track Name='Main'>" + Ev(0, 4000) + "</Track><Track Name='BG'>" + Ev(0, 4000) + "</Track>");
+            Harness.Answer(() => Tools(vegas).RP("50", "50", "-1", "0", "0", false, true));
+            Assert.Equal(new[] { "You cannot apply this effect to a clip on the 'Background' or 'Border' track. Please move this clip to a higher track." }, Harness.Messages);
+            Assert.Equal(new[] { "Main", "BG", "Border" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
+            Assert.Empty(vegas.Project.Tracks[2].Events.Cast<TrackEvent>());
+            Assert.Equal(1440, Width(Key(Event(vegas, 0, 0), 1)), 2);
+            // The BG track holds its own clip, untouched, and the blurred copy of the Main clip.
+            Assert.Equal(2, vegas.Project.Tracks[1].Events.Count);
+            Assert.Equal("Meduim Blur", vegas.Project.Tracks[1].Events.Cast<VideoEvent>().SelectMany(e => e.Effects.Cast<Effect>()).Single().Preset);
+        }
+
+        [Fact]
+        public void PipInSelectionAreaRampsInAndOutAndNeedsTwiceTheTransitionTime()
+        {
+            Vegas vegas = Open("<Track>" + Ev(1000, 8000) + "</Track>");
+            vegas.SelectionStart = new Timecode(2000.0);
+            vegas.SelectionLength = new Timecode(1500.0);
+            Harness.Answer(() => Tools(vegas).DoPIP("25", 8, 1, true, "00:00:01:00"));
+            Assert.Equal(new[] { "The current selection area is too small" }, Harness.Messages);
+            Assert.Single(Event(vegas, 0, 0).VideoMotion.Keyframes);
+
+            vegas.SelectionLength = new Timecode(4000.0);
+            Tools(vegas).DoPIP("25", 8, 1, true, "00:00:01:00");
+            VideoEvent ev = Event(vegas, 0, 0);
+            Assert.Equal(new[] { 0, 1000, 2000, 4000, 5000.0 }, ev.VideoMotion.Keyframes.Cast<VideoMotionKeyframe>().Select(k => k.Position.ToMilliseconds()));
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(ev, 1)));
+            Assert.Equal(new[] { -2160f, -1440f, 720f, 480f }, Box(Key(ev, 2)));
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(ev, 4)));
+            Assert.Empty(ev.Effects.Cast<Effect>());
+        }
+
+        [Theory]
+        [InlineData(1, 9000, 8000, 7000, 60, -172.8, 40)]
+        [InlineData(2, 10000, 10000, 10000, 23, -864, 23)]
+        public void MultiPipMixedSizesRunToTheEndAndSlidingMovesAtTheEnd(int style, double left, double centre, double right, double rightSize, double rightMove, double centreSize)
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");
+            Tools(vegas).MultiPIP(style);
+            Assert.Equal(new[] { left, centre, right }, new[] { Event(vegas, 1, 0), Event(vegas, 0, 0), Event(vegas, 2, 0) }.Select(e => e.Length.ToMilliseconds()));
+            VideoMotionKeyframes rk = Event(vegas, 2, 0).VideoMotion.Keyframes;
+            VideoMotionKeyframe moved = rk[rk.Count - 1];
+            Assert.Equal(style == 2 ? 10000 : 0, moved.Position.ToMilliseconds());
+            Assert.Equal(360 - 720 / (rightSize / 100) / 2 + rightMove, moved.TopLeft.X, 2);
+            Assert.Equal(720 / (centreSize / 100), Width(Key(Event(vegas, 0, 0), 0)), 2);
+        }
+
+        [Theory]
+        [InlineData(0, 1, 1)]
+        [InlineData(1, 0, 1)]
+        [InlineData(2, -1, 1)]
+        [InlineData(3, 1, 0)]
+        [InlineData(4, 0, 0)]
+        [InlineData(5, -1, 0)]
+        [InlineData(6, 1, -1)]
+        [InlineData(7, 0, -1)]
+        [InlineData(8, -1, -1)]
+        [InlineData(9, 0, 0)]
+        public void MoveKeyframePlacesTheInsetLikeAKeypad(int pos, int x, int y)
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 1000) + "</Track>");
+            VideoMotionKeyframe k = Key(Event(vegas, 0, 0), 0);
+            new Common(vegas).MoveKeyframe(k, pos, 50);
+            // At 50 percent the offset is half the frame each way.
+            Assert.Equal(new[] { 360f * x, 240f * y }, new[] { k.TopLeft.X, k.TopLeft.Y });
         }
     }
 }

@@ -83,5 +83,64 @@ namespace Excalibur.Tests
             RunPanel(vegas, "VelocityForm", c => ((System.Windows.Forms.Button)c("btnDeSquiggle")).PerformClick());
             Assert.Equal(new[] { 0, 10000, 1, 2000.0 }, StartLengthRate(Event(vegas, 0, 0)));
         }
+
+        static Velocity.Velocity Tools(Vegas vegas) { return new Velocity.Velocity(vegas); }
+
+        static double[][] Points(TrackEvent e)
+        {
+            return ((VideoEvent)e).Envelopes.FindByType(EnvelopeType.Velocity).Points.Cast<EnvelopePoint>()
+                .Select(p => new[] { p.X.ToMilliseconds(), Math.Round(p.Y, 6) }).ToArray();
+        }
+
+        [Theory]
+        [InlineData("00:00:01:00", 5000, null)]
+        [InlineData("-00:00:01:00", 3000, null)]
+        [InlineData("-00:00:04:00", 4000, "This value will result in an event length of 0 frames or less for the event at 00:00:02:00 and cannot be applied")]
+        public void DurationAddedToTheLengthRefusesZeroOrLess(string change, double length, string message)
+        {
+            Vegas vegas = Open("<Track>" + Ev(2000, 4000) + "</Track>");
+            Harness.Answer(() => Tools(vegas).Duration(change, true));
+            Assert.Equal(length, Event(vegas, 0, 0).Length.ToMilliseconds());
+            Assert.Equal(message == null ? new string[0] : new[] { message }, Harness.Messages);
+        }
+
+        [Theory]
+        [InlineData(false, "200", 2.0, 5000)]
+        [InlineData(false, "-200", -2.0, 5000)]
+        [InlineData(false, "5", 0.05, 10000)]
+        [InlineData(true, "200", 0.0, 10000)]
+        public void VelocityWizardSpeedSetsTheFirstPointAndLengthUnlessFrozenOrSlow(bool freeze, string speed, double y, double length)
+        {
+            Vegas vegas = Open("<Track>" + Ev(1000, 10000).Replace("</Event>", "<Envelope Type='Velocity'><Point X='0' Y='0.5'/><Point X='4000' Y='1'/></Envelope></Event>") + "</Track>");
+            Tools(vegas).VelWiz(freeze, false, speed, false);
+            Assert.Equal(new[] { new[] { 0, y }, new[] { 4000, 1.0 } }, Points(Event(vegas, 0, 0)));
+            Assert.Equal(length, Event(vegas, 0, 0).Length.ToMilliseconds());
+        }
+
+        [Fact]
+        public void VelocityWizardAtCursorStepsToTheNewSpeedAndRestoresTheRuler()
+        {
+            Vegas vegas = Open("<Track>" + Ev(1000, 10000) + Ev(11000, 4000, false) + "</Track>");
+            vegas.Project.Ruler.StartTime = new Timecode(500.0);
+            vegas.Cursor = new Timecode(3000.0);
+            Tools(vegas).VelWiz(false, false, "50", true);
+            Assert.Equal(new[] { new[] { 0, 1.0 }, new[] { 1999, 1.0 }, new[] { 2000, 0.5 } }, Points(Event(vegas, 0, 0)));
+            Assert.Equal(10000, Event(vegas, 0, 0).Length.ToMilliseconds());
+            Assert.Empty(((VideoEvent)Event(vegas, 0, 1)).Envelopes.Cast<Envelope>());
+            Assert.Equal(500, vegas.Project.Ruler.StartTime.ToMilliseconds());
+        }
+
+        [Theory]
+        [InlineData("50", 0.5, 10000 + 2000 / 0.75 - 2000)]
+        [InlineData("500", 3.0, 10000 + 2000 / 2.0 - 2000)]
+        [InlineData("0", 0.01, 10000 + 2000 / 0.505 - 2000)]
+        public void VelocityWizardFromAMarkerRampsToItsClampedLabelAndStretchesTheEvent(string label, double y, double length)
+        {
+            Vegas vegas = Open("<Track>" + Ev(1000, 10000) + "</Track><Marker Position='3000' Label='" + label + "'/>");
+            Tools(vegas).VelWiz(false, true, "", false);
+            Assert.Equal(new[] { new[] { 0, 1.0 }, new[] { 2000, y } }, Points(Event(vegas, 0, 0)));
+            Assert.Equal(length, Event(vegas, 0, 0).Length.ToMilliseconds(), 3);
+            Assert.Equal(3000, ((Marker)vegas.Project.Markers[0]).Position.ToMilliseconds());
+        }
     }
 }
