@@ -55,6 +55,56 @@ namespace Sony.Vegas
             return neg ? -n : n;
         }
 
+        /// <summary>
+        /// The text in a ruler format: Timecode "hh:mm:ss:ff", TimecodeWithFrames "hh:mm:ss.ff",
+        /// Frames "n", Seconds "s.sss", SecondsWithFrames "s:ff", TimeAndTicks "hh:mm:ss.ttttttt" (100 ns ticks).
+        /// </summary>
+        public string ToString(RulerFormat format)
+        {
+            CultureInfo c = CultureInfo.InvariantCulture;
+            long secs = Math.Abs(FrameCount) / NominalRate, ff = Math.Abs(FrameCount) % NominalRate;
+            switch (format)
+            {
+                case RulerFormat.TimecodeWithFrames: { string t = ToString(); return t.Substring(0, t.Length - 3) + "." + t.Substring(t.Length - 2); }
+                case RulerFormat.Frames: return FrameCount.ToString(c);
+                case RulerFormat.Seconds: return (nanos / 1e7).ToString("0.000", c);
+                case RulerFormat.SecondsWithFrames: return string.Format(c, "{0}{1}:{2:00}", nanos < 0 ? "-" : "", secs, ff);
+                case RulerFormat.TimeAndTicks:
+                    long n = Math.Abs(nanos), s = n / 10000000;
+                    return string.Format(c, "{0}{1:00}:{2:00}:{3:00}.{4:0000000}", nanos < 0 ? "-" : "", s / 3600, s / 60 % 60, s % 60, n % 10000000);
+                default: return ToString();
+            }
+        }
+
+        /// <summary>Reads text written in a ruler format (see ToString(RulerFormat)).</summary>
+        public static Timecode FromString(string text, RulerFormat format)
+        {
+            CultureInfo c = CultureInfo.InvariantCulture;
+            string t = text.Trim();
+            switch (format)
+            {
+                case RulerFormat.TimecodeWithFrames: { int dot = t.LastIndexOf('.'); return new Timecode(dot < 0 ? t : t.Substring(0, dot) + ":" + t.Substring(dot + 1)); }
+                case RulerFormat.Frames: return FromFrames(long.Parse(t, NumberStyles.AllowLeadingSign, c));
+                case RulerFormat.Seconds: return FromNanos((long)Math.Round(double.Parse(t, NumberStyles.Float, c) * 1e7));
+                case RulerFormat.SecondsWithFrames:
+                    {
+                        string[] p = t.Split(':');
+                        if (p.Length != 2) throw new FormatException("Invalid seconds and frames: " + text);
+                        return FromFrames(long.Parse(p[0], NumberStyles.None, c) * NominalRate + long.Parse(p[1], NumberStyles.None, c));
+                    }
+                case RulerFormat.TimeAndTicks:
+                    {
+                        int dot = t.LastIndexOf('.');
+                        long ticks = dot < 0 ? 0 : long.Parse(t.Substring(dot + 1).PadRight(7, '0').Substring(0, 7), NumberStyles.None, c);
+                        string[] p = (dot < 0 ? t : t.Substring(0, dot)).Split(':');
+                        long secs = 0;
+                        foreach (string part in p) secs = secs * 60 + long.Parse(part, NumberStyles.None, c);
+                        return FromNanos(secs * 10000000 + ticks);
+                    }
+                default: return new Timecode(t);
+            }
+        }
+
         public override string ToString()
         {
             long frames = Math.Abs(FrameCount);

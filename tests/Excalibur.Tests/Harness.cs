@@ -40,13 +40,22 @@ namespace Excalibur.Tests
             trialStarted = false;
         }
 
+        public static string TrialRecordText()
+        {
+            using (RegistryKey key = TrialRecord()) return (string)key.GetValue("Excalibur5", "");
+        }
+
         public static void StartTrial()
         {
             if (trialStarted) return;
-            ClearTrial();
             bool ok = false;
-            Answer(() => ok = new Common(new Vegas()).creg());
-            Assert.True(ok);
+            // dk draws the digit at position 8 at random, and creg reads a 4 there as an expired
+            // trial on the next run: such a record is drawn again.
+            do {
+                ClearTrial();
+                Answer(() => ok = new Common(new Vegas()).creg());
+                Assert.True(ok);
+            } while (TrialRecordText()[8] == '4');
             trialStarted = true;
         }
 

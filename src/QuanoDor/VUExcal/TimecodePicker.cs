@@ -1,13 +1,15 @@
 using System;
+using System.ComponentModel;
 using System.Windows.Forms;
 using Sony.Vegas;
 using QuanoDor.Controls;
 
 namespace QuanoDor.VUExcal {
 	/// <summary>
-	/// A combo box holding a Timecode: its items are the display formats (the owner turns typed
-	/// text into a Timecode), its text shows the value, and dragging the ScrubLabel sideways
-	/// changes the value by one frame per pixel.
+	/// A combo box holding a Timecode: its items are the display formats, its text shows the value,
+	/// and dragging the ScrubLabel sideways changes the value by one frame per pixel. Text typed
+	/// while a RulerFormat item is chosen is read here when the box is left; for other items the
+	/// owner reads it (Validating).
 	/// </summary>
 	public class TimecodePicker : ComboBox {
 		private Timecode timecode;
@@ -15,6 +17,8 @@ namespace QuanoDor.VUExcal {
 		private PopupBoxBorderStyle borderStyle = PopupBoxBorderStyle.Etched;
 		private int scrubX;
 		private long scrubFrames;
+		private int format = -1;
+		private bool restoring;
 
 		/// <summary>
 		/// Raised when Timecode is set while a display format is selected (before that there is
@@ -58,12 +62,35 @@ namespace QuanoDor.VUExcal {
 		}
 
 		protected override void OnSelectedIndexChanged(EventArgs e) {
+			if (restoring) return;
+			format = SelectedIndex;
 			ShowTimecode();
 			base.OnSelectedIndexChanged(e);
 		}
 
+		protected override void OnValidating(CancelEventArgs e) {
+			// Typing in the box clears the list's selection: the chosen format is put back, keeping the text.
+			if (SelectedIndex < 0 && format >= 0 && format < Items.Count) {
+				string typed = Text;
+				restoring = true;
+				SelectedIndex = format;
+				restoring = false;
+				Text = typed;
+			}
+			if (SelectedItem is RulerFormat) {
+				try {
+					Timecode = Timecode.FromString(Text, (RulerFormat)SelectedItem);
+				} catch (FormatException) {
+					ShowTimecode();
+				} catch (OverflowException) {
+					ShowTimecode();
+				}
+			}
+			base.OnValidating(e);
+		}
+
 		private void ShowTimecode() {
-			if (timecode != null) Text = timecode.ToString();
+			if (timecode != null) Text = SelectedItem is RulerFormat ? timecode.ToString((RulerFormat)SelectedItem) : timecode.ToString();
 		}
 
 		private void ScrubStart(object sender, MouseEventArgs e) {
