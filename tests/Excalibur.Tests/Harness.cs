@@ -53,7 +53,8 @@ namespace Excalibur.Tests
             // trial on the next run: such a record is drawn again.
             do {
                 ClearTrial();
-                Answer(() => ok = new Common(new Vegas()).creg());
+                // creg reads nothing of Vegas; a new Vegas would reset the open project's frame rate.
+                Answer(() => ok = new Common(null).creg());
                 Assert.True(ok);
             } while (TrialRecordText()[8] == '4');
             trialStarted = true;

@@ -42,7 +42,7 @@ namespace Excalibur.Tests
             using (RegistryKey key = Harness.TrialRecord()) Assert.Equal("1", key.GetValue("ic"));
             string rk = Harness.TrialRecordText();
             Assert.Equal(28, rk.Length);
-            Assert.False(new Common(vegas).Full(rk));
+            Assert.False(new Common(null).Full(rk));
         }
 
         [Theory]

@@ -77,8 +77,9 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
           Tracer.WriteLine("After split StartingEvent Start=" + trackEventToAdjust.Start + " Length=" + trackEventToAdjust.Length);          
           TrackEvent nextEvent = eventSlice.Split(oneFrame);
           Tracer.WriteLine("After split eventSlice Start=" + eventSlice.Start + " Length=" + eventSlice.Length);
-          // Moves the kept frame back to where the discarded part started, which closes the gap.
-          eventSlice.AdjustStartLength(trackEventToAdjust.Start, eventSlice.Length, true);
+          // Moves the kept frame back to where the discarded part started, which closes the gap; its
+          // take offset stays, so it keeps showing the frame it was cut at.
+          eventSlice.AdjustStartLength(trackEventToAdjust.Start, eventSlice.Length, false);
           Tracer.WriteLine("After Adjust eventSlice Start=" + eventSlice.Start + " Length=" + eventSlice.Length);
           track.Events.Remove(trackEventToAdjust);
           if (nextEvent == null)
@@ -87,7 +88,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
             break;
           }
           Tracer.WriteLine("nextEvent Start=" + nextEvent.Start + " Length=" + nextEvent.Length);
-          nextEvent.AdjustStartLength(eventSlice.Start + eventSlice.Length, nextEvent.Length, true);
+          nextEvent.AdjustStartLength(eventSlice.Start + eventSlice.Length, nextEvent.Length, false);
           Tracer.WriteLine("After Adjust nextEvent Start=" + nextEvent.Start + " Length=" + nextEvent.Length);
           trackEventToAdjust = nextEvent;
         }

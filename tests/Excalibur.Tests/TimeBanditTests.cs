@@ -1,0 +1,129 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using QuanoDor.VeggieToolkit.TimeBandit;
+using QuanoDor.VUExcal;
+using Sony.Vegas;
+using Xunit;
+
+namespace Excalibur.Tests
+{
+    public class TimeBanditTests
+    {
+        // 30 fps: 2 s = 60 frames. v1 is selected; the region holds v2 only.
+        const string Project = "<Project><Video FrameRate='30'/>"
+            + "<Track Name='V'><Event Start='0' Length='2000' Selected='true'><Take Media='a.png' Name='v1'/></Event>"
+            + "<Event Start='2000' Length='2000' ><Take Media='a.png' Name='v2'/></Event></Track>"
+            + "<Track Type='Audio'><Event Start='0' Length='4000' ><Take Media='a.wav' Name='a1'/></Event></Track>"
+            + "<Region Position='2000' Length='2000' Label='r'/></Project>";
+
+        static Control Find(Control f, string name) { return f.Controls.Find(name, true)[0]; }
+
+        /// <summary>Runs TimeBandit.js: picks the starting selection, options, mode and unit, types the
+        /// new length as a user does (the box's own text), leaves the box and presses Ok.</summary>
+        static Vegas RunTimeBandit(int selection, int mode, bool videoOnly, bool selectedOnly, bool quantize, int unit, string text)
+        {
+            Vegas vegas = Harness.Open(Project);
+            bool pressed = false;
+            Harness.Run(vegas, "Ind/TimeBandit/TimeBandit.js", f => {
+                var starting = f.Controls.Find("startingTimeCombobox", true).FirstOrDefault() as ComboBox;
+                if (starting == null || pressed || starting.Items.Count == 0) return !pressed && starting != null;
+                starting.SelectedIndex = selection;
+                ((CheckBox)Find(f, "videoOnlyCheckbox")).Checked = videoOnly;
+                ((CheckBox)Find(f, "selectedEventsOnlyCheckbox")).Checked = selectedOnly;
+                ((CheckBox)Find(f, "quantizeToFramesCheckbox")).Checked = quantize;
+                ((ComboBox)Find(f, "adjustmentModeCombobox")).SelectedIndex = mode;
+                var picker = (ComboBox)Find(f, "timecodePickerEndTime");
+                picker.SelectedIndex = unit;
+                var box = (Control)typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
+                ((ContainerControl)f).ActiveControl = picker;
+                // A key typed in the box (Mono clears the list's selection on it), then the text.
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyPressEventArgs(text[0]) });
+                box.Text = text;
+                var ok = (Button)Find(f, "actionButton");
+                ((ContainerControl)f).ActiveControl = ok;
+                ok.PerformClick();
+                pressed = true;
+                return true;
+            });
+            Assert.True(pressed);
+            return vegas;
+        }
+
+        static TrackEvent Event(Vegas vegas, string name)
+        {
+            return vegas.Project.Tracks.Cast<Track>().SelectMany(t => t.Events.Cast<TrackEvent>()).First(e => e.ActiveTake.Name == name);
+        }
+
+        static double Velocity(TrackEvent e)
+        {
+            Envelope v = ((VideoEvent)e).Envelopes.FindByType(EnvelopeType.Velocity);
+            return v == null ? 1 : v.Points.Cast<EnvelopePoint>().Max(p => p.Y);
+        }
+
+        [Theory]
+        [InlineData(0, "00:00:02:00")]          // Project Ruler
+        [InlineData(1, "00:00:02:00")]          // RulerFormat.Timecode
+        [InlineData(2, "00:00:02.00")]          // TimecodeWithFrames
+        [InlineData(3, "2000")]                 // Milliseconds
+        [InlineData(4, "50")]                   // Percent
+        [InlineData(5, "2")]                    // Rate
+        [InlineData(6, "60")]                   // Frames
+        [InlineData(7, "2.000")]                // Seconds
+        [InlineData(8, "2:00")]                 // SecondsWithFrames
+        [InlineData(9, "00:00:02.0000000")]     // TimeAndTicks
+        public void NewLengthTypedInEachUnitHalvesTheProject(int unit, string text)
+        {
+            Vegas vegas = RunTimeBandit(0, 2, true, false, true, unit, text);
+            foreach (var v in new[] { Tuple.Create("v1", 0L), Tuple.Create("v2", 30L) }) {
+                TrackEvent e = Event(vegas, v.Item1);
+                Assert.Equal(v.Item2, e.Start.FrameCount);
+                Assert.Equal(30, e.Length.FrameCount);
+                Assert.Equal(2, e.PlaybackRate);
+            }
+            Assert.Equal(4000, Event(vegas, "a1").Length.ToMilliseconds()); // video only
+        }
+
+        [Fact]
+        public void ModesAndOptionsRetimeTheChosenEvents()
+        {
+            // Playback rate preferred, audio too: everything at rate 2 in half the time.
+            Vegas vegas = RunTimeBandit(0, 0, false, false, true, 3, "2000");
+            Assert.Equal(new[] { 0L, 30, 30, 30, 0, 60 }, new[] { "v1", "v2", "a1" }.SelectMany(n => new[] { Event(vegas, n).Start.FrameCount, Event(vegas, n).Length.FrameCount }));
+            Assert.All(new[] { "v1", "v2", "a1" }, n => Assert.Equal(2, Event(vegas, n).PlaybackRate));
+
+            // Velocity only: the velocity envelope doubles instead of the playback rate.
+            vegas = RunTimeBandit(0, 3, true, false, true, 3, "2000");
+            Assert.Equal(30, Event(vegas, "v2").Start.FrameCount);
+            Assert.Equal(30, Event(vegas, "v2").Length.FrameCount);
+            Assert.Equal(1, Event(vegas, "v2").PlaybackRate);
+            Assert.Equal(2, Velocity(Event(vegas, "v2")));
+
+            // Velocity preferred at rate 4: velocity up to its cap of 3, the rest (4/3) by playback rate.
+            vegas = RunTimeBandit(0, 1, true, false, true, 5, "4");
+            TrackEvent v2 = Event(vegas, "v2");
+            Assert.Equal(new[] { 15L, 15 }, new[] { v2.Start.FrameCount, v2.Length.FrameCount });
+            Assert.Equal(3, Velocity(v2), 6);
+            Assert.Equal(4 / 3.0, v2.PlaybackRate, 6);
+
+            // Slicing a region at rate 2: v2 becomes 30 one-frame events, every second frame of it.
+            vegas = RunTimeBandit(1, 4, true, false, true, 6, "30");
+            var slices = ((Track)vegas.Project.Tracks[0]).Events.Cast<TrackEvent>().Skip(1).ToList();
+            Assert.Equal(30, slices.Count);
+            Assert.All(slices, s => Assert.Equal(1, s.Length.FrameCount));
+            Assert.Equal(Enumerable.Range(60, 30), slices.Select(s => (int)s.Start.FrameCount));
+            Assert.Equal(Enumerable.Range(0, 30).Select(i => 2 * i + 1), slices.Select(s => (int)s.ActiveTake.Offset.FrameCount));
+
+            // Selected only, not quantized: 4 s to 3.01 s moves v1 alone, to 2000 / (4000 / 3010) ms exactly.
+            vegas = RunTimeBandit(0, 2, true, true, false, 7, "3.01");
+            Assert.Equal(1505, Event(vegas, "v1").Length.ToMilliseconds(), 3);
+            Assert.Equal(4000 / 3010.0, Event(vegas, "v1").PlaybackRate, 6);
+            Assert.Equal(1, Event(vegas, "v2").PlaybackRate);
+            // Quantized, the same length snaps to whole frames (45 = 1500 ms).
+            vegas = RunTimeBandit(0, 2, true, true, true, 7, "3.01");
+            Assert.Equal(45, Event(vegas, "v1").Length.FrameCount);
+            Assert.Equal(1500, Event(vegas, "v1").Length.ToMilliseconds(), 3);
+        }
+    }
+}
