@@ -21,11 +21,30 @@ namespace Excalibur.Tests
             return f == null ? null : (ToolTip)f.GetValue(panel);
         }
 
+        static readonly string Settings = Path.Combine(Harness.Folder, "Excalibur.js.settings.xml");
+
+        /// <summary>Back to the defaults: no settings file, and no store read from one.</summary>
+        static void ResetSettings()
+        {
+            File.Delete(Settings);
+            var stores = (System.Collections.IDictionary)typeof(SettingsManager).GetField("managers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            lock (stores) stores.Clear();
+        }
+
         [Fact]
         public void WindowShowsEveryPanelAndKeepsItsSettingsPlaceAndTab()
         {
-            string settings = Path.Combine(Harness.Folder, "Excalibur.js.settings.xml");
-            File.Delete(settings);
+            try {
+                ResetSettings();
+                WindowRuns();
+            } finally {
+                ResetSettings();
+            }
+        }
+
+        static void WindowRuns()
+        {
+            string settings = Settings;
             var tabs = new List<string>();
             var tooltips = new List<bool[]>();
             Harness.Run(Harness.Open("<Project/>"), "Excalibur.dll", f => {
@@ -61,6 +80,7 @@ namespace Excalibur.Tests
                 active = ((TabControl)Find(f, "tabPanels")).SelectedTab.Text;
                 showTips = ((CheckBox)Find(f, "chkShowTooltips")).Checked;
                 rate = ((NumericUpDown)Find(f, "numPBpbRate")).Value;
+                ((NumericUpDown)Find(f, "numPBpbRate")).Value = 3; // Save defaults is off now
                 f.Close();
                 return true;
             });
@@ -68,6 +88,7 @@ namespace Excalibur.Tests
             Assert.Equal("Velocity", active);
             Assert.False(showTips);
             Assert.Equal(2.5m, rate);
+            Assert.Contains("<Value Name=\"numPBpbRate\">2.50</Value>", File.ReadAllText(settings));
         }
 
         // Each tool has something to do here: loops off, an effect, a moved and smoothed keyframe, selected tracks.

@@ -125,5 +125,78 @@ namespace Excalibur.Tests
             Assert.Equal(45, Event(vegas, "v1").Length.FrameCount);
             Assert.Equal(1500, Event(vegas, "v1").Length.ToMilliseconds(), 3);
         }
+    
+        // One 4 s video event and one 4 s audio event, 30 fps; the selection is the project.
+        const string Pair = "<Project><Video FrameRate='30'/><Track><Event Start='0' Length='4000'><Take Media='a.png' Name='v'/></Event></Track>"
+            + "<Track Type='Audio'><Event Start='0' Length='4000'><Take Media='a.wav' Name='a'/></Event></Track></Project>";
+
+        [Theory]
+        [InlineData(AdjustmentMode.PlaybackRateFirst, 4000, true, (int)AdjustStatus.NoAdjustmentMade, 1, 1, 1)] // same length
+        [InlineData(AdjustmentMode.PlaybackRateOnly, 500, true, (int)AdjustStatus.EventsNotAdjusted, 4, 1, 1)]  // rate 8, capped at 4
+        [InlineData(AdjustmentMode.VelocityOnly, 1000, true, (int)AdjustStatus.EventsNotAdjusted, 1, 3, 1)]     // rate 4, velocity capped at 3
+        [InlineData(AdjustmentMode.Slicing, 3000, true, (int)AdjustStatus.Ok, 1, 4 / 3.0, 1)]                  // under 2: velocity instead
+        [InlineData(AdjustmentMode.PlaybackRateFirst, 250, true, (int)AdjustStatus.Ok, 1, 1, 8)]                // over 12: sliced into 8 frames
+        [InlineData(AdjustmentMode.VelocityFirst, 800, true, (int)AdjustStatus.Ok, 5 / 3.0, 3, 1)]              // velocity 3, then rate 5/3
+        [InlineData(AdjustmentMode.PlaybackRateFirst, 500, false, (int)AdjustStatus.EventsNotAdjusted, 4, 2, 1)] // rate 4, velocity 2; audio capped
+        public void EventAdjusterUsesEachModesAdjustersInTurn(AdjustmentMode mode, double newMs, bool videoOnly, int status, double rate, double velocity, int events)
+        {
+            Vegas vegas = Harness.Open(Pair);
+            new VegasInfo(vegas, "TimeBandit.js");
+            EventAdjuster.QuantizeToFrames = true;
+            var adjuster = new EventAdjuster(vegas) { SelectionStart = new Timecode(0), SelectionLength = new Timecode(4000) };
+            AdjustmentStatus result = adjuster.AdjustEvents(new Timecode(newMs), mode, false, videoOnly);
+            Assert.Equal((AdjustStatus)status, result.Status);
+            var video = ((Track)vegas.Project.Tracks[0]).Events.Cast<TrackEvent>().ToList();
+            Assert.Equal(events, video.Count);
+            Assert.Equal(rate, video[0].PlaybackRate, 6);
+            Assert.Equal(velocity, Velocity(video[0]), 6);
+            Assert.Equal(status == (int)AdjustStatus.NoAdjustmentMade ? 0 : 1 + (videoOnly ? 0 : 1), result.AdjustedEvents);
+            Assert.Equal(videoOnly ? 4000 : 1000, ((TrackEvent)((Track)vegas.Project.Tracks[1]).Events[0]).Length.ToMilliseconds());
+        }
+
+        [Fact]
+        public void StatusIsNoAdjustmentBeforeAnyEventThenNotAdjustedWhileAnyIsMaxed()
+        {
+            Vegas vegas = Harness.Open(Pair);
+            var status = new AdjustmentStatus();
+            status.AddMaxedEvent((TrackEvent)((Track)vegas.Project.Tracks[0]).Events[0]);
+            Assert.Equal(AdjustStatus.NoAdjustmentMade, status.Status);
+            status.AdjustedEvent();
+            Assert.Equal(AdjustStatus.EventsNotAdjusted, status.Status);
+            Assert.Equal(new[] { "v" }, status.MaxedEvents);
+            var clean = new AdjustmentStatus();
+            clean.AdjustedEvent();
+            Assert.Equal(AdjustStatus.Ok, clean.Status);
+        }
+
+        [Theory]
+        [InlineData((int)AdjustmentDisplayType.ProjectRuler, "00:00:01:00", 1000)]
+        [InlineData((int)AdjustmentDisplayType.Seconds, "1.5", 1500)]
+        [InlineData((int)AdjustmentDisplayType.Milliseconds, "250", 250)]
+        [InlineData((int)AdjustmentDisplayType.Frames, "45", 1500)]
+        [InlineData((int)AdjustmentDisplayType.Percent, "25", 1000)]     // of the 4 s selection
+        [InlineData((int)AdjustmentDisplayType.Rate, "0.5", 8000)]       // the selection divided by the rate
+        public void AdjustmentTypeReadsAndWritesItsUnit(int unit, string text, double ms)
+        {
+            Harness.Open(Pair);
+            EventAdjuster.QuantizeToFrames = true;
+            var type = new AdjustmentType("unit", (AdjustmentDisplayType)unit);
+            Timecode length = type.ToTimecode(text, new Timecode(4000));
+            Assert.Equal(ms, length.ToMilliseconds(), 3);
+            Assert.Equal(text, type.FromTimecode(new Timecode(4000), length));
+            Assert.Throws<FormatException>(() => type.ToTimecode("x", new Timecode(4000)));
+        }
+
+        [Fact]
+        public void RatesStopAtOneHundredthAndQuantizeFollowsTheSetting()
+        {
+            Harness.Open(Pair);
+            Assert.Equal(0.01, EventAdjuster.CalculateRate(new Timecode(10), new Timecode(4000)));
+            Assert.Equal(4000, EventAdjuster.ApplyRate(new Timecode(40), 0.001).ToMilliseconds(), 3);
+            EventAdjuster.QuantizeToFrames = false;
+            Assert.Equal(1010, EventAdjuster.ApplyRate(new Timecode(2020), 2).ToMilliseconds(), 3);
+            EventAdjuster.QuantizeToFrames = true;
+            Assert.Equal(1000, EventAdjuster.ApplyRate(new Timecode(2020), 2).ToMilliseconds(), 3);
+        }
     }
 }
