@@ -40,13 +40,23 @@ namespace Excalibur.Tests
             trialStarted = false;
         }
 
+        public static string TrialRecordText()
+        {
+            using (RegistryKey key = TrialRecord()) return (string)key.GetValue("Excalibur5", "");
+        }
+
         public static void StartTrial()
         {
             if (trialStarted) return;
-            ClearTrial();
             bool ok = false;
-            Answer(() => ok = new Common(new Vegas()).creg());
-            Assert.True(ok);
+            // dk draws the digit at position 8 at random, and creg reads a 4 there as an expired
+            // trial on the next run: such a record is drawn again.
+            do {
+                ClearTrial();
+                // creg reads nothing of Vegas; a new Vegas would reset the open project's frame rate.
+                Answer(() => ok = new Common(null).creg());
+                Assert.True(ok);
+            } while (TrialRecordText()[8] == '4');
             trialStarted = true;
         }
 
