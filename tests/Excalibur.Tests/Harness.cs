@@ -92,8 +92,6 @@ namespace Excalibur.Tests
         /// <summary>A project opened from the stand-in project file text (media paths relative to a temp folder).</summary>
         public static Vegas Open(string projectXml)
         {
-            // creg's first run makes a Vegas of its own, which would reset this project's frame rate.
-            StartTrial();
             string dir = TempDir();
             string file = Path.Combine(dir, "project.xml");
             File.WriteAllText(file, projectXml);

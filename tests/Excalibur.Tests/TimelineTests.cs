@@ -18,7 +18,6 @@ namespace Excalibur.Tests
         /// <summary>A project whose events play a.png, a real 720x480 still beside the project file.</summary>
         static Vegas Open(string attrs, string body, string fps = Fps)
         {
-            Harness.StartTrial();    // its own new Vegas would reset the frame rate
             string dir = Harness.TempDir();
             using (var bmp = new System.Drawing.Bitmap(720, 480)) bmp.Save(Path.Combine(dir, "a.png"));
             File.WriteAllText(Path.Combine(dir, "b.avi"), "Sony.Vegas stand-in render\nLength=200000000\nVideo=720x480\nAudio=1\n");
