@@ -100,7 +100,7 @@ namespace Sony.Vegas
             MediaPool = new MediaPool();
             Preview = new PreviewVideoProperties();
             Ruler = new RulerProperties();
-            FilePath = "";
+            FilePath = null; // unsaved: the host gives no path
         }
 
         public string FilePath { get; set; }
