@@ -49,18 +49,18 @@ namespace Excalibur.Properties
                             }
                             if (SetAlpha)
                             {
-                                // AlphaType maps 1 None, 2 Straight, 3 Premultiplied; any other
-                                // value, including 0, leaves Undefined.
+                                // AlphaType is the list index: 0 None, 1 Straight, 2 Premultiplied;
+                                // any other value leaves Undefined.
                                 Sony.Vegas.VideoAlphaType al = Sony.Vegas.VideoAlphaType.Undefined;
-                                if (AlphaType == 1)
+                                if (AlphaType == 0)
                                 {
                                     al = Sony.Vegas.VideoAlphaType.None;
                                 }
-                                if (AlphaType == 2)
+                                if (AlphaType == 1)
                                 {
                                     al = Sony.Vegas.VideoAlphaType.Straight;
                                 }
-                                if (AlphaType == 3)
+                                if (AlphaType == 2)
                                 {
                                     al = Sony.Vegas.VideoAlphaType.Premultiplied;
                                 }
@@ -87,10 +87,10 @@ namespace Excalibur.Properties
                             }
                             if (SetFO)
                             {
-                                // FOType maps 1 lower first, 2 progressive, 3 unspecified; any
-                                // other value gives upper field first.
+                                // FOType is the list index: 0 lower first, 2 progressive, 3
+                                // unspecified; any other value gives upper field first.
                                 Sony.Vegas.VideoFieldOrder vfo = Sony.Vegas.VideoFieldOrder.UpperFieldFirst;
-                                if (FOType == 1)
+                                if (FOType == 0)
                                 {
                                     vfo = Sony.Vegas.VideoFieldOrder.LowerFieldFirst;
                                 }

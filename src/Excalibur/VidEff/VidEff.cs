@@ -84,6 +84,17 @@ namespace Excalibur.VidEff
                                }
                             else
                             {
+                            ShiftOffset = new Timecode(svShift);
+                            //---Shift----
+                            tk = v.ActiveTake;
+                            tcTemp = tk.Offset;
+                            // Raises the original's take offset to at least twice the shift S,
+                            // before the copies take it.
+                            if (tcTemp < ShiftOffset + ShiftOffset)
+                            { 
+                                tcTemp = ShiftOffset + ShiftOffset;
+                                tk.Offset = tcTemp;
+                            }
                             AddM = c.CopyEvent(v, tSVT);
                             // Copies are deselected so they are not taken as selected input when
                             // the loop reaches their tracks.
@@ -95,17 +106,7 @@ namespace Excalibur.VidEff
                             AddM.FadeIn.Gain = svOpacTop / 100;
                             AddT.FadeIn.Gain = svOpacMid / 100;
 
-                            ShiftOffset = new Timecode(svShift);
-                            //---Shift----
-                            tk = v.ActiveTake;
-                            tcTemp = tk.Offset;
-                            // Raises the original's take offset to at least twice the shift S.
-                            if (tcTemp < ShiftOffset + ShiftOffset)
-                            { 
-                                tcTemp = ShiftOffset + ShiftOffset;
-                                tk.Offset = tcTemp;
-                            }
-                            // The svt copy's take offset becomes its copied value minus 2S and the
+                            // The svt copy's take offset becomes the original's minus 2S and the
                             // svm copy's minus S, so at the same timeline point each layer shows
                             // earlier media than the one it came from.
                             tk = AddM.ActiveTake;
