@@ -1,0 +1,112 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Sony.Vegas;
+using Xunit;
+using Region = Sony.Vegas.Region;
+using QLForm = global::Excalibur.QL.QLForm;
+
+namespace Excalibur.Tests
+{
+    public class QuickLabelTests
+    {
+        // A selected video track whose two events become the labelled regions.
+        const string Project = "<Project><Track Selected='true'>" +
+            "<Event Start='0' Length='2000'><Take Media='a.avi' Name='Intro'/></Event>" +
+            "<Event Start='3000' Length='4000'><Take Media='a.avi' Name='The long interview part'/></Event></Track></Project>";
+
+        static Size Measured(string label)
+        {
+            using (var b = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(b)) {
+                SizeF s = g.MeasureString(label, new Font("arial black", 24));
+                return new Size((int)s.Width, (int)s.Height);
+            }
+        }
+
+        [Fact]
+        public void QuickLabelScriptPutsAKeyedLabelImagePerEventRegionOnANewTrackAtTheLogoPosition()
+        {
+            Vegas vegas = Panels.Open(Project, "a.avi");
+            string dir = Harness.TempDir();
+            // the folder and keying saved from the window; regions made from the events (the default)
+            Panels.InWindow<QLForm>(vegas, p => {
+                Panels.Find<TextBox>(p, "txtQLDir").Text = dir;
+                Panels.Find<CheckBox>(p, "chkChromaKey").Checked = true;
+                Panels.Find<CheckBox>(p, "chkAutoRegion").Checked = true;
+                Panels.Find<CheckBox>(p, "chkDoRegions").Checked = true;
+                Panels.Find<TextBox>(p, "txtXPos").Text = "70";
+                Panels.Find<TextBox>(p, "txtYPos").Text = "380";
+            }, saveDefaults: true);
+            Assert.Equal(1, vegas.Project.Tracks.Count);
+            Harness.Run(vegas, "Ind/QL/QuickLabel.js");
+
+            Assert.Equal(new[] { "Intro", "The long interview part" }, vegas.Project.Regions.Cast<Region>().Select(r => r.Label));
+            Track labels = vegas.Project.Tracks[0];
+            Assert.Equal("Quick Labels", labels.Name);
+            Assert.False(vegas.Project.Tracks[1].Events[0].Selected);
+            string[] files = Directory.GetFiles(dir).OrderBy(f => f).ToArray();
+            Assert.Equal(new[] { "0001.png", "0002.png" }, files.Select(f => f.Substring(f.Length - 8)));
+            Assert.All(files, f => Assert.StartsWith("QL" + DateTime.Now.Year, Path.GetFileName(f)));
+            double aspect = 0.9091 * 720 / 480;
+            for (int i = 0; i < 2; i++) {
+                var e = (VideoEvent)labels.Events[i];
+                Region r = (Region)vegas.Project.Regions[i];
+                Assert.Equal(new[] { r.Position.ToMilliseconds(), r.Length.ToMilliseconds() }, new[] { e.Start.ToMilliseconds(), e.Length.ToMilliseconds() });
+                Assert.True(e.Selected);
+                Assert.Equal(files[i], e.ActiveTake.MediaPath);
+                using (var img = new Bitmap(files[i])) {
+                    Assert.Equal(Measured(r.Label), img.Size);
+                    Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), img.GetPixel(0, 0).ToArgb());
+                }
+                Effect key = e.Effects.Cast<Effect>().Single();
+                Assert.Equal(new[] { "Sony Chroma Keyer", "Pure Green Screen" }, new[] { key.PlugIn.Name, key.Preset });
+                // Logo: the image shown at its own size (the frame scaled to the project width) and moved by the position
+                VideoMotionKeyframe k = e.VideoMotion.Keyframes.Cast<VideoMotionKeyframe>().Single();
+                Assert.Equal(720, k.TopRight.X - k.TopLeft.X, 2);
+                Assert.Equal(720 / aspect, k.BottomLeft.Y - k.TopLeft.Y, 2);
+                Assert.Equal(new[] { 360.0 - 70, 240.0 - 380 }, new[] { Math.Round(k.Center.X, 2), Math.Round(k.Center.Y, 2) });
+            }
+        }
+
+        // 25 fps, cursor at 2 s, a 4 s selection from 3 s.
+        [Theory]
+        [InlineData("00:00:00:00", "00:00:10:00", "00:00:01:00", false, false, 2000, 11)] // counts up, end included
+        [InlineData("00:00:10:00", "00:00:00:00", "00:00:01:00", false, false, 2000, 11)] // counts down: the step turns negative
+        [InlineData("00:00:05:00", "00:00:30:00", "00:00:00:12", true, false, 3000, 9)]      // the selection sets the end: 5 s to 9 s
+        [InlineData("00:00:05:00", "00:00:30:00", "00:00:01:00", true, true, 3000, 5)]       // down over the selection: 5 s to 1 s
+        public void CounterLabelsRunFromTheCursorOrSelectionOneStepLongEach(string start, string end, string step, bool selection, bool down, double first, int count)
+        {
+            Vegas vegas = Panels.Open("<Project Cursor='2000' SelectionStart='3000' SelectionLength='4000'><Video FrameRate='25'/></Project>");
+            string dir = Harness.TempDir();
+            Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, false, dir, new Font("arial", 12), Color.White, Color.Black,
+                false, true, start, end, step, selection, down));
+            Assert.Empty(Harness.Messages);
+            TrackEvent[] events = vegas.Project.Tracks[0].Events.Cast<TrackEvent>().ToArray();
+            double len = new Timecode(step).ToMilliseconds();
+            Assert.Equal(Enumerable.Range(0, count).Select(i => first + i * len), events.Select(e => e.Start.ToMilliseconds()));
+            Assert.All(events, e => Assert.Equal(len, e.Length.ToMilliseconds()));
+            Assert.Equal(count, Directory.GetFiles(dir, "*.png").Length);
+            using (var img = new Bitmap(events[0].ActiveTake.MediaPath))
+                Assert.Equal(Color.Black.ToArgb(), img.GetPixel(0, 0).ToArgb());
+            Assert.Empty(((VideoEvent)events[0]).Effects);
+        }
+
+        [Theory]
+        [InlineData(true, "00:00:01:00", "There are no regions on the timeline.")]
+        [InlineData(false, "00:00:00:00", "The change value cannot be zero")]
+        public void QuickLabelStopsWithAMessageWithoutRegionsOrWithAZeroStep(bool regions, string step, string message)
+        {
+            Vegas vegas = Panels.Open("<Project/>");
+            string dir = Harness.TempDir();
+            Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, regions, dir, new Font("arial", 12), Color.White, Color.Black,
+                false, !regions, "00:00:00:00", "00:00:05:00", step, false, false));
+            Assert.Equal(message, Harness.Messages.Single());
+            Assert.Equal("Quick Labels", vegas.Project.Tracks[0].Name);
+            Assert.Empty(vegas.Project.Tracks[0].Events);
+            Assert.Empty(Directory.GetFiles(dir));
+        }
+    }
+}
