@@ -133,13 +133,16 @@ namespace Excalibur.Tests
             return vegas;
         }
 
-        /// <summary>Runs the Excalibur window, acts on the tab of panel type T, then closes the window if the action did not.</summary>
-        internal static void InWindow<T>(Vegas vegas, Action<T> act, bool saveDefaults = false) where T : Form
+        /// <summary>
+        /// Runs the Excalibur window, acts on the tab of panel type T, then closes the window if the action did not;
+        /// the other dialogs go to onDialog first.
+        /// </summary>
+        internal static void InWindow<T>(Vegas vegas, Action<T> act, bool saveDefaults = false, Func<Form, bool> onDialog = null) where T : Form
         {
             bool done = false;
             Exception error = null;
             Harness.Run(vegas, "Excalibur.dll", f => {
-                if (f.GetType() != typeof(Window)) return false;
+                if (f.GetType() != typeof(Window)) return onDialog != null && onDialog(f);
                 if (done) return true;
                 done = true;
                 // acted on after this timer tick, so that the dialogs the tool opens are answered too

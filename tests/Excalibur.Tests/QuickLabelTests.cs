@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
@@ -31,15 +32,25 @@ namespace Excalibur.Tests
         {
             Vegas vegas = Panels.Open(Project, "a.avi");
             string dir = Harness.TempDir();
-            // the folder and keying saved from the window; regions made from the events (the default)
+            string chosen = null;
+            // the folder (picked in the folder dialog) and keying saved from the window; regions made from the events
             Panels.InWindow<QLForm>(vegas, p => {
-                Panels.Find<TextBox>(p, "txtQLDir").Text = dir;
+                Panels.Click(p, "btnACBrowse");
+                chosen = Panels.Find<TextBox>(p, "txtQLDir").Text;
                 Panels.Find<CheckBox>(p, "chkChromaKey").Checked = true;
                 Panels.Find<CheckBox>(p, "chkAutoRegion").Checked = true;
                 Panels.Find<CheckBox>(p, "chkDoRegions").Checked = true;
                 Panels.Find<TextBox>(p, "txtXPos").Text = "70";
                 Panels.Find<TextBox>(p, "txtYPos").Text = "380";
-            }, saveDefaults: true);
+            }, saveDefaults: true, onDialog: f => {
+                if (f.Text != "Browse For Folder") return false;
+                // the folder the user picks: the dialog's own selection, then OK
+                var dialog = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                dialog.SelectedPath = dir;
+                f.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return true;
+            });
+            Assert.Equal(dir + Path.DirectorySeparatorChar, chosen);
             Assert.Equal(1, vegas.Project.Tracks.Count);
             Harness.Run(vegas, "Ind/QL/QuickLabel.js");
 
