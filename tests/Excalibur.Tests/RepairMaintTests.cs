@@ -12,7 +12,7 @@ namespace Excalibur.Tests
 {
     public class RepairMaintTests
     {
-        static readonly double F = Timecode.FromFrames(1).ToMilliseconds();
+        static double F { get { return Timecode.FromFrames(1).ToMilliseconds(); } }
         string dir;
 
         /// <summary>A project file "p.veg" in a new folder, with a 10 s clip.avi (Length in 100 ns units) (video+audio), b.avi (3 s) and still.png.</summary>

@@ -109,6 +109,7 @@ namespace Excalibur.Tests
                 Vegas vegas = Harness.Open(Project);
                 string before = Path.Combine(Path.GetDirectoryName(vegas.Project.FilePath), "before.xml");
                 ProjectFile.Save(vegas, before);
+                int files = Directory.GetFiles(Path.GetDirectoryName(before)).Length;
                 var panels = new List<string>();
                 var dialogs = new List<string>();
                 Exception toolError = null;
@@ -122,7 +123,9 @@ namespace Excalibur.Tests
                 }
                 string after = before + ".after";
                 ProjectFile.Save(vegas, after);
-                bool changed = File.ReadAllText(before) != File.ReadAllText(after);
+                // A tool changes the project, writes files beside it (a backup), or says something.
+                bool changed = File.ReadAllText(before) != File.ReadAllText(after)
+                    || Directory.GetFiles(Path.GetDirectoryName(before)).Length > files + 1;
                 Assert.True(panels.Count == 0, script + " showed " + string.Join(", ", panels));
                 Assert.True(changed || dialogs.Count > 0 || toolError != null, script + " did nothing");
             }
