@@ -36,7 +36,7 @@ namespace Excalibur.Tests
         public void UserScriptACWizardRendersProjectAudioRegionsAndSnapshots()
         {
             string dir = Harness.TempDir() + "/";
-            Vegas vegas = Show(UserScript.Clip(dir, "a.avi", 720, 480, 10000));
+            Vegas vegas = Show(Harness.Clip(dir, "a.avi", 720, 480, 10000));
             UserScript.Run(vegas, Renderers + "new Asset(vegas).ACWizard(avi, avi.Templates[0], 1, wav, wav.Templates[0], 1, avi, avi.Templates[1], 1, @\""
                 + dir + "\", false, true, false, \"Full\", false, false);");
             Assert.Equal(new[] { "Full.avi", "Full.wav", "Region0001project.xml.avi", "Region0002project.xml.avi", "SnapShot0001project.xml.jpg",
@@ -55,7 +55,7 @@ namespace Excalibur.Tests
         public void ACWizardNamesRegionsAndSnapshotsByLabelWithOrWithoutNumbers()
         {
             string dir = Harness.TempDir() + "/";
-            Vegas vegas = Show(UserScript.Clip(Harness.TempDir(), "a.avi", 720, 480, 10000));
+            Vegas vegas = Show(Harness.Clip(Harness.TempDir(), "a.avi", 720, 480, 10000));
             Renderer avi = vegas.Renderers[0];
             var asset = new AssetTools(vegas);
             asset.ACWizard(avi, avi.Templates[0], 0, avi, avi.Templates[0], 0, avi, avi.Templates[1], 1, dir, true, true, true, "Full", false, false);
@@ -71,7 +71,7 @@ namespace Excalibur.Tests
         public void StoryBoardWizardSavesStillsAtTheCursorMarkersRegionsOrIntervals()
         {
             string dir = Harness.TempDir() + "/";
-            Vegas vegas = Show(UserScript.Clip(Harness.TempDir(), "a.avi", 720, 480, 5000));
+            Vegas vegas = Show(Harness.Clip(Harness.TempDir(), "a.avi", 720, 480, 5000));
             Renderer avi = vegas.Renderers[0];
             var asset = new AssetTools(vegas);
             string tc = vegas.Cursor.ToString().Replace(':', '-');
@@ -97,7 +97,7 @@ namespace Excalibur.Tests
         public void StoryBoardWizardRendersClipsWithTheNtscOrPalTemplate()
         {
             string dir = Harness.TempDir() + "/";
-            Vegas vegas = Show(UserScript.Clip(Harness.TempDir(), "a.avi", 720, 480, 5000));
+            Vegas vegas = Show(Harness.Clip(Harness.TempDir(), "a.avi", 720, 480, 5000));
             Renderer avi = vegas.Renderers[0];
             var asset = new AssetTools(vegas);
             asset.StoryBoardWizard(avi, avi.Templates[0], avi.Templates[1], 3, false, true, "00:00:01:00", "clip", "00:00:01:00", dir, 0, false, true, false, true);
@@ -123,7 +123,7 @@ namespace Excalibur.Tests
         public void RIImportPlacesEachFileAfterTheLastWithItsAudioAndAdjustsHeight()
         {
             string dir = Harness.TempDir();
-            string wide = UserScript.Clip(dir, "wide.avi", 1920, 1080, 3000), a = UserScript.Clip(dir, "a.avi", 720, 480, 2000);
+            string wide = Harness.Clip(dir, "wide.avi", 1920, 1080, 3000), a = Harness.Clip(dir, "a.avi", 720, 480, 2000);
             Audio(dir, "wide.WAV", 3000);
             Audio(dir, "a.WAV", 2000);
             Vegas vegas = Harness.Open($"<Project Cursor='1000'><Track Name='V'><Event Start='0' Length='500' Selected='true'><Take Media='{a}'/></Event></Track></Project>");
@@ -143,7 +143,7 @@ namespace Excalibur.Tests
         public void RIImportWithFourAudioFilesFillsTracksA1ToA4()
         {
             string dir = Harness.TempDir();
-            string clip = UserScript.Clip(dir, "cam.avi", 720, 480, 3000);
+            string clip = Harness.Clip(dir, "cam.avi", 720, 480, 3000);
             for (int i = 1; i <= 4; i++) Audio(dir, "cam.A" + i + ".WAV", 3000);
             Vegas vegas = Harness.Open("<Project/>");
             new AssetTools(vegas).RIImport(false, true, false, new[] { clip });

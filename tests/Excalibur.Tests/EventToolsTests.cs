@@ -8,7 +8,7 @@ using Tools = Excalibur.EventTools.EventTools;
 
 namespace Excalibur.Tests
 {
-    /// <summary>A user's own .cs script beside a .cs.config naming Excalibur.dll, and the media it works on.</summary>
+    /// <summary>A user's own .cs script beside a .cs.config naming Excalibur.dll, and views of the events it works on.</summary>
     static class UserScript
     {
         /// <summary>Writes a script whose FromVegas holds body, and runs it in the stand-in editor.</summary>
@@ -21,14 +21,6 @@ namespace Excalibur.Tests
             string rel = Uri.UnescapeDataString(new Uri(dir + "/").MakeRelativeUri(dll).ToString()).Replace('/', '\\');
             File.WriteAllText(file + ".config", "<ScriptSettings><AssemblyReference IsLocal=\"true\">" + rel + "</AssemblyReference></ScriptSettings>");
             Harness.Run(vegas, file);
-        }
-
-        /// <summary>A media file of that frame size and length (the stand-in's render-file header).</summary>
-        public static string Clip(string dir, string name, int width, int height, double ms)
-        {
-            string path = Path.Combine(dir, name);
-            File.WriteAllText(path, "Sony.Vegas stand-in render\nLength=" + (long)(ms * 10000) + "\nVideo=" + width + "x" + height + "\nAudio=1\n");
-            return path;
         }
 
         public static TrackEvent[] Events(Vegas vegas, int track)
@@ -46,9 +38,9 @@ namespace Excalibur.Tests
     public class EventToolsTests
     {
         static readonly string Dir = Harness.TempDir();
-        static readonly string A = UserScript.Clip(Dir, "a.avi", 720, 480, 20000);
-        static readonly string B = UserScript.Clip(Dir, "b.avi", 720, 480, 20000);
-        static readonly string Wide = UserScript.Clip(Dir, "wide.avi", 1920, 1080, 20000);
+        static readonly string A = Harness.Clip(Dir, "a.avi", 720, 480, 20000);
+        static readonly string B = Harness.Clip(Dir, "b.avi", 720, 480, 20000);
+        static readonly string Wide = Harness.Clip(Dir, "wide.avi", 1920, 1080, 20000);
 
         static TrackEvent[] Events(Vegas v, int track = 0) { return UserScript.Events(v, track); }
         static double Ms(Timecode t) { return Math.Round(t.ToMilliseconds(), 1); }

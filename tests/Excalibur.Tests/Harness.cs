@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Sony.Vegas;
@@ -89,15 +90,78 @@ namespace Excalibur.Tests
             Answer(() => ScriptRunner.Run(vegas, Path.Combine(Folder, script)), onDialog);
         }
 
-        /// <summary>A project opened from the stand-in project file text (media paths relative to a temp folder).</summary>
-        public static Vegas Open(string projectXml)
+        /// <summary>
+        /// Runs the Excalibur window, acts on the tab of panel type T (made the active tab), then closes the
+        /// window if the action did not; the other dialogs go to onDialog first.
+        /// </summary>
+        public static void InWindow<T>(Vegas vegas, Action<T> act, bool saveDefaults = false, Func<Form, bool> onDialog = null) where T : Form
+        {
+            bool done = false;
+            Exception error = null;
+            Run(vegas, "Excalibur.dll", f => {
+                if (!(f is global::Excalibur.Excalibur)) return onDialog != null && onDialog(f);
+                if (done) return true;
+                done = true;
+                // acted on after this timer tick, so that the dialogs the tool opens are answered too
+                f.BeginInvoke(new Action(() => {
+                    try {
+                        if (saveDefaults) Find<CheckBox>(f, "chkSaveDefaults").Checked = true;
+                        T panel = Find<T>(f, typeof(T).Name);
+                        Find<TabControl>(f, "tabPanels").SelectedTab = (TabPage)panel.Parent;
+                        act(panel);
+                    } catch (Exception e) {
+                        error = e;
+                    }
+                    if (!f.IsDisposed) f.Close();
+                }));
+                return true;
+            });
+            Assert.True(done, "the Excalibur window did not open");
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>The one control of that name in form (at any depth).</summary>
+        public static C Find<C>(Control form, string name) where C : Control
+        {
+            return (C)form.Controls.Find(name, true).Single();
+        }
+
+        public static void Click(Control form, string name)
+        {
+            Find<Button>(form, name).PerformClick();
+        }
+
+        /// <summary>The value of a private field of o, declared by its type or a base type.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType) {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+                if (f != null) return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        /// <summary>
+        /// A project opened from the stand-in project file text (media paths relative to a temp folder), with
+        /// the named media files made beside it first.
+        /// </summary>
+        public static Vegas Open(string projectXml, params string[] media)
         {
             string dir = TempDir();
+            foreach (string m in media) File.WriteAllText(Path.Combine(dir, m), "media");
             string file = Path.Combine(dir, "project.xml");
             File.WriteAllText(file, projectXml);
             var vegas = new Vegas();
             ProjectFile.Load(vegas, file);
             return vegas;
+        }
+
+        /// <summary>A media file of that frame size and length (the stand-in's render-file header).</summary>
+        public static string Clip(string dir, string name, int width, int height, double ms)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, "Sony.Vegas stand-in render\nLength=" + (long)(ms * 10000) + "\nVideo=" + width + "x" + height + "\nAudio=1\n");
+            return path;
         }
 
         public static string TempDir()

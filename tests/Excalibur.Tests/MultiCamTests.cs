@@ -1,23 +1,18 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
 using MC = Excalibur.MultiCam.MultiCam;
+using MultiCamForm = Excalibur.MultiCam.MultiCamForm;
 
 namespace Excalibur.Tests
 {
     public class MultiCamTests
     {
         /// <summary>A camera file: the stand-in's render header gives it video, audio and a length.</summary>
-        static string Cam(string dir, string name, double seconds)
-        {
-            string path = Path.Combine(dir, name);
-            File.WriteAllText(path, "Sony.Vegas stand-in render\nLength=" + (long)(seconds * 1e7) + "\nVideo=720x480\nAudio=1\n");
-            return path;
-        }
+        static string Cam(string dir, string name, double seconds) { return Harness.Clip(dir, name, 720, 480, seconds * 1000); }
 
         /// <summary>Two 20 s cameras A and B (video and audio tracks) and the given markers.</summary>
         static Vegas TwoCams(string markers, string extra = "", int cursor = 0)
@@ -49,59 +44,23 @@ namespace Excalibur.Tests
             return string.Join(" ", v.Project.Markers.Cast<Marker>().Select(m => m.Label + "@" + Ms(m.Position)));
         }
 
-        static T Find<T>(Control c, string name) where T : Control
-        {
-            return (T)c.Controls.Find(name, true)[0];
-        }
-
-        /// <summary>
-        /// Opens the Excalibur window on its Multi-Cam tab and runs act on the panel after the
-        /// window shows; an open-file dialog is answered with files.
-        /// </summary>
-        static void Window(Vegas vegas, Action<Control> act, params string[] files)
-        {
-            bool acted = false;
-            Harness.Run(vegas, "Excalibur.dll", f => {
-                if (f is global::Excalibur.Excalibur) {
-                    if (!acted) {
-                        acted = true;
-                        TabControl tabs = f.Controls.OfType<TabControl>().First();
-                        TabPage page = tabs.TabPages.Cast<TabPage>().First(p => p.Text == "Multi-Cam");
-                        tabs.SelectedTab = page;
-                        // Later, outside this timer tick, so a modal dialog it opens is answered too.
-                        f.BeginInvoke(new Action(() => act(page.Controls[0])));
-                    }
-                    return true;
-                }
-                if (f.GetType().Name == "DialogForm" && files.Length > 0) {
-                    object dlg = Field(f, "owner");
-                    ((ComboBox)Field(dlg, "fileNameComboBox")).Text = string.Join(" ", files.Select(x => "\"" + x + "\""));
-                    ((Button)Field(dlg, "openSaveButton")).PerformClick();
-                    return true;
-                }
-                return false;
-            });
-        }
-
-        static object Field(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType) {
-                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
-                if (f != null) return f.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
         [Fact]
         public void AddFilesAndSetTracksPutsEachCameraOnItsOwnTracks()
         {
             Vegas vegas = Harness.Open("<Project/>");
             string dir = Path.GetDirectoryName(vegas.Project.FilePath);
             string a = Cam(dir, "a.avi", 10), b = Cam(dir, "b.avi", 6);
-            Window(vegas, p => {
-                Find<Button>(p, "btnAdd").PerformClick();
-                Find<Button>(p, "btnSetTracks").PerformClick();
-            }, a, b);
+            Harness.InWindow<MultiCamForm>(vegas, p => {
+                Harness.Click(p, "btnAdd");
+                Harness.Click(p, "btnSetTracks");
+            }, onDialog: f => {
+                // the open-file dialog is answered with both files
+                if (f.GetType().Name != "DialogForm") return false;
+                object dlg = Harness.Field<object>(f, "owner");
+                Harness.Field<ComboBox>(dlg, "fileNameComboBox").Text = string.Join(" ", new[] { a, b }.Select(x => "\"" + x + "\""));
+                Harness.Field<Button>(dlg, "openSaveButton").PerformClick();
+                return true;
+            });
             Assert.Equal("V1,A1,V2,A2", Names(vegas));
             Assert.Equal("0+10000@0:a.avi", Events(vegas, "1"));
             Assert.Equal("0+10000@0:a.avi", Events(vegas, "1", false));
@@ -167,9 +126,9 @@ namespace Excalibur.Tests
             string old = Path.Combine(Harness.TempDir(), "Old.png");
             File.Copy(Path.Combine(Harness.Folder, "TallyRed.png"), old);
             Vegas vegas = Synced(CamMarkers, 0, old);
-            Window(vegas, p => {
-                Assert.Equal("TallyRed.png", Find<ComboBox>(p, "cmbTColor").Text);
-                Find<Button>(p, "btnTallyReset").PerformClick();
+            Harness.InWindow<MultiCamForm>(vegas, p => {
+                Assert.Equal("TallyRed.png", Harness.Find<ComboBox>(p, "cmbTColor").Text);
+                Harness.Click(p, "btnTallyReset");
             });
             Assert.Equal("10000+1000@0:TallyRed.png 11000+1000@0:TallyRed.png", Events(vegas, "MasterTally2"));
             Assert.All(vegas.Project.Tracks[1].Events.Cast<TrackEvent>(), e => Assert.Single(e.Takes));
@@ -203,9 +162,9 @@ namespace Excalibur.Tests
             string script = Path.Combine(Harness.Folder, "Cams", "CamB.js");
             try {
                 Vegas vegas = Synced("<Marker Position='4000' Label='A'/>", 10000);
-                Window(vegas, p => {
-                    Find<TextBox>(p, "txtCamName").Text = "B";
-                    Find<Button>(p, "btnNewCamera").PerformClick();
+                Harness.InWindow<MultiCamForm>(vegas, p => {
+                    Harness.Find<TextBox>(p, "txtCamName").Text = "B";
+                    Harness.Click(p, "btnNewCamera");
                 });
                 Assert.Contains("Main.Start(Vegas, ScriptFile);", File.ReadAllText(script));
                 Assert.Contains("Args=\"CAMB\"", File.ReadAllText(script + ".config"));
@@ -222,10 +181,10 @@ namespace Excalibur.Tests
         public void SyncFromTheWindowWithABiggerGridRendersThePipView()
         {
             Vegas vegas = TwoCams("<Marker Position='3000' Label='AS'/><Marker Position='5000' Label='BS'/>");
-            Window(vegas, p => {
-                Find<ComboBox>(p, "PIPBox").SelectedIndex = 2;   // 16 cells: forces Ignore Safe Area
-                Find<CheckBox>(p, "chkSRenderPIP").Checked = true;
-                Find<Button>(p, "btnSync").PerformClick();
+            Harness.InWindow<MultiCamForm>(vegas, p => {
+                Harness.Find<ComboBox>(p, "PIPBox").SelectedIndex = 2;   // 16 cells: forces Ignore Safe Area
+                Harness.Find<CheckBox>(p, "chkSRenderPIP").Checked = true;
+                Harness.Click(p, "btnSync");
             });
             Assert.Equal("VMasterTally,VMasterPIP,VMasterOverlay,VA,AA,VB,AB,VMasterTally2", Names(vegas));
             Assert.Equal("0+22000@0:MC-PIPView.avi", Events(vegas, "MasterPIP"));

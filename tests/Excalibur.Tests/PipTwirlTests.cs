@@ -1,44 +1,25 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
+using PipTwirlForm = Excalibur.PipTwirl.PipTwirlForm;
 
 namespace Excalibur.Tests
 {
     public class PipTwirlTests
     {
-        /// <summary>
-        /// Runs the Excalibur window, selects the tab holding the panel named panelName, lets act set
-        /// its controls (found by name) and click a tool button; the panel then closes the window.
-        /// </summary>
-        internal static void RunPanel(Vegas vegas, string panelName, Action<Func<string, Control>> act)
+        /// <summary>Runs the Excalibur window on the tab of panel T, where act clicks a tool button; no message shows.</summary>
+        internal static void RunPanel<T>(Vegas vegas, Action<T> act) where T : Form
         {
-            bool done = false;
-            int waits = 0;
-            Harness.Run(vegas, "Excalibur.dll", f => {
-                if (f.GetType().FullName != "Excalibur.Excalibur") return false;
-                if (done) return true;
-                var tabs = (TabControl)f.Controls.Find("tabPanels", true)[0];
-                TabPage page = tabs.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Controls[0].Name == panelName);
-                if (page == null) return ++waits < 100; // the tabs are not added yet
-                done = true;
-                tabs.SelectedTab = page;
-                Control panel = tabs.SelectedTab.Controls[0];
-                act(name => panel.Controls.Find(name, true)[0]);
-                return true;
-            });
-            Assert.True(done);
+            Harness.InWindow(vegas, act);
             Assert.Empty(Harness.Messages);
         }
 
         /// <summary>A project (25 fps, 720x480) whose events play a stand-in video file.</summary>
         internal static Vegas Open(string tracks)
         {
-            string media = Path.Combine(Harness.TempDir(), "a.avi");
-            File.WriteAllText(media, "video");
-            return Harness.Open("<Project><Video FrameRate='25'/>" + tracks.Replace("MEDIA", media) + "</Project>");
+            return Harness.Open("<Project><Video FrameRate='25'/>" + tracks.Replace("MEDIA", "a.avi") + "</Project>", "a.avi");
         }
 
         internal static string Ev(double start, double length, bool selected = true)
@@ -57,14 +38,14 @@ namespace Excalibur.Tests
         public void VideoWallButtonPlacesSelectedEventsInGridCellsWithBorder()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000) + Ev(8000, 4000, false) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                ((NumericUpDown)c("numvwWidth")).Value = 2;
-                ((NumericUpDown)c("numvwHeight")).Value = 2;
-                ((CheckBox)c("chkvwGoDown")).Checked = true;
-                ((ComboBox)c("cmbvwBorderList")).SelectedIndex = 2;
-                ((CheckBox)c("chkISA")).Checked = true;
-                ((CheckBox)c("chkTrackPos")).Checked = false;
-                ((Button)c("btnWall")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<NumericUpDown>(c, "numvwWidth").Value = 2;
+                Harness.Find<NumericUpDown>(c, "numvwHeight").Value = 2;
+                Harness.Find<CheckBox>(c, "chkvwGoDown").Checked = true;
+                Harness.Find<ComboBox>(c, "cmbvwBorderList").SelectedIndex = 2;
+                Harness.Find<CheckBox>(c, "chkISA").Checked = true;
+                Harness.Find<CheckBox>(c, "chkTrackPos").Checked = false;
+                Harness.Click(c, "btnWall");
             });
             // Cell (0,0), then going down, cell (0,1): a 2x2 wall of 720x480 cells.
             Assert.Equal(new[] { 0f, 0f, 1440f, 960f }, Box(Key(Event(vegas, 0, 0), 0)));
@@ -87,15 +68,15 @@ namespace Excalibur.Tests
         public void RoundEdgePipButtonAnimatesSizeAndAngleWithBorderAndBackground()
         {
             Vegas vegas = Open("<Track Name='Main'>" + Ev(1000, 4000) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                c("numrpSize").Text = "50";
-                c("numrpESize").Text = "80";
-                c("txtrpBorder").Text = "5";
-                c("txtrpBAngle").Text = "-15";
-                c("txtrpEAngle").Text = "15";
-                ((CheckBox)c("chkrpBW")).Checked = true;
-                ((CheckBox)c("chkrpBlur")).Checked = false;
-                ((Button)c("btnRP")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<Control>(c, "numrpSize").Text = "50";
+                Harness.Find<Control>(c, "numrpESize").Text = "80";
+                Harness.Find<Control>(c, "txtrpBorder").Text = "5";
+                Harness.Find<Control>(c, "txtrpBAngle").Text = "-15";
+                Harness.Find<Control>(c, "txtrpEAngle").Text = "15";
+                Harness.Find<CheckBox>(c, "chkrpBW").Checked = true;
+                Harness.Find<CheckBox>(c, "chkrpBlur").Checked = false;
+                Harness.Click(c, "btnRP");
             });
             Assert.Equal(new[] { "Main", "Border", "BG" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
             VideoEvent ev = Event(vegas, 0, 0);
@@ -122,12 +103,12 @@ namespace Excalibur.Tests
         public void PipButtonShrinksSelectedEventsIntoTheChosenCorner()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000, false) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                c("numPipSize").Text = "25";
-                ((ComboBox)c("cmbPIPLoc")).SelectedIndex = 2; // Upper Right
-                ((ComboBox)c("cmbPIPBorder")).SelectedIndex = 3;
-                ((CheckBox)c("chkSelArea")).Checked = false;
-                ((Button)c("btnPIP")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<Control>(c, "numPipSize").Text = "25";
+                Harness.Find<ComboBox>(c, "cmbPIPLoc").SelectedIndex = 2; // Upper Right
+                Harness.Find<ComboBox>(c, "cmbPIPBorder").SelectedIndex = 3;
+                Harness.Find<CheckBox>(c, "chkSelArea").Checked = false;
+                Harness.Click(c, "btnPIP");
             });
             // Viewing an area 4 times the frame, moved so the picture sits in the upper right.
             Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, Box(Key(Event(vegas, 0, 0), 0)));
@@ -139,9 +120,9 @@ namespace Excalibur.Tests
         public void MultiPipButtonStaggersThreeBorderedCopiesOverBlackAndWhite()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                ((ComboBox)c("cmbWS")).SelectedIndex = 0;
-                ((Button)c("btnMultiPIP")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<ComboBox>(c, "cmbWS").SelectedIndex = 0;
+                Harness.Click(c, "btnMultiPIP");
             });
             Assert.Equal(new[] { "", "wLeft", "wRight", "wBG" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
             // Left, centre and right start 1, 2 and 3 tenths in and last 6 tenths.
@@ -161,12 +142,12 @@ namespace Excalibur.Tests
         public void NewsTwirlButtonSpinsInWhileGrowingThenHolds()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                c("numntBegSize").Text = "10";
-                c("numntEndSize").Text = "50";
-                c("txtntNumSpins").Text = "2";
-                c("numNoSpin").Text = "20";
-                ((Button)c("btnNewsTwirl")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<Control>(c, "numntBegSize").Text = "10";
+                Harness.Find<Control>(c, "numntEndSize").Text = "50";
+                Harness.Find<Control>(c, "txtntNumSpins").Text = "2";
+                Harness.Find<Control>(c, "numNoSpin").Text = "20";
+                Harness.Click(c, "btnNewsTwirl");
             });
             VideoEvent ev = Event(vegas, 0, 0);
             Assert.Equal(8000, Key(ev, 1).Position.ToMilliseconds());
@@ -181,9 +162,9 @@ namespace Excalibur.Tests
         {
             Vegas vegas = Open("<Track>" + Ev(0, 4000).Replace("</Event>", "<Keyframe Position='0' Bounds='0,0,720,0,720,480,0,480'/><Keyframe Position='2000' Bounds='-360,-240,1080,-240,1080,720,-360,720'/></Event>")
                 + Ev(4000, 4000, false) + "</Track>");
-            RunPanel(vegas, "PipTwirlForm", c => {
-                c("txtSpAngle").Text = "30";
-                ((Button)c("btnTilt")).PerformClick();
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<Control>(c, "txtSpAngle").Text = "30";
+                Harness.Click(c, "btnTilt");
             });
             VideoEvent ev = Event(vegas, 0, 0);
             Assert.Equal(2, ev.VideoMotion.Keyframes.Count);

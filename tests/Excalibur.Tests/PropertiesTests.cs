@@ -1,12 +1,9 @@
 using System;
-using System.IO;
-using System.Runtime.ExceptionServices;
 using System.Linq;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
 using PropertiesForm = global::Excalibur.Properties.PropertiesForm;
-using Window = global::Excalibur.Excalibur;
 
 namespace Excalibur.Tests
 {
@@ -25,25 +22,25 @@ namespace Excalibur.Tests
         [Fact]
         public void VideoPropertiesFromTheWindowSetTheChosenPropertiesOnSelectedVideoEvents()
         {
-            Vegas vegas = Panels.Open(Project, "a.avi", "b.avi");
-            Panels.InWindow<PropertiesForm>(vegas, p => {
-                Panels.Find<CheckBox>(p, "chkVMute").Checked = true;
-                Panels.Find<CheckBox>(p, "chkVLock").Checked = true;
-                Panels.Find<CheckBox>(p, "chkVLoop").Checked = false;
-                Panels.Find<CheckBox>(p, "chkVAspect").Checked = false;
-                Panels.Find<CheckBox>(p, "chkPBRate").Checked = true;
-                Panels.Find<NumericUpDown>(p, "numVpbRate").Value = 2;
-                Panels.Find<CheckBox>(p, "chkUSRate").Checked = true;
-                Panels.Find<NumericUpDown>(p, "numVUnderSample").Value = 0.5m;
-                Panels.Find<CheckBox>(p, "chkAlpha").Checked = true;
-                Panels.Find<ComboBox>(p, "cmbAlpha").SelectedItem = "Straight";
-                Panels.Find<CheckBox>(p, "chkVResample").Checked = true;
-                Panels.Find<ComboBox>(p, "cmbResample").SelectedItem = "Disable Resample";
-                Panels.Find<CheckBox>(p, "chkFieldOrder").Checked = true;
-                Panels.Find<ComboBox>(p, "cmbFieldOrder").SelectedItem = "Lower Field First";
-                Panels.Find<CheckBox>(p, "chkPA").Checked = true;
-                Panels.Find<ComboBox>(p, "cmbPixelAspect").SelectedItem = "1.2121";
-                Panels.Click(p, "btnVideo");
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
+            Harness.InWindow<PropertiesForm>(vegas, p => {
+                Harness.Find<CheckBox>(p, "chkVMute").Checked = true;
+                Harness.Find<CheckBox>(p, "chkVLock").Checked = true;
+                Harness.Find<CheckBox>(p, "chkVLoop").Checked = false;
+                Harness.Find<CheckBox>(p, "chkVAspect").Checked = false;
+                Harness.Find<CheckBox>(p, "chkPBRate").Checked = true;
+                Harness.Find<NumericUpDown>(p, "numVpbRate").Value = 2;
+                Harness.Find<CheckBox>(p, "chkUSRate").Checked = true;
+                Harness.Find<NumericUpDown>(p, "numVUnderSample").Value = 0.5m;
+                Harness.Find<CheckBox>(p, "chkAlpha").Checked = true;
+                Harness.Find<ComboBox>(p, "cmbAlpha").SelectedItem = "Straight";
+                Harness.Find<CheckBox>(p, "chkVResample").Checked = true;
+                Harness.Find<ComboBox>(p, "cmbResample").SelectedItem = "Disable Resample";
+                Harness.Find<CheckBox>(p, "chkFieldOrder").Checked = true;
+                Harness.Find<ComboBox>(p, "cmbFieldOrder").SelectedItem = "Lower Field First";
+                Harness.Find<CheckBox>(p, "chkPA").Checked = true;
+                Harness.Find<ComboBox>(p, "cmbPixelAspect").SelectedItem = "1.2121";
+                Harness.Click(p, "btnVideo");
             });
             VideoEvent v = Video(vegas, 0), other = Video(vegas, 1);
             Assert.Equal(new[] { true, true, false, false, true }, new[] { v.Mute, v.Locked, v.Loop, v.MaintainAspectRatio, v.ReduceInterlace });
@@ -65,14 +62,14 @@ namespace Excalibur.Tests
         [Fact]
         public void AudioPropertiesScriptAppliesTheSavedAudioOptionsToSelectedAudioEvents()
         {
-            Vegas vegas = Panels.Open(Project, "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
             // the options the user saved from the window (and only saved: no event changes then)
-            Panels.InWindow<PropertiesForm>(vegas, p => {
-                Panels.Find<CheckBox>(p, "chkAMute").Checked = false;
-                Panels.Find<CheckBox>(p, "chkALock").Checked = true;
-                Panels.Find<CheckBox>(p, "chkALoop").Checked = false;
-                Panels.Find<CheckBox>(p, "chkAInvert").Checked = true;
-                Panels.Find<CheckBox>(p, "chkANormal").Checked = true;
+            Harness.InWindow<PropertiesForm>(vegas, p => {
+                Harness.Find<CheckBox>(p, "chkAMute").Checked = false;
+                Harness.Find<CheckBox>(p, "chkALock").Checked = true;
+                Harness.Find<CheckBox>(p, "chkALoop").Checked = false;
+                Harness.Find<CheckBox>(p, "chkAInvert").Checked = true;
+                Harness.Find<CheckBox>(p, "chkANormal").Checked = true;
             }, saveDefaults: true);
             Assert.True(Audio(vegas, 1).Mute && !Audio(vegas, 1).Locked);
             Harness.Run(vegas, "Ind/Properties/AudioProperties.js");
@@ -81,11 +78,11 @@ namespace Excalibur.Tests
             Assert.True(!other.Locked && other.Loop && !other.InvertPhase && !other.Normalize);
             Assert.False(Video(vegas, 0).Locked);
             // back to the defaults for the other tests
-            Panels.InWindow<PropertiesForm>(vegas, p => {
-                Panels.Find<CheckBox>(p, "chkALock").Checked = false;
-                Panels.Find<CheckBox>(p, "chkALoop").Checked = true;
-                Panels.Find<CheckBox>(p, "chkAInvert").Checked = false;
-                Panels.Find<CheckBox>(p, "chkANormal").Checked = false;
+            Harness.InWindow<PropertiesForm>(vegas, p => {
+                Harness.Find<CheckBox>(p, "chkALock").Checked = false;
+                Harness.Find<CheckBox>(p, "chkALoop").Checked = true;
+                Harness.Find<CheckBox>(p, "chkAInvert").Checked = false;
+                Harness.Find<CheckBox>(p, "chkANormal").Checked = false;
             }, saveDefaults: true);
         }
 
@@ -96,7 +93,7 @@ namespace Excalibur.Tests
         [InlineData(3, VideoAlphaType.Undefined, VideoFieldOrder.Unspecified, VideoResampleMode.Smart)]
         public void VideoListIndicesGiveTheTypesTheWindowListsShow(int index, VideoAlphaType alpha, VideoFieldOrder order, VideoResampleMode resample)
         {
-            Vegas vegas = Panels.Open(Project, "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
             new global::Excalibur.Properties.Properties(vegas).SetVideo(false, false, true, true, true, false, "1", false, "1",
                 true, index, true, index, true, index, false, "1.0000");
             VideoStream s = (VideoStream)Video(vegas, 0).ActiveTake.MediaStream;
@@ -106,7 +103,7 @@ namespace Excalibur.Tests
         [Fact]
         public void PlaybackRateIsSetFromRateOneAndABadNumberChangesNothing()
         {
-            Vegas vegas = Panels.Open(Project.Replace("Selected='true'>", "Selected='true' PlaybackRate='2'>"), "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project.Replace("Selected='true'>", "Selected='true' PlaybackRate='2'>"), "a.avi", "b.avi");
             var props = new global::Excalibur.Properties.Properties(vegas);
             // any of the three numbers unparsable (the pixel aspect even when not set): nothing changes
             foreach (string[] bad in new[] { new[] { "x", "1", "1" }, new[] { "1", "x", "1" }, new[] { "1", "1", "x" } })
@@ -116,61 +113,6 @@ namespace Excalibur.Tests
             props.SetVideo(false, false, true, true, true, true, "4", false, "1", false, 0, false, 0, false, 0, false, "1");
             VideoEvent v = Video(vegas, 0);
             Assert.Equal(new[] { 4.0, 2000, 500 }, new[] { v.PlaybackRate, v.Length.ToMilliseconds(), v.ActiveTake.Offset.ToMilliseconds() });
-        }
-    }
-
-    /// <summary>Starts for the panel tests: projects with media files, and the Excalibur window's panels.</summary>
-    static class Panels
-    {
-        /// <summary>A project opened from the project file text, with the named media files made beside it first.</summary>
-        internal static Vegas Open(string projectXml, params string[] media)
-        {
-            string dir = Harness.TempDir();
-            foreach (string m in media) File.WriteAllText(Path.Combine(dir, m), "media");
-            File.WriteAllText(Path.Combine(dir, "project.xml"), projectXml);
-            var vegas = new Vegas();
-            ProjectFile.Load(vegas, Path.Combine(dir, "project.xml"));
-            return vegas;
-        }
-
-        /// <summary>
-        /// Runs the Excalibur window, acts on the tab of panel type T, then closes the window if the action did not;
-        /// the other dialogs go to onDialog first.
-        /// </summary>
-        internal static void InWindow<T>(Vegas vegas, Action<T> act, bool saveDefaults = false, Func<Form, bool> onDialog = null) where T : Form
-        {
-            bool done = false;
-            Exception error = null;
-            Harness.Run(vegas, "Excalibur.dll", f => {
-                if (f.GetType() != typeof(Window)) return onDialog != null && onDialog(f);
-                if (done) return true;
-                done = true;
-                // acted on after this timer tick, so that the dialogs the tool opens are answered too
-                f.BeginInvoke(new Action(() => {
-                    try {
-                        if (saveDefaults) Find<CheckBox>(f, "chkSaveDefaults").Checked = true;
-                        T panel = f.Controls.Find(typeof(T).Name, true).Cast<T>().Single();
-                        Find<TabControl>(f, "tabPanels").SelectedTab = (TabPage)panel.Parent;
-                        act(panel);
-                    } catch (Exception e) {
-                        error = e;
-                    }
-                    if (!f.IsDisposed) f.Close();
-                }));
-                return true;
-            });
-            Assert.True(done);
-            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
-        }
-
-        internal static C Find<C>(Control form, string name) where C : Control
-        {
-            return (C)form.Controls.Find(name, true).Single();
-        }
-
-        internal static void Click(Control form, string name)
-        {
-            Find<Button>(form, name).PerformClick();
         }
     }
 }

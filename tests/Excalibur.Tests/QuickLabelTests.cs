@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
@@ -30,22 +29,22 @@ namespace Excalibur.Tests
         [Fact]
         public void QuickLabelScriptPutsAKeyedLabelImagePerEventRegionOnANewTrackAtTheLogoPosition()
         {
-            Vegas vegas = Panels.Open(Project, "a.avi");
+            Vegas vegas = Harness.Open(Project, "a.avi");
             string dir = Harness.TempDir();
             string chosen = null;
             // the folder (picked in the folder dialog) and keying saved from the window; regions made from the events
-            Panels.InWindow<QLForm>(vegas, p => {
-                Panels.Click(p, "btnACBrowse");
-                chosen = Panels.Find<TextBox>(p, "txtQLDir").Text;
-                Panels.Find<CheckBox>(p, "chkChromaKey").Checked = true;
-                Panels.Find<CheckBox>(p, "chkAutoRegion").Checked = true;
-                Panels.Find<CheckBox>(p, "chkDoRegions").Checked = true;
-                Panels.Find<TextBox>(p, "txtXPos").Text = "70";
-                Panels.Find<TextBox>(p, "txtYPos").Text = "380";
+            Harness.InWindow<QLForm>(vegas, p => {
+                Harness.Click(p, "btnACBrowse");
+                chosen = Harness.Find<TextBox>(p, "txtQLDir").Text;
+                Harness.Find<CheckBox>(p, "chkChromaKey").Checked = true;
+                Harness.Find<CheckBox>(p, "chkAutoRegion").Checked = true;
+                Harness.Find<CheckBox>(p, "chkDoRegions").Checked = true;
+                Harness.Find<TextBox>(p, "txtXPos").Text = "70";
+                Harness.Find<TextBox>(p, "txtYPos").Text = "380";
             }, saveDefaults: true, onDialog: f => {
                 if (f.Text != "Browse For Folder") return false;
                 // the folder the user picks: the dialog's own selection, then OK
-                var dialog = (FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+                var dialog = Harness.Field<FolderBrowserDialog>(f, "owner");
                 dialog.SelectedPath = dir;
                 f.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                 return true;
@@ -90,7 +89,7 @@ namespace Excalibur.Tests
         [InlineData("00:00:05:00", "00:00:30:00", "00:00:01:00", true, true, 3000, 5)]       // down over the selection: 5 s to 1 s
         public void CounterLabelsRunFromTheCursorOrSelectionOneStepLongEach(string start, string end, string step, bool selection, bool down, double first, int count)
         {
-            Vegas vegas = Panels.Open("<Project Cursor='2000' SelectionStart='3000' SelectionLength='4000'><Video FrameRate='25'/></Project>");
+            Vegas vegas = Harness.Open("<Project Cursor='2000' SelectionStart='3000' SelectionLength='4000'><Video FrameRate='25'/></Project>");
             string dir = Harness.TempDir();
             Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, false, dir, new Font("arial", 12), Color.White, Color.Black,
                 false, true, start, end, step, selection, down));
@@ -110,7 +109,7 @@ namespace Excalibur.Tests
         [InlineData(false, "00:00:00:00", "The change value cannot be zero")]
         public void QuickLabelStopsWithAMessageWithoutRegionsOrWithAZeroStep(bool regions, string step, string message)
         {
-            Vegas vegas = Panels.Open("<Project/>");
+            Vegas vegas = Harness.Open("<Project/>");
             string dir = Harness.TempDir();
             Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, regions, dir, new Font("arial", 12), Color.White, Color.Black,
                 false, !regions, "00:00:00:00", "00:00:05:00", step, false, false));

@@ -11,8 +11,8 @@ namespace Excalibur.Tests
         {
             string text = null;
             bool readOnly = false;
-            Panels.InWindow<RefForm>(Harness.Open("<Project/>"), p => {
-                RichTextBox box = Panels.Find<RichTextBox>(p, "txtREF");
+            Harness.InWindow<RefForm>(Harness.Open("<Project/>"), p => {
+                RichTextBox box = Harness.Find<RichTextBox>(p, "txtREF");
                 text = box.Text;
                 readOnly = box.ReadOnly;
             });

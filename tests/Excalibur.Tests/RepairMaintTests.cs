@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Excalibur.RepairMaint;
 using Sony.Vegas;
 using Xunit;
+using RepairPanel = Excalibur.RepairMaint.RepairMaint;
 
 namespace Excalibur.Tests
 {
@@ -19,8 +19,8 @@ namespace Excalibur.Tests
         Vegas Open(string body)
         {
             dir = Harness.TempDir();
-            File.WriteAllText(Path.Combine(dir, "clip.avi"), "Sony.Vegas stand-in render\nLength=100000000\nVideo=720x480\nAudio=1\n");
-            File.WriteAllText(Path.Combine(dir, "b.avi"), "Sony.Vegas stand-in render\nLength=30000000\nVideo=720x480\nAudio=1\n");
+            Harness.Clip(dir, "clip.avi", 720, 480, 10000);
+            Harness.Clip(dir, "b.avi", 720, 480, 3000);
             using (var b = new Bitmap(720, 480)) b.Save(Path.Combine(dir, "still.png"));
             File.WriteAllText(Path.Combine(dir, "p.veg"), "<Project Cursor='2000'>" + body + "</Project>");
             var vegas = new Vegas();
@@ -28,36 +28,10 @@ namespace Excalibur.Tests
             return vegas;
         }
 
-        static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
-        /// <summary>Opens the Excalibur window on its Repair/Maint tab and acts on (window, panel) once.</summary>
-        static void InWindow(Vegas vegas, Action<Form, Form> act, Func<Form, bool> other = null)
-        {
-            bool done = false;
-            Harness.Run(vegas, "Excalibur.dll", f => {
-                if (!(f is global::Excalibur.Excalibur)) return other != null && other(f);
-                if (done) return other != null; // with a dialog to answer, act closes the window itself
-                done = true;
-                var tabs = Field<TabControl>(f, "tabPanels");
-                TabPage page = tabs.TabPages.Cast<TabPage>().First(p => p.Controls[0] is global::Excalibur.RepairMaint.RepairMaint);
-                tabs.SelectedTab = page;
-                act(f, (Form)page.Controls[0]);
-                return true;
-            });
-            Assert.True(done);
-        }
-
         /// <summary>Sets the backup folder in the window's Repair tab with "Save defaults" on, as Browse would.</summary>
         static void SetBackupFolder(Vegas vegas, string folder)
         {
-            InWindow(vegas, (w, p) => {
-                Field<CheckBox>(w, "chkSaveDefaults").Checked = true;
-                Field<TextBox>(p, "txtEmerDir").Text = folder + Path.DirectorySeparatorChar;
-                w.Close();
-            });
+            Harness.InWindow<RepairPanel>(vegas, p => Harness.Find<TextBox>(p, "txtEmerDir").Text = folder + Path.DirectorySeparatorChar, saveDefaults: true);
         }
 
         [Fact]
@@ -65,12 +39,10 @@ namespace Excalibur.Tests
         {
             string chosen = null;
             bool picked = false;
-            // Posted, so the folder dialog opens outside the harness's timer tick, which then answers it.
-            InWindow(new Vegas(), (w, p) => w.BeginInvoke((Action)(() => {
-                Field<Button>(p, "btnSVBrowse").PerformClick();
-                chosen = Field<TextBox>(p, "txtEmerDir").Text;
-                w.Close();
-            })), f => {
+            Harness.InWindow<RepairPanel>(new Vegas(), p => {
+                Harness.Click(p, "btnSVBrowse");
+                chosen = Harness.Find<TextBox>(p, "txtEmerDir").Text;
+            }, onDialog: f => {
                 TreeView tree = All(f).OfType<TreeView>().FirstOrDefault();
                 if (tree == null || picked) return false;
                 picked = true;
@@ -120,8 +92,8 @@ namespace Excalibur.Tests
             const string fades = "<Transition At='In' PlugIn='Sony Dissolve'/><Transition At='Out' PlugIn='Sony Dissolve'/>";
             Vegas v = Open("<Track><Event Start='0' Length='3000' Selected='true'><Take Media='clip.avi'/>" + fades + "</Event>"
                 + "<Event Start='3000' Length='3000'><Take Media='clip.avi'/>" + fades + "</Event></Track>");
-            Form window = null;
-            InWindow(v, (w, p) => { window = w; Field<Button>(p, "btnRemTrans").PerformClick(); });
+            Control window = null;
+            Harness.InWindow<RepairPanel>(v, p => { window = p.TopLevelControl; Harness.Click(p, "btnRemTrans"); });
             Assert.Null(Ev(v, 0, 0).FadeIn.Transition);
             Assert.Null(Ev(v, 0, 0).FadeOut.Transition);
             Assert.NotNull(Ev(v, 0, 1).FadeIn.Transition);
@@ -189,10 +161,10 @@ namespace Excalibur.Tests
         public void FindUnusedInABinReplacesTheOldBin()
         {
             Vegas v = Open(Pool + "<Bin Name='root'><Bin Name='Find Unused'><Item Media='clip.avi'/></Bin></Bin>");
-            InWindow(v, (w, p) => {
-                Field<CheckBox>(p, "chkFTrack").Checked = false;
-                Field<CheckBox>(p, "chkFBin").Checked = true;
-                Field<Button>(p, "btnUnused").PerformClick();
+            Harness.InWindow<RepairPanel>(v, p => {
+                Harness.Find<CheckBox>(p, "chkFTrack").Checked = false;
+                Harness.Find<CheckBox>(p, "chkFBin").Checked = true;
+                Harness.Click(p, "btnUnused");
             });
             Assert.Single(v.Project.Tracks);
             MediaBin bin = v.Project.MediaPool.RootMediaBin.Bins.Single();
@@ -249,9 +221,9 @@ namespace Excalibur.Tests
         public void FrameFixWithNextFrameChosenInTheWindow()
         {
             Vegas v = Open("<Track><Event Start='0' Length='5000' Selected='true'><Take Media='clip.avi'/></Event></Track>");
-            InWindow(v, (w, p) => {
-                Field<RadioButton>(p, "RFNext").Checked = true;
-                Field<Button>(p, "btnFrameFix").PerformClick();
+            Harness.InWindow<RepairPanel>(v, p => {
+                Harness.Find<RadioButton>(p, "RFNext").Checked = true;
+                Harness.Click(p, "btnFrameFix");
             });
             double n = 2000 + F;
             Same(new[] { new double[] { 0, 2000, 0 }, new[] { 2000, F, n }, new[] { n, F, n }, new[] { n + F, 3000 - 2 * F, n + F } }, Pieces(v));
@@ -281,9 +253,9 @@ namespace Excalibur.Tests
         {
             Vegas v = Open("<Track><Event Start='0' Length='3000' Selected='true'><Take Media='clip.avi'/>" + Keyed + "</Event>"
                 + "<Event Start='3000' Length='3000'><Take Media='clip.avi'/>" + Keyed + "</Event></Track>");
-            InWindow(v, (w, p) => {
-                Field<NumericUpDown>(p, "txtSmooth").Value = 0.35m;
-                Field<Button>(p, "btnSmooth").PerformClick();
+            Harness.InWindow<RepairPanel>(v, p => {
+                Harness.Find<NumericUpDown>(p, "txtSmooth").Value = 0.35m;
+                Harness.Click(p, "btnSmooth");
             });
             Assert.All(((VideoEvent)Ev(v, 0, 0)).VideoMotion.Keyframes.Cast<VideoMotionKeyframe>(), k => Assert.Equal(0.35f, k.Smoothness));
             Assert.All(((VideoEvent)Ev(v, 0, 1)).VideoMotion.Keyframes.Cast<VideoMotionKeyframe>(), k => Assert.Equal(0.5f, k.Smoothness));
@@ -330,8 +302,8 @@ namespace Excalibur.Tests
             Harness.Run(v, "Ind/Repair/SaveAs.js", f => {
                 if (!(f is SaveAs)) return false;
                 asked = true;
-                Field<TextBox>(f, "txtNote").Text = " before cams ";
-                Field<Button>(f, "btnOK").PerformClick();
+                Harness.Find<TextBox>(f, "txtNote").Text = " before cams ";
+                Harness.Click(f, "btnOK");
                 return true;
             });
             Assert.True(asked);

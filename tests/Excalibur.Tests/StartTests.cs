@@ -13,8 +13,6 @@ namespace Excalibur.Tests
 {
     public class StartTests
     {
-        static Control Find(Control form, string name) { return form.Controls.Find(name, true)[0]; }
-
         static ToolTip PanelToolTip(Control panel)
         {
             FieldInfo f = panel.GetType().GetField("toolTip1", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -49,17 +47,17 @@ namespace Excalibur.Tests
             var tooltips = new List<bool[]>();
             Harness.Run(Harness.Open("<Project/>"), "Excalibur.dll", f => {
                 if (f.Name != "Excalibur") return false;
-                var pages = ((TabControl)Find(f, "tabPanels")).TabPages.Cast<TabPage>().ToList();
+                var pages = Harness.Find<TabControl>(f, "tabPanels").TabPages.Cast<TabPage>().ToList();
                 tabs = pages.Select(p => p.Text).ToList();
                 var panelTips = pages.Select(p => PanelToolTip(p.Controls[0])).Where(t => t != null).ToList();
-                var show = (CheckBox)Find(f, "chkShowTooltips");
+                var show = Harness.Find<CheckBox>(f, "chkShowTooltips");
                 foreach (bool on in new[] { true, false }) {
                     show.Checked = on;
                     tooltips.Add(panelTips.Select(t => t.Active).ToArray());
                 }
-                ((CheckBox)Find(f, "chkSaveDefaults")).Checked = true;
-                ((NumericUpDown)Find(f, "numPBpbRate")).Value = 2.5m;
-                ((TabControl)Find(f, "tabPanels")).SelectedIndex = 3;
+                Harness.Find<CheckBox>(f, "chkSaveDefaults").Checked = true;
+                Harness.Find<NumericUpDown>(f, "numPBpbRate").Value = 2.5m;
+                Harness.Find<TabControl>(f, "tabPanels").SelectedIndex = 3;
                 f.Location = new Point(123, 45);
                 f.Close();
                 return true;
@@ -77,10 +75,10 @@ namespace Excalibur.Tests
             Harness.Run(Harness.Open("<Project/>"), "Excalibur.dll", f => {
                 if (f.Name != "Excalibur") return false;
                 location = f.Location;
-                active = ((TabControl)Find(f, "tabPanels")).SelectedTab.Text;
-                showTips = ((CheckBox)Find(f, "chkShowTooltips")).Checked;
-                rate = ((NumericUpDown)Find(f, "numPBpbRate")).Value;
-                ((NumericUpDown)Find(f, "numPBpbRate")).Value = 3; // Save defaults is off now
+                active = Harness.Find<TabControl>(f, "tabPanels").SelectedTab.Text;
+                showTips = Harness.Find<CheckBox>(f, "chkShowTooltips").Checked;
+                rate = Harness.Find<NumericUpDown>(f, "numPBpbRate").Value;
+                Harness.Find<NumericUpDown>(f, "numPBpbRate").Value = 3; // Save defaults is off now
                 f.Close();
                 return true;
             });

@@ -18,8 +18,6 @@ namespace Excalibur.Tests
             + "<Track Type='Audio'><Event Start='0' Length='4000' ><Take Media='a.wav' Name='a1'/></Event></Track>"
             + "<Region Position='2000' Length='2000' Label='r'/></Project>";
 
-        static Control Find(Control f, string name) { return f.Controls.Find(name, true)[0]; }
-
         /// <summary>Runs TimeBandit.js: picks the starting selection, options, mode and unit, types the
         /// new length as a user does (the box's own text), leaves the box and presses Ok.</summary>
         static Vegas RunTimeBandit(int selection, int mode, bool videoOnly, bool selectedOnly, bool quantize, int unit, string text)
@@ -30,18 +28,18 @@ namespace Excalibur.Tests
                 var starting = f.Controls.Find("startingTimeCombobox", true).FirstOrDefault() as ComboBox;
                 if (starting == null || pressed || starting.Items.Count == 0) return !pressed && starting != null;
                 starting.SelectedIndex = selection;
-                ((CheckBox)Find(f, "videoOnlyCheckbox")).Checked = videoOnly;
-                ((CheckBox)Find(f, "selectedEventsOnlyCheckbox")).Checked = selectedOnly;
-                ((CheckBox)Find(f, "quantizeToFramesCheckbox")).Checked = quantize;
-                ((ComboBox)Find(f, "adjustmentModeCombobox")).SelectedIndex = mode;
-                var picker = (ComboBox)Find(f, "timecodePickerEndTime");
+                Harness.Find<CheckBox>(f, "videoOnlyCheckbox").Checked = videoOnly;
+                Harness.Find<CheckBox>(f, "selectedEventsOnlyCheckbox").Checked = selectedOnly;
+                Harness.Find<CheckBox>(f, "quantizeToFramesCheckbox").Checked = quantize;
+                Harness.Find<ComboBox>(f, "adjustmentModeCombobox").SelectedIndex = mode;
+                var picker = Harness.Find<ComboBox>(f, "timecodePickerEndTime");
                 picker.SelectedIndex = unit;
-                var box = (Control)typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
+                var box = Harness.Field<Control>(picker, "textbox_ctrl");
                 ((ContainerControl)f).ActiveControl = picker;
                 // A key typed in the box (Mono clears the list's selection on it), then the text.
                 typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyPressEventArgs(text[0]) });
                 box.Text = text;
-                var ok = (Button)Find(f, "actionButton");
+                var ok = Harness.Find<Button>(f, "actionButton");
                 ((ContainerControl)f).ActiveControl = ok;
                 ok.PerformClick();
                 pressed = true;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Excalibur.Timeline;
 using QuanoDor.Controls.EntryPoint;
@@ -20,7 +19,7 @@ namespace Excalibur.Tests
         {
             string dir = Harness.TempDir();
             using (var bmp = new System.Drawing.Bitmap(720, 480)) bmp.Save(Path.Combine(dir, "a.png"));
-            File.WriteAllText(Path.Combine(dir, "b.avi"), "Sony.Vegas stand-in render\nLength=200000000\nVideo=720x480\nAudio=1\n");
+            Harness.Clip(dir, "b.avi", 720, 480, 20000);
             File.WriteAllText(Path.Combine(dir, "p.xml"), "<Project " + attrs + ">" + fps + body + "</Project>");
             var vegas = new Vegas();
             ProjectFile.Load(vegas, Path.Combine(dir, "p.xml"));
@@ -50,35 +49,8 @@ namespace Excalibur.Tests
             return env == null ? "none" : string.Join(" ", env.Points.Cast<EnvelopePoint>().Select(p => p.X.ToMilliseconds() + "=" + p.Y));
         }
 
-        /// <summary>
-        /// Runs the Excalibur window; act gets the Timeline tab's controls by field name (the tab is
-        /// made the active one) and clicks a tool button or closes the window itself.
-        /// </summary>
-        static void Window(Vegas vegas, Action<Func<string, Control>, Form> act)
-        {
-            bool done = false;
-            Exception err = null;
-            Harness.Run(vegas, "Excalibur.dll", onDialog: f => {
-                Control tl = f.Controls.Find("TimelineForm", true).FirstOrDefault();
-                if (tl == null) return false;
-                if (done) return true;
-                done = true;
-                ((TabControl)tl.Parent.Parent).SelectedTab = (TabPage)tl.Parent;
-                try {
-                    act(name => (Control)typeof(TimelineForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tl), f);
-                } catch (Exception e) {
-                    err = e;
-                    f.Close();
-                }
-                return true;
-            });
-            Assert.True(done, "the Excalibur window did not open");
-            if (err != null) throw err;
-        }
-
-        static void Check(Func<string, Control> c, string name, bool value) { ((CheckBox)c(name)).Checked = value; }
-        static bool IsChecked(Func<string, Control> c, string name) { return ((CheckBox)c(name)).Checked; }
-        static void Click(Func<string, Control> c, string name) { ((Button)c(name)).PerformClick(); }
+        static void Check(Control c, string name, bool value) { Harness.Find<CheckBox>(c, name).Checked = value; }
+        static bool IsChecked(Control c, string name) { return Harness.Find<CheckBox>(c, name).Checked; }
 
         /// <summary>The Timeline section's stored values, through the program's own SettingsBase.</summary>
         class DmSettings : SettingsBase
@@ -346,13 +318,11 @@ namespace Excalibur.Tests
         {
             Vegas v = Open("Cursor='3000'", "<Marker Position='1000'/><Marker Position='5000'/><Region Position='2000' Length='500'/><Region Position='4000' Length='500'/>");
             try {
-                Window(v, (c, f) => {
-                    ((CheckBox)f.Controls.Find("chkSaveDefaults", true)[0]).Checked = true;
+                Harness.InWindow<TimelineForm>(v, c => {
                     Check(c, "chkdmABC", true);
                     Check(c, "chkdmAAC", false);
                     Check(c, "chkdmReg", true);
-                    f.Close();
-                });
+                }, saveDefaults: true);
                 Harness.Run(v, "Ind/Timeline/DeleteMarkers.js");
                 Assert.Equal("5000", Pos(v.Project.Markers));
                 Assert.Equal("4000+500", Pos(v.Project.Regions));
@@ -367,7 +337,7 @@ namespace Excalibur.Tests
         public void GapButtonMakesGapsAndTheOptionBoxesExcludeEachOther()
         {
             Vegas v = Open("", "<Track Selected='true'>" + Ev(1000, 3000) + Ev(6000, 2000) + Ev(8500, 500) + "</Track>");
-            Window(v, (c, f) => {
+            Harness.InWindow<TimelineForm>(v, c => {
                 Check(c, "chkSEL", true);
                 Assert.False(IsChecked(c, "chkABC") || IsChecked(c, "chkAAC"));
                 Check(c, "chkDMAll", true);
@@ -384,8 +354,8 @@ namespace Excalibur.Tests
                 Assert.False(IsChecked(c, "chkMarkEvents"));
                 Check(c, "chkDG", true);
                 Assert.False(IsChecked(c, "chkDoDissolve"));
-                c("GWDefaultDissolveBox").Text = "00:00:01:00";
-                Click(c, "btnGapWiz");
+                Harness.Find<TextBox>(c, "GWDefaultDissolveBox").Text = "00:00:01:00";
+                Harness.Click(c, "btnGapWiz");
             });
             // Gap: each event starts 1 s after the previous end; the first stays.
             Assert.Equal("1000+3000 5000+2000 8000+500", Spans(Trk(v, 0)));

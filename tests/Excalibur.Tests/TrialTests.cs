@@ -85,7 +85,7 @@ namespace Excalibur.Tests
                 string[] tabs = null;
                 Harness.Run(Harness.Open("<Project/>"), "Excalibur.dll", f => {
                     if (f.Name != "Excalibur") return false;
-                    tabs = ((TabControl)f.Controls.Find("tabPanels", true)[0]).TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
+                    tabs = Harness.Find<TabControl>(f, "tabPanels").TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
                     return false;
                 });
                 // Every tool panel refuses; the reference tab does not check the trial.

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
 using static Excalibur.Tests.PipTwirlTests;
+using VelocityForm = Excalibur.Velocity.VelocityForm;
 
 namespace Excalibur.Tests
 {
@@ -22,9 +24,9 @@ namespace Excalibur.Tests
         {
             Vegas vegas = Open("<Track><Event Start='0' Length='8000' Selected='true'>" + Take(1000) + "</Event>"
                 + "<Event Start='8000' Length='4000' Selected='true' PlaybackRate='0.5'>" + Take(2000) + "</Event>" + Ev(12000, 4000, false) + "</Track>");
-            RunPanel(vegas, "VelocityForm", c => {
-                c("numPBpbRate").Text = "2";
-                ((System.Windows.Forms.Button)c("btnSetRate")).PerformClick();
+            RunPanel<VelocityForm>(vegas, c => {
+                Harness.Find<Control>(c, "numPBpbRate").Text = "2";
+                Harness.Click(c, "btnSetRate");
             });
             Assert.Equal(new[] { 0, 4000, 2, 500.0 }, StartLengthRate(Event(vegas, 0, 0)));
             // Back to rate 1 first (2 s of media from 1 s in), then rate 2.
@@ -36,10 +38,10 @@ namespace Excalibur.Tests
         public void DurationButtonSetsTheLengthOfSelectedEvents()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 8000) + Ev(8000, 4000, false) + "</Track><Track Type='Audio'>" + Ev(0, 8000) + "</Track>");
-            RunPanel(vegas, "VelocityForm", c => {
-                c("DurLenBox").Text = "00:00:03:05";
-                ((System.Windows.Forms.CheckBox)c("chkPDur")).Checked = false;
-                ((System.Windows.Forms.Button)c("btnDuration")).PerformClick();
+            RunPanel<VelocityForm>(vegas, c => {
+                Harness.Find<Control>(c, "DurLenBox").Text = "00:00:03:05";
+                Harness.Find<CheckBox>(c, "chkPDur").Checked = false;
+                Harness.Click(c, "btnDuration");
             });
             Assert.Equal(3200, Event(vegas, 0, 0).Length.ToMilliseconds());
             Assert.Equal(4000, Event(vegas, 0, 1).Length.ToMilliseconds());
@@ -50,9 +52,9 @@ namespace Excalibur.Tests
         public void UndersampleButtonSetsTheRateOfSelectedVideoEvents()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 4000) + Ev(4000, 4000, false) + "</Track>");
-            RunPanel(vegas, "VelocityForm", c => {
-                c("numUnderSample").Text = "0.50";
-                ((System.Windows.Forms.Button)c("btnUSRate")).PerformClick();
+            RunPanel<VelocityForm>(vegas, c => {
+                Harness.Find<Control>(c, "numUnderSample").Text = "0.50";
+                Harness.Click(c, "btnUSRate");
             });
             Assert.Equal(0.5, ((VideoEvent)Event(vegas, 0, 0)).UnderSampleRate);
             Assert.Equal(1, ((VideoEvent)Event(vegas, 0, 1)).UnderSampleRate);
@@ -62,12 +64,12 @@ namespace Excalibur.Tests
         public void VelocityWizardButtonSetsTheSpeedAndLengthOfSelectedEvents()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 9000) + Ev(9000, 4000, false) + "</Track>");
-            RunPanel(vegas, "VelocityForm", c => {
-                c("VSpeedBox").Text = "300";
-                ((System.Windows.Forms.CheckBox)c("chkFreeze")).Checked = false;
-                ((System.Windows.Forms.CheckBox)c("chkVMark")).Checked = false;
-                ((System.Windows.Forms.CheckBox)c("chkVCursor")).Checked = false;
-                ((System.Windows.Forms.Button)c("btnVelWiz")).PerformClick();
+            RunPanel<VelocityForm>(vegas, c => {
+                Harness.Find<Control>(c, "VSpeedBox").Text = "300";
+                Harness.Find<CheckBox>(c, "chkFreeze").Checked = false;
+                Harness.Find<CheckBox>(c, "chkVMark").Checked = false;
+                Harness.Find<CheckBox>(c, "chkVCursor").Checked = false;
+                Harness.Click(c, "btnVelWiz");
             });
             VideoEvent ev = (VideoEvent)Event(vegas, 0, 0);
             EnvelopePoint p = ev.Envelopes.FindByType(EnvelopeType.Velocity).Points.Cast<EnvelopePoint>().Single();
@@ -80,7 +82,7 @@ namespace Excalibur.Tests
         public void DeSquiggleButtonReturnsSelectedEventsToRateOne()
         {
             Vegas vegas = Open("<Track><Event Start='0' Length='5000' Selected='true' PlaybackRate='2'>" + Take(1000) + "</Event></Track>");
-            RunPanel(vegas, "VelocityForm", c => ((System.Windows.Forms.Button)c("btnDeSquiggle")).PerformClick());
+            RunPanel<VelocityForm>(vegas, c => Harness.Click(c, "btnDeSquiggle"));
             Assert.Equal(new[] { 0, 10000, 1, 2000.0 }, StartLengthRate(Event(vegas, 0, 0)));
         }
 

@@ -18,12 +18,12 @@ namespace Excalibur.Tests
         [Fact]
         public void StutteringVideoFromTheWindowLayersDelayedSeeThroughCopiesOnTopTracks()
         {
-            Vegas vegas = Panels.Open(Project, "a.avi", "b.avi");
-            Panels.InWindow<VidEffForm>(vegas, p => {
-                Panels.Find<TextBox>(p, "txtsvShift").Text = "10";
-                Panels.Find<NumericUpDown>(p, "numsvOpacMid").Value = 60;
-                Panels.Find<NumericUpDown>(p, "numsvOpacTop").Value = 20;
-                Panels.Click(p, "btnStutter");
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
+            Harness.InWindow<VidEffForm>(vegas, p => {
+                Harness.Find<TextBox>(p, "txtsvShift").Text = "10";
+                Harness.Find<NumericUpDown>(p, "numsvOpacMid").Value = 60;
+                Harness.Find<NumericUpDown>(p, "numsvOpacTop").Value = 20;
+                Harness.Click(p, "btnStutter");
             });
             Tracks tracks = vegas.Project.Tracks;
             Assert.Equal(new[] { "svt", "svm", "main", "" }, tracks.Cast<Track>().Select(t => t.Name));
@@ -40,7 +40,7 @@ namespace Excalibur.Tests
         [Fact]
         public void StutterRaisesASmallOffsetBeforeCopyingAndRefusesClipsOnItsOwnTracks()
         {
-            Vegas vegas = Panels.Open(Project.Replace("Offset='2000'", "Offset='40'"), "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project.Replace("Offset='2000'", "Offset='40'"), "a.avi", "b.avi");
             var fx = new global::Excalibur.VidEff.VidEff(vegas);
             Harness.Answer(() => fx.StutterVideo("5", "50", "30"));
             // 5 frames = 200 ms: the original is raised to 400 ms, the copies then play 200 and 0 ms
@@ -57,7 +57,7 @@ namespace Excalibur.Tests
         public void StrobeScriptCutsTheSelectedClipIntoOnAndOffPieces()
         {
             // 25 fps, the default ON 15 frames (600 ms) and OFF 1 s, starting ON, OFF pieces kept
-            Vegas vegas = Panels.Open(Project.Replace("Length='3000' Selected", "Length='3200' Selected"), "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project.Replace("Length='3000' Selected", "Length='3200' Selected"), "a.avi", "b.avi");
             Harness.Run(vegas, "Ind/Vid-Eff/Strobe.js");
             TrackEvent[] pieces = vegas.Project.Tracks[0].Events.Cast<TrackEvent>().ToArray();
             Assert.Equal(new[] { 1000.0, 1600.0, 2600.0, 3200.0 }, pieces.Select(e => e.Start.ToMilliseconds()));
@@ -75,7 +75,7 @@ namespace Excalibur.Tests
         public void StrobeStartsOnOrOffAndDeletesTheOffPiecesWhenAsked(bool startOn, bool delete, string starts, string gains)
         {
             // 24 fps: ON 1 s, OFF 0.5 s over a selected 3.5 s clip; the unselected clip at 4 s stays whole
-            Vegas vegas = Panels.Open("<Project><Video FrameRate='24'/><Track><Event Start='0' Length='3500' Selected='true'><Take Media='a.avi'/></Event>" +
+            Vegas vegas = Harness.Open("<Project><Video FrameRate='24'/><Track><Event Start='0' Length='3500' Selected='true'><Take Media='a.avi'/></Event>" +
                 "<Event Start='4000' Length='1000'><Take Media='a.avi'/></Event></Track></Project>", "a.avi");
             new global::Excalibur.VidEff.VidEff(vegas).Strobe("00:00:01:00", "00:00:00:12", startOn, delete);
             TrackEvent[] pieces = vegas.Project.Tracks[0].Events.Cast<TrackEvent>().ToArray();
@@ -86,7 +86,7 @@ namespace Excalibur.Tests
         [Fact]
         public void StrobeWithNothingSelectedSaysSo()
         {
-            Vegas vegas = Panels.Open(Project.Replace(" Selected='true'", ""), "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project.Replace(" Selected='true'", ""), "a.avi", "b.avi");
             Harness.Answer(() => new global::Excalibur.VidEff.VidEff(vegas).Strobe("00:00:01:00", "00:00:01:00", true, true));
             Assert.Equal("No events were selected", Harness.Messages.Single());
             Assert.Single(vegas.Project.Tracks[0].Events);
@@ -95,16 +95,16 @@ namespace Excalibur.Tests
         [Fact]
         public void EffectListFromTheWindowAddsTheChosenPresetsToTheSelectedVideoEvents()
         {
-            Vegas vegas = Panels.Open(Project, "a.avi", "b.avi");
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
             string[] chosen = null;
-            Panels.InWindow<VidEffForm>(vegas, p => {
-                ListBox presets = Panels.Find<ListBox>(p, "cmbAEEffect");
+            Harness.InWindow<VidEffForm>(vegas, p => {
+                ListBox presets = Harness.Find<ListBox>(p, "cmbAEEffect");
                 presets.SelectedItems.Add("Sony Sepia:Light Sepia");
                 presets.SelectedItems.Add("Sony Gaussian Blur:Heavy Blur");
-                Panels.Click(p, "btnAdd");
-                chosen = Panels.Find<ListBox>(p, "cmbVidEff").Items.Cast<string>().ToArray();
-                Panels.Find<RadioButton>(p, "radAdd").Checked = true;
-                Panels.Click(p, "btnApplyEffects");
+                Harness.Click(p, "btnAdd");
+                chosen = Harness.Find<ListBox>(p, "cmbVidEff").Items.Cast<string>().ToArray();
+                Harness.Find<RadioButton>(p, "radAdd").Checked = true;
+                Harness.Click(p, "btnApplyEffects");
             });
             Assert.Equal(new[] { "Sony Gaussian Blur:Heavy Blur", "Sony Sepia:Light Sepia" }, chosen.OrderBy(x => x));
             VideoEvent v = (VideoEvent)vegas.Project.Tracks[0].Events[0];
@@ -116,7 +116,7 @@ namespace Excalibur.Tests
         public void EffectWizardAddsOrRemovesOnEventsOrSelectedTracksByItsRules()
         {
             // track 0 (selected): a.avi with two Sepias, b.avi; track 1: a.avi; all events selected
-            Vegas vegas = Panels.Open("<Project><Track Selected='true'><Event Start='0' Length='1000' Selected='true'><Take Media='a.avi'/>" +
+            Vegas vegas = Harness.Open("<Project><Track Selected='true'><Event Start='0' Length='1000' Selected='true'><Take Media='a.avi'/>" +
                 "<Effect PlugIn='Sony Sepia'/><Effect PlugIn='Sony Sepia' Preset='Default'/></Event>" +
                 "<Event Start='1000' Length='1000' Selected='true'><Take Media='b.avi'/></Event></Track>" +
                 "<Track><Event Start='0' Length='1000' Selected='true'><Take Media='a.avi'/></Event></Track></Project>", "a.avi", "b.avi");
