@@ -33,9 +33,9 @@ namespace Excalibur
 
             foreach (TrackEvent evnt in track.Events)
             {
-                // Both ends are inclusive, so a mark exactly at an event's start or end still
-                // counts as inside it.
-                if (evnt.Start <= currMark && evnt.Start + evnt.Length >= currMark)
+                // Both ends are exclusive: a mark exactly at an event's start or end has nothing
+                // to cut.
+                if (evnt.Start < currMark && evnt.Start + evnt.Length > currMark)
                 {
                     tcl = new Timecode(evnt.Start.ToMilliseconds());
                     // Split takes an offset relative to the event start, not an absolute time.
@@ -87,6 +87,7 @@ namespace Excalibur
             {
                 End = Vegas.Cursor;
             }
+            Timecode PackStart = End;
 
             foreach (TrackEvent evnt in MyTrack.Events)
             {
@@ -101,6 +102,8 @@ namespace Excalibur
                         // For example, with End at 10 s, an Overlap of 1 s and an event at 14 s,
                         // the offset is 5 s and the event moves to 9 s.
                         Offset = evnt.Start - (End - Overlap);
+                        // No clip starts before the point where the packing starts.
+                        if (evnt.Start - Offset < PackStart) Offset = evnt.Start - PackStart;
                     }
                     else
                     {
@@ -795,9 +798,10 @@ namespace Excalibur
                 sstr = Convert.ToString((Convert.ToInt32(r.Next()) * 8) + 1).Substring(1, 1);
                 retstr += sstr + "-";
                 sstr = Convert.ToString((Convert.ToInt32(r.Next()) * 8) + 1).Substring(1, 1);
-                // A digit of 3 at this position is replaced with 0. Full looks for a 3 at position
-                // 8, so a freshly generated string never passes Full.
-                if (sstr == "3") { sstr = "0"; }
+                // A digit of 3 or 4 at this position is replaced with 0. Full looks for a 3 at
+                // position 8, so a freshly generated string never passes Full, and creg reads a 4
+                // there as an expired trial.
+                if (sstr == "3" || sstr == "4") { sstr = "0"; }
                 retstr += sstr;
                 retstr += Convert.ToString(dt.Year).Substring(2, 2);
                 retstr += "9";
@@ -1700,8 +1704,8 @@ namespace Excalibur
             int ctr = Vegas.Project.Markers.Count - 1;
             Timecode tmark = null;
             double locMarkLength = marklengthend;
-            // Index 0 is never visited, so the first marker is never moved. The return value keeps
-            // currMark's old time when no marker lies at or after it.
+            // Index 0 is never visited, so the first marker is never moved. The return value is
+            // currMark's new time, whether or not a marker lies there.
             for (int i = ctr; i > 0; i--)
             {
                 Marker pMarker = (Marker)Vegas.Project.Markers[i];
@@ -1717,7 +1721,7 @@ namespace Excalibur
                 }
             }
 
-            return new Timecode(locMarkLength);
+            return new Timecode(marklengthend + marklengthstart - tmbase.ToMilliseconds());
         }
 
         /// <summary>

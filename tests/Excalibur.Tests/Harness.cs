@@ -50,14 +50,10 @@ namespace Excalibur.Tests
         {
             if (trialStarted) return;
             bool ok = false;
-            // dk draws the digit at position 8 at random, and creg reads a 4 there as an expired
-            // trial on the next run: such a record is drawn again.
-            do {
-                ClearTrial();
-                // creg reads nothing of Vegas; a new Vegas would reset the open project's frame rate.
-                Answer(() => ok = new Common(null).creg());
-                Assert.True(ok);
-            } while (TrialRecordText()[8] == '4');
+            ClearTrial();
+            // creg reads nothing of Vegas; a new Vegas would reset the open project's frame rate.
+            Answer(() => ok = new Common(null).creg());
+            Assert.True(ok);
             trialStarted = true;
         }
 

@@ -117,6 +117,27 @@ namespace Excalibur.Tests
         }
 
         [Fact]
+        public void PipButtonOnTheSelectionAreaHoldsTheInsetBetweenTheRamps()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + "</Track>");
+            vegas.SelectionStart = new Timecode(500.0);
+            vegas.SelectionLength = new Timecode(2000.0);
+            RunPanel<PipTwirlForm>(vegas, c => {
+                Harness.Find<Control>(c, "numPipSize").Text = "25";
+                Harness.Find<ComboBox>(c, "cmbPIPLoc").SelectedIndex = 7; // Lower Center
+                Harness.Find<CheckBox>(c, "chkSelArea").Checked = true;
+                Harness.Find<TextBox>(c, "txtSelTime").Text = "00:00:00:10";
+                Harness.Click(c, "btnPIP");
+            });
+            VideoEvent ev = Event(vegas, 0, 0);
+            Assert.Equal(new[] { 0, 500, 900, 2100, 2500.0 }, ev.VideoMotion.Keyframes.Cast<VideoMotionKeyframe>().Select(k => k.Position.ToMilliseconds()));
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(ev, 1)));
+            Assert.Equal(new[] { -1080f, -1440f, 1800f, 480f }, Box(Key(ev, 2)));
+            Assert.Equal(Box(Key(ev, 2)), Box(Key(ev, 3)));
+            Assert.Equal(new[] { 0f, 0f, 720f, 480f }, Box(Key(ev, 4)));
+        }
+
+        [Fact]
         public void MultiPipButtonStaggersThreeBorderedCopiesOverBlackAndWhite()
         {
             Vegas vegas = Open("<Track>" + Ev(0, 10000) + "</Track>");

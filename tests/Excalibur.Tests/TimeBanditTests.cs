@@ -20,9 +20,9 @@ namespace Excalibur.Tests
 
         /// <summary>Runs TimeBandit.js: picks the starting selection, options, mode and unit, types the
         /// new length as a user does (the box's own text), leaves the box and presses Ok.</summary>
-        static Vegas RunTimeBandit(int selection, int mode, bool videoOnly, bool selectedOnly, bool quantize, int unit, string text)
+        static Vegas RunTimeBandit(int selection, int mode, bool videoOnly, bool selectedOnly, bool quantize, int unit, string text, string project = Project)
         {
-            Vegas vegas = Harness.Open(Project);
+            Vegas vegas = Harness.Open(project);
             bool pressed = false;
             Harness.Run(vegas, "Ind/TimeBandit/TimeBandit.js", f => {
                 var starting = f.Controls.Find("startingTimeCombobox", true).FirstOrDefault() as ComboBox;
@@ -81,6 +81,35 @@ namespace Excalibur.Tests
                 Assert.Equal(2, e.PlaybackRate);
             }
             Assert.Equal(4000, Event(vegas, "a1").Length.ToMilliseconds()); // video only
+        }
+
+        // 29.97 fps, 6006 ms: v1 already plays at rate 2.
+        const string Retimed = "<Project><Track><Event Start='0' Length='2002' PlaybackRate='2'><Take Media='a.png' Name='v1'/></Event>"
+            + "<Event Start='3003' Length='3003'><Take Media='a.png' Name='v2'/></Event></Track></Project>";
+
+        static double[] StartLengthRate(Vegas vegas, string name)
+        {
+            TrackEvent e = Event(vegas, name);
+            return new[] { Math.Round(e.Start.ToMilliseconds(), 3), Math.Round(e.Length.ToMilliseconds(), 3), e.PlaybackRate };
+        }
+
+        [Theory]
+        [InlineData(2)]     // Playback Rate Only
+        [InlineData(0)]     // Playback Rate Preferred
+        public void HalvingRetimesAnEventAtAnotherRateToHalfItsLength(int mode)
+        {
+            Vegas vegas = RunTimeBandit(0, mode, true, false, true, 4, "50", Retimed);
+            Assert.Equal(new[] { 0, 1001, 4.0 }, StartLengthRate(vegas, "v1"));
+            Assert.Equal(new[] { 1501.5, 1501.5, 2.0 }, StartLengthRate(vegas, "v2"));
+        }
+
+        [Fact]
+        public void QuantizedLengthInSecondsGivesWhatTheSameLengthInMillisecondsGives()
+        {
+            string project = Retimed.Replace(" PlaybackRate='2'", "");
+            Vegas seconds = RunTimeBandit(0, 2, true, false, true, 7, "2.5", project);
+            Vegas ms = RunTimeBandit(0, 2, true, false, true, 3, "2500", project);
+            Assert.Equal(StartLengthRate(ms, "v2"), StartLengthRate(seconds, "v2"));
         }
 
         [Fact]

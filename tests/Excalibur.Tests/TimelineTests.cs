@@ -200,7 +200,7 @@ namespace Excalibur.Tests
                 + "<Region Position='2000' Length='2000' Label='one'/><Region Position='6000' Length='3000' Label='two'/>");
             new Timeline.Timeline(v).EGC(false, false, false, true, true, "00:00:00:10", true, false, "x");
             Assert.Equal("EGC Audio", Trk(v, 1).Name);
-            Assert.Equal("600+2000 2200+3000", Spans(Trk(v, 1)));         // the cursor counts as the last end
+            Assert.Equal("1000+2000 2600+3000", Spans(Trk(v, 1)));        // packed from the cursor, no clip before it
             Assert.Equal("two", ((Subclip)Trk(v, 1).Events[1].ActiveTake.Media).Name);
             Assert.Equal("0+2000 2000+2000 4000+2000 6000+3000 9000+1000", Spans(Trk(v, 0)));
             Assert.Equal(2, v.Project.Regions.Count);
@@ -215,8 +215,8 @@ namespace Excalibur.Tests
             Assert.Equal("0+3000 3000+4000 6500+1000 7500+1000", Spans(Trk(v, 0)));
             Assert.Equal(700, Trk(v, 0).Events[1].ActiveTake.Offset.ToMilliseconds());
             v = Open("Cursor='5000'", "<Track>" + Ev(1000, 3000) + Ev(6000, 2000) + Ev(12000, 1000) + "</Track>");
-            new Common(v).DeGap(Trk(v, 0), new Timecode(500.0), true);    // before the cursor: untouched
-            Assert.Equal("1000+3000 4500+2000 6000+1000", Spans(Trk(v, 0)));
+            new Common(v).DeGap(Trk(v, 0), new Timecode(500.0), true);    // before the cursor: untouched; none moves before it
+            Assert.Equal("1000+3000 5000+2000 6500+1000", Spans(Trk(v, 0)));
         }
 
         // Markers 1000,3000,5000; command markers 2000,6000; regions 3000,7000; CD track 4000.
@@ -331,6 +331,31 @@ namespace Excalibur.Tests
                 saved.chkdmABC = false; saved.chkdmAAC = true; saved.chkdmReg = false;
                 saved.Update();
             }
+        }
+
+        [Fact]
+        public void SelectEventsButtonSplittingAtTheCursorCutsNothingAtAnEventsEdge()
+        {
+            Vegas v = Open("Cursor='3000'", "<Track Selected='true'>" + Ev(0, 3000) + Ev(3000, 3000) + Ev(6000, 2000) + "</Track>");
+            Harness.InWindow<TimelineForm>(v, c => {
+                Check(c, "chkSEL", false); Check(c, "chkABC", false); Check(c, "chkAAC", true);
+                Check(c, "chkSTR", true); Check(c, "chkIUC", true); Check(c, "chkSPC", true);
+                Harness.Click(c, "btnSelEvents");
+            });
+            Assert.Equal("0+3000 3000+3000 6000+2000", Spans(Trk(v, 0)));
+            Assert.Equal(new[] { false, true, true }, Trk(v, 0).Events.Cast<TrackEvent>().Select(e => e.Selected));
+        }
+
+        [Fact]
+        public void ExtractGoodClipsButtonOverlapsEachClipWithThePreviousOneFromZero()
+        {
+            Vegas v = Open("", "<Track Selected='true'>" + Ev(0, 12000) + "</Track>"
+                + "<Region Position='1000' Length='2000'/><Region Position='4000' Length='2000'/><Region Position='8000' Length='2000'/>", "");
+            Harness.InWindow<TimelineForm>(v, c => {
+                Harness.Find<TextBox>(c, "txtEGCGapLen").Text = "00:00:00:15";     // 500.5 ms at 29.97 fps
+                Harness.Click(c, "btnEGC");
+            });
+            Assert.Equal(new[] { 0, 1499.5, 2999 }, Trk(v, 0).Events.Cast<TrackEvent>().Select(e => Math.Round(e.Start.ToMilliseconds(), 3)));
         }
 
         [Fact]

@@ -45,6 +45,27 @@ namespace Excalibur.Tests
             Assert.False(new Common(null).Full(rk));
         }
 
+        [Fact]
+        public void ANewTrialRecordNeverReadsAsExpiredOnTheNextCheck()
+        {
+            try {
+                Harness.StartTrial();
+                var common = new Common(null);
+                bool runs = true;
+                // each record as creg's first run writes it (its digit at position 8 is drawn at random), then checked again
+                Harness.Answer(() => {
+                    for (int i = 0; i < 200 && runs; i++) {
+                        using (RegistryKey key = Harness.TrialRecord()) key.SetValue("Excalibur5", common.dk(""));
+                        runs = common.creg();
+                    }
+                });
+                Assert.True(runs);
+                Assert.Empty(Harness.Messages);
+            } finally {
+                Harness.ClearTrial();
+            }
+        }
+
         [Theory]
         [InlineData(-1, -5, true)]    // a later day inside the 15 days: runs, says how many days are left
         [InlineData(0, -16, false)]   // installed more than 15 days ago: expired

@@ -79,6 +79,22 @@ namespace Excalibur.Tests
         }
 
         [Fact]
+        public void VelocityWizardButtonStretchesEachSpanBetweenMarkerSpeeds()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 6000) + "</Track><Marker Position='1000' Label='50'/><Marker Position='3000' Label='200'/>");
+            RunPanel<VelocityForm>(vegas, c => {
+                Harness.Find<CheckBox>(c, "chkFreeze").Checked = false;
+                Harness.Find<CheckBox>(c, "chkVMark").Checked = true;
+                Harness.Find<CheckBox>(c, "chkVCursor").Checked = false;
+                Harness.Click(c, "btnVelWiz");
+            });
+            // 1 s from speed 1 to 0.5 takes 1333.33 ms; the next 2 s from 0.5 to 2 take 1600 ms.
+            Assert.Equal(new[] { 0, 1, 1000, 0.5, 2933.33, 2 }, Points(Event(vegas, 0, 0)).SelectMany(p => new[] { Math.Round(p[0], 2), p[1] }));
+            Assert.Equal(5933.33, Event(vegas, 0, 0).Length.ToMilliseconds(), 2);
+            Assert.Equal(new[] { 1000, 2933.33 }, vegas.Project.Markers.Cast<Marker>().Select(m => Math.Round(m.Position.ToMilliseconds(), 2)));
+        }
+
+        [Fact]
         public void DeSquiggleButtonReturnsSelectedEventsToRateOne()
         {
             Vegas vegas = Open("<Track><Event Start='0' Length='5000' Selected='true' PlaybackRate='2'>" + Take(1000) + "</Event></Track>");

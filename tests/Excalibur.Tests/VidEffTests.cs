@@ -38,6 +38,20 @@ namespace Excalibur.Tests
         }
 
         [Fact]
+        public void StutterFromTheWindowSavesItsShiftForTheToolbarScript()
+        {
+            Vegas vegas = Harness.Open(Project, "a.avi", "b.avi");
+            Harness.InWindow<VidEffForm>(vegas, p => {
+                Harness.Find<TextBox>(p, "txtsvShift").Text = "6";
+                Harness.Click(p, "btnStutter");
+            }, saveDefaults: true);
+            vegas = Harness.Open(Project, "a.avi", "b.avi");
+            Harness.Run(vegas, "Ind/Vid-Eff/StutteringVideo.js");
+            // 6 frames = 240 ms: the copies on top show 480 and 240 ms earlier media than the original
+            Assert.Equal(new[] { 1520.0, 1760.0, 2000.0 }, vegas.Project.Tracks.Cast<Track>().Take(3).Select(t => Ms(t.Events[0])));
+        }
+
+        [Fact]
         public void StutterRaisesASmallOffsetBeforeCopyingAndRefusesClipsOnItsOwnTracks()
         {
             Vegas vegas = Harness.Open(Project.Replace("Offset='2000'", "Offset='40'"), "a.avi", "b.avi");

@@ -588,13 +588,15 @@ namespace Excalibur.PipTwirl
 						
 								kf2 = new VideoMotionKeyframe(Vegas.SelectionStart - ev.Start + selLen);
 								keyframes.Add(kf2);
+								// Both inner keyframes are added before either is shrunk, since a
+								// new keyframe takes the motion's state at its position.
+								keyframe = new VideoMotionKeyframe(Vegas.SelectionStart + (Vegas.SelectionLength) - ev.Start - selLen);
+								keyframes.Add(keyframe);
 								Common.ScaleKeyframe(kf2, Size, 0);
 								Common.MoveKeyframe(kf2, pipLoc, Size);
 
-								kf2 = new VideoMotionKeyframe(Vegas.SelectionStart + (Vegas.SelectionLength) - ev.Start - selLen);
-								keyframes.Add(kf2);
-								Common.ScaleKeyframe(kf2, Size, 0);
-								Common.MoveKeyframe(kf2, pipLoc, Size);
+								Common.ScaleKeyframe(keyframe, Size, 0);
+								Common.MoveKeyframe(keyframe, pipLoc, Size);
 							}
 							else
 							{

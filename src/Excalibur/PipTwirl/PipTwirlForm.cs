@@ -143,6 +143,8 @@ namespace Excalibur.PipTwirl
 			Excalibur parent = EntryPointParent as Excalibur;
 			if (parent != null && parent.SaveDefaults)
 			{
+				// Read again: Video Effects keeps its fields in the same section and may have saved them since.
+				configInfo = new ConfigInfo(SettingsManager);
 				configInfo.numvwWidth = numvwWidth.Text;
 				configInfo.numvwHeight = numvwHeight.Text;
 				configInfo.chkvwGoDown = chkvwGoDown.Checked;

@@ -21,7 +21,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
             // request 8, the rate becomes 4 and 8 / 4 = 2 is returned.
             double remainingRate = 1.0;
             // The request scales the event's current playback rate rather than replacing it.
-            double desiredRate = trackEvent.PlaybackRate * rate;
+            double currentRate = trackEvent.PlaybackRate;
+            double desiredRate = currentRate * rate;
 
             Timecode newLength;
             Tracer.WriteLine("PlaybackAdjust Event: " + trackEvent.ActiveTake.Name + " Original Length: " + trackEvent.Length.ToString() + " Requested Rate: " + rate);
@@ -29,20 +30,20 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
             if (desiredRate > MAX_PLAYBACK_RATE) // Maximum allowed playback rate is 4
             {
                 desiredRate = MAX_PLAYBACK_RATE;
-                remainingRate = rate / desiredRate;
+                remainingRate = rate * currentRate / desiredRate;
             }
 
             if (desiredRate < MIN_PLAYBACK_RATE) // Miminum allowed playback rate is 0.25
             {
                 desiredRate = MIN_PLAYBACK_RATE;
-                remainingRate = rate / desiredRate;
+                remainingRate = rate * currentRate / desiredRate;
             }
 
             Tracer.WriteLine("PlaybackAdjust Event: " + trackEvent.ActiveTake.Name + " Playback Rate: " + desiredRate.ToString() + " Remainding Rate: " + remainingRate.ToString());
-            // The rate is set before the new length is worked out from the clamped rate, and the
-            // start stays in place.
+            // The rate is set before the new length is worked out from the part of the clamped
+            // rate applied here, and the start stays in place.
             trackEvent.AdjustPlaybackRate(desiredRate, true);
-            newLength = EventAdjuster.ApplyRate(trackEvent.Length, desiredRate);
+            newLength = EventAdjuster.ApplyRate(trackEvent.Length, desiredRate / currentRate);
             trackEvent.AdjustStartLength(trackEvent.Start, newLength, true);
             Tracer.WriteLine("PlaybackAdjust Event: " + trackEvent.ActiveTake.Name + " New Desired Length: " + newLength.ToString() + " New Actual Length: " + trackEvent.Length.ToString());
             Tracer.Exiting();

@@ -563,8 +563,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 		private void SetNewEndTimecode(string text) {
 			Tracer.Entering();
 
-			// Text is parsed only when the picker's selected format is an AdjustmentType;
-			// otherwise the typed text is ignored.
+			// Text is parsed here only when the picker's selected format is an AdjustmentType;
+			// the picker reads the ruler formats itself, and its value is quantized here.
 			if (timecodePickerEndTime.SelectedItem is AdjustmentType) {
 				this.statusBarPanel.Text = "";
 				AdjustmentType adjType = (AdjustmentType)this.timecodePickerEndTime.SelectedItem;
@@ -583,6 +583,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
                 }
 
                 SetNewEndTimecode(timecode);
+			} else {
+				SetNewEndTimecode(this.timecodePickerEndTime.Timecode);
 			}
 
 			Tracer.Exiting();
