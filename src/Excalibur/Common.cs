@@ -1703,7 +1703,7 @@ namespace Excalibur
 
             int ctr = Vegas.Project.Markers.Count - 1;
             Timecode tmark = null;
-            double locMarkLength = marklengthend;
+            double locMarkLength;
             // Index 0 is never visited, so the first marker is never moved. The return value is
             // currMark's new time, whether or not a marker lies there.
             for (int i = ctr; i > 0; i--)
