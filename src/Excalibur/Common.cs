@@ -1721,7 +1721,7 @@ namespace Excalibur
                 }
             }
 
-            return new Timecode(marklengthend + marklengthstart - tmbase.ToMilliseconds());
+            return new Timecode(currMark.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds());
         }
 
         /// <summary>

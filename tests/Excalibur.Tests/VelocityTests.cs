@@ -95,6 +95,16 @@ namespace Excalibur.Tests
         }
 
         [Fact]
+        public void VelocityWizardMeasuresTheNextSpanFromAFirstMarkerAtTheEventStart()
+        {
+            Vegas vegas = Open("<Track>" + Ev(1000, 6000) + "</Track><Marker Position='1000' Label='50'/><Marker Position='3000' Label='200'/>");
+            Tools(vegas).VelWiz(false, true, "", false);
+            // Nothing spans the first marker; the 2 s from it at 0.5 to 2 take 1600 ms.
+            Assert.Equal(5600, Event(vegas, 0, 0).Length.ToMilliseconds(), 3);
+            Assert.Equal(new[] { 1000, 2600.0 }, vegas.Project.Markers.Cast<Marker>().Select(m => Math.Round(m.Position.ToMilliseconds(), 3)));
+        }
+
+        [Fact]
         public void DeSquiggleButtonReturnsSelectedEventsToRateOne()
         {
             Vegas vegas = Open("<Track><Event Start='0' Length='5000' Selected='true' PlaybackRate='2'>" + Take(1000) + "</Event></Track>");
