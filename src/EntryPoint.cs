@@ -18,20 +18,19 @@ public class EntryPoint
             + Path.GetFileNameWithoutExtension(dynFile)
             + ".js.config";
 
-        new QuanoDor.VUExcal.VegasInfo(vegas, configFile);
-        QuanoDor.Controls.EntryPoint.MainEntryPoint.Start(configFile);
-
-
-
-        // This check runs only after VegasInfo and the tool host have already started.
-        string VegasVersion = QuanoDor.VUExcal.VegasInfo.Vegas.Version;
+        // The version is checked before the tool host starts; on another version the tool is
+        // not loaded and the host keeps running.
+        string VegasVersion = vegas.Version;
         // "Version 5" is exactly 9 characters. A version string shorter than 9 characters makes
         // Substring throw.
         VegasVersion = VegasVersion.Substring(startIndex: 0, length: 9);
 
         if (VegasVersion != "Version 5")
         {
-            System.Windows.Forms.Application.Exit();
+            return;
         }
+
+        new QuanoDor.VUExcal.VegasInfo(vegas, configFile);
+        QuanoDor.Controls.EntryPoint.MainEntryPoint.Start(configFile);
     }
 }

@@ -42,8 +42,6 @@ namespace Excalibur
                     split = currMark - tcl;
                     ev2 = evnt.Split(split);
 
-                    evnt.Split(split);
-
                     dbl = ev2.Start.ToMilliseconds();
                     tcl1 = new Timecode(dbl);
 
@@ -418,6 +416,9 @@ namespace Excalibur
 
                             Take take = new Take(stream);
                             evt.Takes.Add(take);
+                            // The take plays the media from where the source event has it at
+                            // OrgStart, so the new events stay in sync with the source.
+                            take.Offset = SrcEvnt.ActiveTake.Offset + (OrgStart - SrcEvnt.Start);
 
                         }
 
@@ -1285,9 +1286,9 @@ namespace Excalibur
                 double orgStart = MyEvent.Start.ToMilliseconds();
                 double orgLength = MyEvent.Length.ToMilliseconds();
                 Timecode dtime = DefaultDissolveLength;
-                double dither = dtime.ToMilliseconds();
-                // An explicit length is split in half, once for each side. The default length is
-                // not halved. For example, "xD00:00:01:00" moves each side by half a second.
+                double dither = dtime.ToMilliseconds() / 2;
+                // The length, explicit or default, is split in half, once for each side. For
+                // example, "xD00:00:01:00" moves each side by half a second.
                 if (!strMtext.Substring(2).Equals(""))
                 {
                     dtime = new Timecode(strMtext.Substring(2));
@@ -1590,7 +1591,7 @@ namespace Excalibur
         /// Sets or adds a velocity point at markLoc on every selected video event that strictly
         /// contains it. The value is the label as a percentage, or the current envelope value when
         /// the label is empty. The ruler start is zeroed during the work and restored afterwards,
-        /// but it is not restored if an exception occurs.
+        /// also when a label that is not a number throws.
         /// </summary>
         public void SetVelocityPoint(Timecode markLoc, String markLabel)
         {
@@ -1600,46 +1601,51 @@ namespace Excalibur
              */
             Timecode origStartTime = Vegas.Project.Ruler.StartTime;
             Vegas.Project.Ruler.StartTime = new Timecode(0);
-
-            foreach (Track track in Vegas.Project.Tracks)
+            try
             {
-                if (track.IsVideo())
+                foreach (Track track in Vegas.Project.Tracks)
                 {
-                    foreach (TrackEvent trackEvent in track.Events)
+                    if (track.IsVideo())
                     {
-                        if (trackEvent.Selected && trackEvent.Start.ToMilliseconds() < markLoc.ToMilliseconds() && (trackEvent.Start.ToMilliseconds() + trackEvent.Length.ToMilliseconds()) > markLoc.ToMilliseconds())
+                        foreach (TrackEvent trackEvent in track.Events)
                         {
-                            VideoEvent vEvent = (VideoEvent)trackEvent;
-                            Envelope env = FindVEEnvelope(vEvent, EnvelopeType.Velocity);
-                            if (env == null)
+                            if (trackEvent.Selected && trackEvent.Start.ToMilliseconds() < markLoc.ToMilliseconds() && (trackEvent.Start.ToMilliseconds() + trackEvent.Length.ToMilliseconds()) > markLoc.ToMilliseconds())
                             {
-                                env = new Envelope(EnvelopeType.Velocity);
-                                vEvent.Envelopes.Add(env);
+                                VideoEvent vEvent = (VideoEvent)trackEvent;
+                                Envelope env = FindVEEnvelope(vEvent, EnvelopeType.Velocity);
+                                if (env == null)
+                                {
+                                    env = new Envelope(EnvelopeType.Velocity);
+                                    vEvent.Envelopes.Add(env);
+                                }
+                                // Envelope X is relative to the event start.
+                                Timecode envtc = markLoc - trackEvent.Start;
+                                double envSpeed;
+                                if (markLabel == "")
+                                {
+                                    envSpeed = (env.ValueAt(envtc));
+                                }
+                                else
+                                {
+                                    envSpeed = Convert.ToSingle(markLabel) / 100d;
+                                }
+                                EnvelopePoint ePoint = env.Points.GetPointAtX(envtc);
+                                if (ePoint == null)
+                                {
+                                    ePoint = new EnvelopePoint(envtc, envSpeed);
+                                    env.Points.Add(ePoint);
+                                }
+                                else
+                                { ePoint.Y = (double)envSpeed; }
                             }
-                            // Envelope X is relative to the event start.
-                            Timecode envtc = markLoc - trackEvent.Start;
-                            double envSpeed;
-                            if (markLabel == "")
-                            {
-                                envSpeed = (env.ValueAt(envtc));
-                            }
-                            else
-                            {
-                                envSpeed = Convert.ToSingle(markLabel) / 100d;
-                            }
-                            EnvelopePoint ePoint = env.Points.GetPointAtX(envtc);
-                            if (ePoint == null)
-                            {
-                                ePoint = new EnvelopePoint(envtc, envSpeed);
-                                env.Points.Add(ePoint);
-                            }
-                            else
-                            { ePoint.Y = (double)envSpeed; }
                         }
                     }
                 }
             }
-            Vegas.Project.Ruler.StartTime = origStartTime;
+            finally
+            {
+                Vegas.Project.Ruler.StartTime = origStartTime;
+            }
         }//End SetVelocityPoint
 
 
@@ -1704,9 +1710,9 @@ namespace Excalibur
             int ctr = Vegas.Project.Markers.Count - 1;
             Timecode tmark = null;
             double locMarkLength;
-            // Index 0 is never visited, so the first marker is never moved. The return value is
+            // Every marker at or after currMark moves, the first one too. The return value is
             // currMark's new time, whether or not a marker lies there.
-            for (int i = ctr; i > 0; i--)
+            for (int i = ctr; i >= 0; i--)
             {
                 Marker pMarker = (Marker)Vegas.Project.Markers[i];
                 if (pMarker.Position >= currMark)
@@ -2110,6 +2116,8 @@ namespace Excalibur
                     {
                         env.Points.Remove(pt2);
                         env.Points.Remove(pt1);
+                        // Two points are gone, so the index steps back past both.
+                        x--;
                     }
                 }
                 // The last pass repeats the flat-run cleanup, because the third pass can leave

@@ -7,7 +7,7 @@ using System.IO;
 namespace Sony.Vegas
 {
     /// <summary>The tracks of a project, top to bottom.</summary>
-    public class Tracks : IEnumerable
+    public class Tracks : ICollection
     {
         private readonly List<Track> list = new List<Track>();
         private readonly Project project;
@@ -34,6 +34,9 @@ namespace Sony.Vegas
         }
 
         public IEnumerator GetEnumerator() { return list.ToArray().GetEnumerator(); }
+        public void CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+        public bool IsSynchronized { get { return false; } }
+        public object SyncRoot { get { return this; } }
     }
 
     /// <summary>A video or audio track.</summary>

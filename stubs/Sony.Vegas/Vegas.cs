@@ -31,7 +31,8 @@ namespace Sony.Vegas
         public Timecode Cursor { get; set; }
         public Timecode SelectionStart { get; set; }
         public Timecode SelectionLength { get; set; }
-        public string Version { get { return "Version 5.0 (build 1)"; } }
+        /// <summary>The editor's version text ("Version 5.0 (build 1)"); settable, to run as another version.</summary>
+        public string Version { get; set; } = "Version 5.0 (build 1)";
         public string TemporaryFilesPath { get { return Path.GetTempPath(); } }
         public PlugInNode VideoFX { get { return PlugIns.VideoFX; } }
         public PlugInNode Transitions { get { return PlugIns.Transitions; } }

@@ -181,6 +181,10 @@ namespace Excalibur.Tests
             Assert.Equal(new[] { "Sony Iris", "Diamond, Hard Edge" }, new[] { fx.PlugIn.Name, fx.Preset });
             Assert.Null(Events(vegas)[1].FadeIn.Transition);
             Assert.Null(Events(vegas, 1)[0].FadeIn.Transition);
+            list.Items.Clear();                                 // an empty list: nothing to put on
+            Events(vegas)[0].FadeIn.Transition = null;
+            new Tools(vegas).Transitions(list.Items);
+            Assert.Null(Events(vegas)[0].FadeIn.Transition);
         }
 
         [Fact]
@@ -230,6 +234,10 @@ namespace Excalibur.Tests
             vegas = Harness.Open(xml.Replace(" Selected='true'", ""));
             Harness.Answer(() => new Tools(vegas).EventsToMarkers());
             Assert.Equal(new[] { "No tracks selected" }, Harness.Messages);
+
+            vegas = Harness.Open("<Project><Track Selected='true'/><Marker Position='1500'/></Project>");
+            new Tools(vegas).EventsToMarkers();                  // a selected track with no events: nothing to place
+            Assert.Empty(Events(vegas));
         }
     }
 }

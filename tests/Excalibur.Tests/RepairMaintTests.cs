@@ -215,6 +215,11 @@ namespace Excalibur.Tests
             Harness.Run(v, "Ind/Repair/FrameFix.js");
             double p = 2000 - F;
             Same(new[] { new[] { 0, p, 0 }, new[] { p, F, p }, new[] { 2000, F, p }, new[] { 2000 + F, 3000 - F, 2000 + F } }, Pieces(v));
+            // The cursor on a cut: no event holds a frame on both sides of it, so nothing is split.
+            v = Open("<Track><Event Start='0' Length='2000' Selected='true'><Take Media='clip.avi'/></Event>"
+                + "<Event Start='2000' Length='3000' Selected='true'><Take Media='clip.avi' Offset='2000'/></Event></Track>");
+            Harness.Run(v, "Ind/Repair/FrameFix.js");
+            Same(new[] { new double[] { 0, 2000, 0 }, new double[] { 2000, 3000, 2000 } }, Pieces(v));
         }
 
         [Fact]

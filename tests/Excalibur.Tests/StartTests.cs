@@ -89,6 +89,16 @@ namespace Excalibur.Tests
             Assert.Contains("<Value Name=\"numPBpbRate\">2.50</Value>", File.ReadAllText(settings));
         }
 
+        [Fact]
+        public void OnAnotherVersionOfTheEditorTheWindowDoesNotOpen()
+        {
+            Vegas vegas = Harness.Open("<Project/>");
+            vegas.Version = "Version 6.0 (build 1)";
+            var opened = new List<string>();
+            Harness.Run(vegas, "Excalibur.dll", f => { opened.Add(f.Name); return false; });
+            Assert.Empty(opened);
+        }
+
         // Each tool has something to do here: loops off, an effect, a moved and smoothed keyframe, selected tracks.
         const string Project = "<Project Cursor='3000' SelectionStart='1000' SelectionLength='4000'>"
             + "<Track Name='Cam1' Selected='true'><Event Start='0' Length='2000' Selected='true' Loop='false'><Take Media='a.png'/>"

@@ -202,7 +202,7 @@ namespace Excalibur.Tests
             Assert.Equal("EGC Audio", Trk(v, 1).Name);
             Assert.Equal("1000+2000 2600+3000", Spans(Trk(v, 1)));        // packed from the cursor, no clip before it
             Assert.Equal("two", ((Subclip)Trk(v, 1).Events[1].ActiveTake.Media).Name);
-            Assert.Equal("0+2000 2000+2000 4000+2000 6000+3000 9000+1000", Spans(Trk(v, 0)));
+            Assert.Equal("0+2000 4000+2000 9000+1000", Spans(Trk(v, 0)));         // the region pieces left the original
             Assert.Equal(2, v.Project.Regions.Count);
         }
 
@@ -217,6 +217,28 @@ namespace Excalibur.Tests
             v = Open("Cursor='5000'", "<Track>" + Ev(1000, 3000) + Ev(6000, 2000) + Ev(12000, 1000) + "</Track>");
             new Common(v).DeGap(Trk(v, 0), new Timecode(500.0), true);    // before the cursor: untouched; none moves before it
             Assert.Equal("1000+3000 5000+2000 6500+1000", Spans(Trk(v, 0)));
+        }
+
+        [Fact]
+        public void BlueCatCopyMakesAnEventPerSpanPlayingItsOwnPartOfTheMedia()
+        {
+            Vegas v = Open("", "<Track Type='Audio'>" + Ev(500, 9500, "", "Offset='200'", "b.avi") + "</Track><Track Type='Audio'/>");
+            Envelope env = BlueCat(0, -60, 1000, -10, 3000, -50, 5000, -5, 6000, -60);
+            Trk(v, 0).Envelopes.Add(env);
+            new Common(v).CopyTrack(Trk(v, 0), Trk(v, 1), true, -30);
+            Assert.Equal("1000+2000 5000+1000", Spans(Trk(v, 1)));
+            Assert.Equal(new[] { 700.0, 4700 }, Trk(v, 1).Events.Cast<TrackEvent>().Select(e => e.ActiveTake.Offset.ToMilliseconds()));
+            // Short gaps close from the end back: the one at the envelope's end, then the one before it.
+            env = BlueCat(0, -60, 1000, 0, 1200, -60, 1300, -60, 1500, 0, 3000, 0, 3200, -60, 3300, -60, 3500, 0);
+            new Common(v).SmoothBlueCat(env, -30);
+            Assert.Equal("0=-60 1000=0 3500=0", Points(env));
+        }
+
+        static Envelope BlueCat(params double[] xy)
+        {
+            var env = new Envelope((EnvelopeType)301) { Name = "Blue Cat's FreqAnalyst" };
+            for (int i = 0; i < xy.Length; i += 2) env.Points.Add(new EnvelopePoint(new Timecode(xy[i]), xy[i + 1]));
+            return env;
         }
 
         // Markers 1000,3000,5000; command markers 2000,6000; regions 3000,7000; CD track 4000.
@@ -287,6 +309,16 @@ namespace Excalibur.Tests
             new Timeline.Timeline(v).GapWizard(false, true, keepOverlaps, new Timecode(amount), selectedOnly, ignoreCommand);
             Assert.Equal(spans, Spans(Trk(v, 0)));
             Assert.Equal("6000+1000", Spans(Trk(v, 1)));
+        }
+
+        [Fact]
+        public void GapWizardOnSelectedEventsStartsEachTrackAtItsFirstSelectedEvent()
+        {
+            Vegas v = Open("", "<Track Selected='true'>" + Ev(1000, 1000, "Selected='true'") + Ev(3000, 1000, "Selected='true'") + "</Track>"
+                + "<Track Selected='true'>" + Ev(6000, 1000, "Selected='true'") + Ev(9000, 1000, "Selected='true'") + "</Track>");
+            new Timeline.Timeline(v).GapWizard(false, true, true, new Timecode(0.0), true, true);
+            Assert.Equal("1000+1000 2000+1000", Spans(Trk(v, 0)));
+            Assert.Equal("6000+1000 7000+1000", Spans(Trk(v, 1)));
         }
 
         [Fact]

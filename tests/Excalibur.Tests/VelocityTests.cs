@@ -88,10 +88,10 @@ namespace Excalibur.Tests
                 Harness.Find<CheckBox>(c, "chkVCursor").Checked = false;
                 Harness.Click(c, "btnVelWiz");
             });
-            // 1 s from speed 1 to 0.5 takes 1333.33 ms; the next 2 s from 0.5 to 2 take 1600 ms.
+            // 1 s from speed 1 to 0.5 takes 1333.33 ms; the next 2 s from 0.5 to 2 take 1600 ms. Both markers move.
             Assert.Equal(new[] { 0, 1, 1000, 0.5, 2933.33, 2 }, Points(Event(vegas, 0, 0)).SelectMany(p => new[] { Math.Round(p[0], 2), p[1] }));
             Assert.Equal(5933.33, Event(vegas, 0, 0).Length.ToMilliseconds(), 2);
-            Assert.Equal(new[] { 1000, 2933.33 }, vegas.Project.Markers.Cast<Marker>().Select(m => Math.Round(m.Position.ToMilliseconds(), 2)));
+            Assert.Equal(new[] { 1333.33, 2933.33 }, vegas.Project.Markers.Cast<Marker>().Select(m => Math.Round(m.Position.ToMilliseconds(), 2)));
         }
 
         [Fact]
@@ -156,6 +156,9 @@ namespace Excalibur.Tests
             Assert.Equal(10000, Event(vegas, 0, 0).Length.ToMilliseconds());
             Assert.Empty(((VideoEvent)Event(vegas, 0, 1)).Envelopes.Cast<Envelope>());
             Assert.Equal(500, vegas.Project.Ruler.StartTime.ToMilliseconds());
+            // A speed that is not a number fails, and the ruler still comes back.
+            Assert.Throws<FormatException>(() => Tools(vegas).VelWiz(false, false, "fast", true));
+            Assert.Equal(500, vegas.Project.Ruler.StartTime.ToMilliseconds());
         }
 
         [Theory]
@@ -168,7 +171,8 @@ namespace Excalibur.Tests
             Tools(vegas).VelWiz(false, true, "", false);
             Assert.Equal(new[] { new[] { 0, 1.0 }, new[] { 2000, y } }, Points(Event(vegas, 0, 0)));
             Assert.Equal(length, Event(vegas, 0, 0).Length.ToMilliseconds(), 3);
-            Assert.Equal(3000, ((Marker)vegas.Project.Markers[0]).Position.ToMilliseconds());
+            // The marker moves by what the event gained.
+            Assert.Equal(3000 + length - 10000, ((Marker)vegas.Project.Markers[0]).Position.ToMilliseconds(), 3);
         }
     }
 }

@@ -604,6 +604,11 @@ namespace Excalibur.EventTools
 			}
 			
 			int AETransition = rnd.Next();
+			// With no usable entries there is no transition to put on.
+			if (aCount < 1)
+			{
+				return;
+			}
 
 			foreach (Track trk in Vegas.Project.Tracks)
 			{
@@ -614,8 +619,7 @@ namespace Excalibur.EventTools
 						if (evnt.Selected)
 						{
 							// Draws from 90 up to aCount*100+14, then divides by 100, giving about
-							// 0 to aCount; results are clamped to 1..aCount. With no entries the
-							// index is 0 and that slot is null.
+							// 0 to aCount; results are clamped to 1..aCount.
 							AETransition = System.Convert.ToInt32(rnd.Next(90,(aCount * 100) + 15) / 100);
 							if (AETransition < 1)
 							{
@@ -689,7 +693,8 @@ namespace Excalibur.EventTools
 				Timecode Mpos = mrkr.Position;
 				foreach (Sony.Vegas.Track trk in Vegas.Project.Tracks)
 				{
-					foreach (TrackEvent evnt in trk.Events)
+					// A copy of the list: each split adds an event to the track.
+					foreach (TrackEvent evnt in new ArrayList(trk.Events))
 					{
 						// Only selected events that a marker falls strictly inside are split; a
 						// marker exactly on an edge is ignored.
@@ -722,6 +727,10 @@ namespace Excalibur.EventTools
 			
 			foreach (Sony.Vegas.Marker mrkr in Vegas.Project.Markers)
 			{
+				if (x>=cnt)
+				{
+					break;
+				}
 				Current = mrkr.Position;
 
 				// Markers at time zero are skipped, so the first event runs from zero to the first
@@ -731,10 +740,6 @@ namespace Excalibur.EventTools
 					PlaceImageOnTimeline((TrackEvent) arr[x], Prev, Current);
 					Prev = Current;
 					x++;
-				}
-				if (x>=cnt)
-				{
-					break;
 				}
 			}
 			// Events left over once the markers run out are laid end to end after the last marker,

@@ -141,9 +141,10 @@ public class RepairMaint : DockableEntryPointForm {
 				// The text the dialog leaves is used as the save note, and the backup runs even if
 				// the dialog is dismissed.
 				case "SaveAs":
-					SaveAs dlg = new SaveAs(VegasInfo.ScriptFile);
-					dlg.ShowDialog();
-					txtSVNote.Text = dlg.Text;
+					using (SaveAs dlg = new SaveAs(VegasInfo.ScriptFile)) {
+						dlg.ShowDialog();
+						txtSVNote.Text = dlg.Text;
+					}
 					BtnSaveVegClick(this,EventArgs.Empty);
 					break;
 			}
@@ -214,6 +215,9 @@ public class RepairMaint : DockableEntryPointForm {
 		// as this panel.
 		if(EntryPointParent is Excalibur && CloseParent) {
 			((Excalibur)EntryPointParent).Close();
+		}
+		if(excalibur != null) {
+			excalibur.ShowTooltipsChanged -= Excalibur_ShowTooltipsChanged;
 		}
 		base.OnClosing(e);
 	}

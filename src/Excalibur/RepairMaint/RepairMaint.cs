@@ -203,8 +203,9 @@ namespace Excalibur.RepairMaint
 			
 			foreach(Track track in Vegas.Project.Tracks) {
 				foreach(TrackEvent evnt in track.Events) {
-					// The event must be selected and span the cursor, with both ends counted.
-					if(evnt.Selected && (evnt.Start <= CurPos && evnt.Start+evnt.Length >= CurPos) ) {
+					// The event must be selected and span the cursor, with neither end counted:
+					// a cursor on an edge leaves no piece to split off on that side.
+					if(evnt.Selected && (evnt.Start < CurPos && evnt.Start+evnt.Length > CurPos) ) {
 						left2 = evnt;
 						if(RFPrev) {				// use preceeding frame
 							// The frame before the cursor is split off as left2. middle2 is then

@@ -42,8 +42,10 @@ namespace Excalibur.Timeline
 
         public bool chkMarkEvents = false;
         public bool chkMarkRenum = false;
+        public bool chkMarkCursor = false;
         public string MarkerIntBox = "00:00:05:00";
         public bool chkRegions = false;
+        public bool chkCD = false;
         public bool chkTake = false;
         public bool chkSplit = false;
 

@@ -185,8 +185,8 @@ namespace Excalibur.Timeline
 			Markers TP = Vegas.Project.Markers;
 			Markers TR = Vegas.Project.Regions;
 
-			// Find the Track
-			foreach (Track T in Vegas.Project.Tracks)
+			// Find the Track. A copy of the list: the loop adds tracks to the project.
+			foreach (Track T in new ArrayList(Vegas.Project.Tracks))
 			{
 				if (T.Selected == true)
 				{
@@ -227,7 +227,7 @@ namespace Excalibur.Timeline
 							Timecode Mtc = M.Position;
 							
 							
-							foreach(TrackEvent E  in TrackC.Events)
+							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
@@ -247,7 +247,7 @@ namespace Excalibur.Timeline
 							Timecode Mtc = CM.Position;  
 							
 							
-							foreach(TrackEvent E  in TrackC.Events)
+							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 								{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 										{
@@ -267,7 +267,7 @@ namespace Excalibur.Timeline
 						{
 							Region R = TR[Mrks] as Region; 
 							Timecode Mtc = R.Position;  
-							foreach(TrackEvent E  in TrackC.Events)
+							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
@@ -286,7 +286,7 @@ namespace Excalibur.Timeline
 							Timecode Mtc = R.Position + R.Length;  
 							
 							
-							foreach(TrackEvent E in TrackC.Events)
+							foreach(TrackEvent E in new ArrayList(TrackC.Events))
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
@@ -320,7 +320,7 @@ namespace Excalibur.Timeline
 						{
 							Marker M = TP[Mrks] as Marker; 
 							Timecode Mtc = M.Position; 
-							foreach(TrackEvent E  in TrackC.Events)
+							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 							{
 								// Starts are matched by their timecode text, so an event only
 								// counts when it lands on the marker at the displayed precision.
@@ -386,7 +386,7 @@ namespace Excalibur.Timeline
 						{
 							Region R = TR[Mrks] as Region; 
 							Timecode Mtc = R.Position; 
-							foreach(TrackEvent E  in TrackC.Events)
+							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 							{
 								if (E.Start.ToString()==Mtc.ToString())
 								{
@@ -427,6 +427,8 @@ namespace Excalibur.Timeline
 									{
 										Common.SetPBRate(TTE,Convert.ToSingle(PBRate));
 									}
+									//delete orginal event
+									TrackC.Events.Remove(E);
 								}
 							}
 						}
@@ -830,7 +832,7 @@ namespace Excalibur.Timeline
 					{
 						if (T.Selected == true)
 						{
-							foreach(TrackEvent E in T.Events)
+							foreach(TrackEvent E in new ArrayList(T.Events))
 							{
 								// Events are split only when the new mark lies strictly inside
 								// them; a mark on an event edge needs no split.
@@ -886,14 +888,15 @@ namespace Excalibur.Timeline
 			//**************************************************************************
 			// go through the selected tracks
 			Timecode EarliestNewStart=LastEndPoint;
-		
+			bool FirstIgnoreGap = IgnoreGap;
 			
 				foreach (Track T in Vegas.Project.Tracks)
 				{
 					// Each track restarts from the same start point, so tracks are closed up
-					// independently.
+					// independently; with GapSel each starts at its own first selected event.
 					LastEndPoint = NewStart;
 					EarliestNewStart=LastEndPoint;
+					IgnoreGap = FirstIgnoreGap;
 					if (T.Selected==true)
 					{
 						if (degap==false)
@@ -1004,10 +1007,9 @@ namespace Excalibur.Timeline
 												EFlag=false;
 										}
 										LE = (TrackEvent)T.Events[EL.Index];
-										LE.Start = EL.Start - GapNecessary;
-										
 										TempTake = LE.ActiveTake;
 										TempOffset = TempTake.Offset;
+										LE.Start = EL.Start - GapNecessary;
 										
 										TempTake.Offset=TempOffset;
 										

@@ -141,9 +141,11 @@ namespace Excalibur.Timeline
 				chkdmReg.Checked = configInfo.chkdmReg;
 				chkdmCD.Checked = configInfo.chkdmCD;
 				chkMarkEvents.Checked = configInfo.chkMarkEvents;
+				chkMarkCursor.Checked = configInfo.chkMarkCursor;
 				chkMarkRenum.Checked = configInfo.chkMarkRenum;
 				MarkerIntBox.Text = configInfo.MarkerIntBox;
 				chkRegions.Checked = configInfo.chkRegions;
+				chkCD.Checked = configInfo.chkCD;
 				chkTake.Checked = configInfo.chkTake;
 				chkSplit.Checked = configInfo.chkSplit;
 				chkSelArea.Checked = configInfo.chkSelArea;
@@ -260,9 +262,11 @@ namespace Excalibur.Timeline
 					configInfo.chkdmReg = chkdmReg.Checked;
 					configInfo.chkdmCD = chkdmCD.Checked;
 					configInfo.chkMarkEvents = chkMarkEvents.Checked;
+					configInfo.chkMarkCursor = chkMarkCursor.Checked;
 					configInfo.chkMarkRenum = chkMarkRenum.Checked;
 					configInfo.MarkerIntBox = MarkerIntBox.Text;
 					configInfo.chkRegions = chkRegions.Checked;
+					configInfo.chkCD = chkCD.Checked;
 					configInfo.chkTake = chkTake.Checked;
 					configInfo.chkSplit = chkSplit.Checked;
 					configInfo.chkSelArea = chkSelArea.Checked;
@@ -290,6 +294,10 @@ namespace Excalibur.Timeline
 			if (EntryPointParent is Excalibur && CloseParent)
 			{
 				((Excalibur)EntryPointParent).Close();
+			}
+			if (excalibur != null)
+			{
+				excalibur.ShowTooltipsChanged -= Excalibur_ShowTooltipsChanged;
 			}
 			base.OnClosing(e);
 		}
