@@ -42,7 +42,7 @@ namespace Sony.Vegas
             new PlugInNode("Sony Border", "Soft Edge", "Bevel", "Solid White Border", "Reset to None"),
             new PlugInNode("Sony Brightness and Contrast", "Default", "Brighten", "Darken"),
             new PlugInNode("Sony Chroma Keyer", "Pure Green Screen", "Pure Blue Screen", "Default"),
-            new PlugInNode("Sony Gaussian Blur", "Light Blur", "Meduim Blur", "Heavy Blur"),
+            new PlugInNode("Sony Gaussian Blur", "Light Blur", "Medium Blur", "Heavy Blur"),
             new PlugInNode("Sony Sepia", "Default", "Light Sepia"),
             new PlugInNode("Sony Soft Contrast", "Default", "Dreamy"));
 

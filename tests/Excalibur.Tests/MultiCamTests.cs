@@ -156,6 +156,18 @@ namespace Excalibur.Tests
             Assert.Equal(">@0 A@2000 B@6000 a@12000", Markers(vegas));
         }
 
+        [Theory]
+        [InlineData("a")]   // the camera letter in either case
+        [InlineData("A")]
+        public void MultiCamScriptOpensWithTheClipOfTheCameraMarkedAtTheCursor(string label)
+        {
+            // A's clip is in two pieces: the one at the cursor's marker opens the master track, not the one at the last marker.
+            Vegas vegas = TwoCams("<Marker Position='0' Label='" + label + "'/><Marker Position='6000' Label='B'/><Marker Position='14000' Label='A'/>");
+            vegas.Project.Tracks[0].Events[0].Split(new Timecode(10000));
+            Harness.Run(vegas, "Ind/MultiCam/MultiCam.js");
+            Assert.Equal("0+6000@0:a.avi 6000+4000@6000:b.avi 10000+4000@10000:b.avi 14000+6000@14000:a.avi", Events(vegas, "Master"));
+        }
+
         [Fact]
         public void NewCameraWritesACameraScriptThatMarksThatCameraAtTheCursor()
         {
@@ -177,20 +189,35 @@ namespace Excalibur.Tests
             }
         }
 
-        [Fact]
-        public void SyncFromTheWindowWithABiggerGridRendersThePipView()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]   // no render type selected: nothing to render with
+        public void SyncFromTheWindowWithABiggerGridRendersThePipView(bool typeSelected)
         {
             Vegas vegas = TwoCams("<Marker Position='3000' Label='AS'/><Marker Position='5000' Label='BS'/>");
-            Harness.InWindow<MultiCamForm>(vegas, p => {
-                Harness.Find<ComboBox>(p, "PIPBox").SelectedIndex = 2;   // 16 cells: forces Ignore Safe Area
-                Harness.Find<CheckBox>(p, "chkSRenderPIP").Checked = true;
-                Harness.Click(p, "btnSync");
-            });
-            Assert.Equal("VMasterTally,VMasterPIP,VMasterOverlay,VA,AA,VB,AB,VMasterTally2", Names(vegas));
-            Assert.Equal("0+22000@0:MC-PIPView.avi", Events(vegas, "MasterPIP"));
-            Assert.Equal(Path.Combine(Harness.Folder, "16.png"), vegas.Project.Tracks[2].Events[0].ActiveTake.MediaPath);
+            // the renderer whose templates the list offers comes last among the installed ones
+            Renderer[] installed = vegas.Renderers.ToArray();
+            vegas.Renderers.Remove(installed[0]);
+            vegas.Renderers.Add(installed[0]);
+            try {
+                Harness.InWindow<MultiCamForm>(vegas, p => {
+                    Harness.Find<ComboBox>(p, "PIPBox").SelectedIndex = 2;   // 16 cells: forces Ignore Safe Area
+                    ComboBox type = Harness.Find<ComboBox>(p, "cmbSRenderType");
+                    Assert.EndsWith(" - PAL DV", type.Text);
+                    if (!typeSelected) type.SelectedIndex = -1;
+                    Harness.Find<CheckBox>(p, "chkSRenderPIP").Checked = typeSelected;
+                    Harness.Click(p, "btnSync");
+                });
+            } finally {
+                vegas.Renderers.Clear();
+                foreach (Renderer r in installed) vegas.Renderers.Add(r);
+            }
+            int pip = typeSelected ? 1 : 0;
+            Assert.Equal("VMasterTally," + (typeSelected ? "VMasterPIP," : "") + "VMasterOverlay,VA,AA,VB,AB,VMasterTally2", Names(vegas));
+            if (typeSelected) Assert.Equal("0+22000@0:MC-PIPView.avi", Events(vegas, "MasterPIP"));
+            Assert.Equal(Path.Combine(Harness.Folder, "16.png"), vegas.Project.Tracks[1 + pip].Events[0].ActiveTake.MediaPath);
             for (int cell = 0; cell < 2; cell++) {
-                VideoMotionBounds b = ((VideoEvent)vegas.Project.Tracks[3 + 2 * cell].Events[0]).VideoMotion.Keyframes[0].Bounds;
+                VideoMotionBounds b = ((VideoEvent)vegas.Project.Tracks[2 + pip + 2 * cell].Events[0]).VideoMotion.Keyframes[0].Bounds;
                 Assert.Equal(-cell * 720, b.TopLeft.X, 3);
                 Assert.Equal(720 * 4 - cell * 720, b.BottomRight.X, 3);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Sony.Vegas;
@@ -114,6 +115,24 @@ namespace Excalibur.Tests
             Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, Box(Key(Event(vegas, 0, 0), 0)));
             Assert.Equal("Solid White Border", Event(vegas, 0, 0).Effects.Cast<Effect>().Single().Preset);
             Assert.Equal(720f, Key(Event(vegas, 0, 1), 0).BottomRight.X);
+        }
+
+        [Fact]
+        public void PipWithoutTheBorderPlugInSaysSoAndShrinksTheEventWithoutABorder()
+        {
+            Vegas vegas = Open("<Track>" + Ev(0, 4000) + "</Track>");
+            var installed = Harness.Field<List<PlugInNode>>(vegas.VideoFX, "children");
+            int at = installed.FindIndex(n => n.Name == "Sony Border");
+            PlugInNode border = installed[at];
+            installed.RemoveAt(at);
+            try {
+                Harness.Answer(() => Tools(vegas).DoPIP("25", 2, 3, false, "00:00:01:00"));
+            } finally {
+                installed.Insert(at, border);
+            }
+            Assert.Equal(new[] { "could not find a plug-in named: 'Sony Border'" }, Harness.Messages);
+            Assert.Equal(new[] { -2160f, 0f, 720f, 1920f }, Box(Key(Event(vegas, 0, 0), 0)));
+            Assert.Empty(Event(vegas, 0, 0).Effects.Cast<Effect>());
         }
 
         [Fact]
@@ -247,7 +266,7 @@ namespace Excalibur.Tests
             Assert.Equal(1440, Width(Key(Event(vegas, 0, 0), 1)), 2);
             // The BG track holds its own clip, untouched, and the blurred copy of the Main clip.
             Assert.Equal(2, vegas.Project.Tracks[1].Events.Count);
-            Assert.Equal("Meduim Blur", vegas.Project.Tracks[1].Events.Cast<VideoEvent>().SelectMany(e => e.Effects.Cast<Effect>()).Single().Preset);
+            Assert.Equal("Medium Blur", vegas.Project.Tracks[1].Events.Cast<VideoEvent>().SelectMany(e => e.Effects.Cast<Effect>()).Single().Preset);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Sony.Vegas;
 using Xunit;
@@ -81,21 +82,60 @@ namespace Excalibur.Tests
             }
         }
 
+        [Fact]
+        public void WindowKeepsALogoPositionPastTheStandardFrameAndPlacesAnUnlabelledRegionThereWithTheYBoxCleared()
+        {
+            Vegas vegas = Harness.Open("<Project><Video Width='1280' Height='720'/><Region Position='0' Length='2000' Label=''/></Project>");
+            string dir = Harness.TempDir();
+            string[] shown = null;
+            foreach (string[] pos in new[] { new[] { "1000", "100" }, null, new[] { "70", "380" } })
+                Harness.InWindow<QLForm>(vegas, p => {
+                    TextBox x = Harness.Find<TextBox>(p, "txtXPos"), y = Harness.Find<TextBox>(p, "txtYPos");
+                    if (pos != null) {
+                        // saved, then back to the defaults for the other tests
+                        x.Text = pos[0];
+                        y.Text = pos[1];
+                        return;
+                    }
+                    shown = new[] { x.Text, y.Text };
+                    Harness.Find<TextBox>(p, "txtQLDir").Text = dir + Path.DirectorySeparatorChar;
+                    Harness.Find<CheckBox>(p, "chkAutoRegion").Checked = false;
+                    Harness.Find<CheckBox>(p, "chkDoRegions").Checked = true;
+                    y.Text = "";
+                    Harness.Click(p, "btnQuickLabel");
+                }, saveDefaults: pos != null);
+            Assert.Equal(new[] { "1000", "100" }, shown);
+            var label = (VideoEvent)vegas.Project.Tracks[0].Events.Cast<TrackEvent>().Single();
+            using (var img = new Bitmap(label.ActiveTake.MediaPath))
+                Assert.Equal(new Size(1, 1), img.Size);
+            VideoMotionKeyframe k = label.VideoMotion.Keyframes[0];
+            Assert.Equal(new[] { 640.0 - 1000, 360.0 - 100 }, new[] { Math.Round(k.Center.X, 2), Math.Round(k.Center.Y, 2) });
+        }
+
         // 25 fps, cursor at 2 s, a 4 s selection from 3 s.
         [Theory]
         [InlineData("00:00:00:00", "00:00:10:00", "00:00:01:00", false, false, 2000, 11)] // counts up, end included
         [InlineData("00:00:10:00", "00:00:00:00", "00:00:01:00", false, false, 2000, 11)] // counts down: the step turns negative
         [InlineData("00:00:05:00", "00:00:30:00", "00:00:00:12", true, false, 3000, 9)]      // the selection sets the end: 5 s to 9 s
         [InlineData("00:00:05:00", "00:00:30:00", "00:00:01:00", true, true, 3000, 5)]       // down over the selection: 5 s to 1 s
+        [InlineData("00:00:00:00", "00:00:03:00", "-00:00:01:00", false, false, 2000, 4)]    // a negative step counting up turns positive
+        [InlineData("00:00:05:00", "00:00:05:00", "00:00:01:00", false, false, 2000, 1)]     // the end at the start: one label
+        [InlineData("00:00:00:00", "00:00:03:00", "00:00:01:00", false, true, 2000, 4)]      // Count Down counts down over a selection only
         public void CounterLabelsRunFromTheCursorOrSelectionOneStepLongEach(string start, string end, string step, bool selection, bool down, double first, int count)
         {
             Vegas vegas = Harness.Open("<Project Cursor='2000' SelectionStart='3000' SelectionLength='4000'><Video FrameRate='25'/></Project>");
             string dir = Harness.TempDir();
-            Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, false, dir, new Font("arial", 12), Color.White, Color.Black,
-                false, true, start, end, step, selection, down));
+            bool ended = false;
+            Harness.Answer(() => {
+                var run = new Thread(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, false, dir, new Font("arial", 12), Color.White, Color.Black,
+                    false, true, start, end, step, selection, down));
+                run.Start();
+                if (!(ended = run.Join(10000))) run.Abort();
+            });
+            Assert.True(ended, "the counter never reached its end");
             Assert.Empty(Harness.Messages);
             TrackEvent[] events = vegas.Project.Tracks[0].Events.Cast<TrackEvent>().ToArray();
-            double len = new Timecode(step).ToMilliseconds();
+            double len = Math.Abs(new Timecode(step).ToMilliseconds());
             Assert.Equal(Enumerable.Range(0, count).Select(i => first + i * len), events.Select(e => e.Start.ToMilliseconds()));
             Assert.All(events, e => Assert.Equal(len, e.Length.ToMilliseconds()));
             Assert.Equal(count, Directory.GetFiles(dir, "*.png").Length);
@@ -114,8 +154,9 @@ namespace Excalibur.Tests
             Harness.Answer(() => new global::Excalibur.QL.QL(vegas).QckL(70, 380, regions, dir, new Font("arial", 12), Color.White, Color.Black,
                 false, !regions, "00:00:00:00", "00:00:05:00", step, false, false));
             Assert.Equal(message, Harness.Messages.Single());
-            Assert.Equal("Quick Labels", vegas.Project.Tracks[0].Name);
-            Assert.Empty(vegas.Project.Tracks[0].Events);
+            // without regions the new track is taken back again
+            Assert.Equal(regions ? new string[0] : new[] { "Quick Labels" }, vegas.Project.Tracks.Cast<Track>().Select(t => t.Name));
+            Assert.All(vegas.Project.Tracks.Cast<Track>(), t => Assert.Empty(t.Events));
             Assert.Empty(Directory.GetFiles(dir));
         }
     }

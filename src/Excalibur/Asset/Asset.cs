@@ -504,8 +504,9 @@ namespace Excalibur.Asset
         /// <returns>String with filename with prohibited characters replaced</returns>
         public string CkFilename(string CamName) {
             // Builds the name one character at a time. Shifted digit-row symbols become their
-            // digits, and path and separator characters become '-'. For example, "A&B: 50%"
-            // becomes "A7B- 505". All other characters, spaces included, pass through unchanged.
+            // digits, and path, separator, angle bracket and double quote characters become '-'.
+            // For example, "A&B: 50%" becomes "A7B- 505". All other characters, spaces included,
+            // pass through unchanged.
             // An empty string comes back empty, and null throws at CamName.Length.
             string newcamname = "";
             for (int i = 0; i < CamName.Length; i++) {
@@ -541,6 +542,9 @@ namespace Excalibur.Asset
                     case "/":
                     case "\\":
                     case "|":
+                    case "<":
+                    case ">":
+                    case "\"":
                         newcamname = newcamname + "-";
                         break;
                     default:

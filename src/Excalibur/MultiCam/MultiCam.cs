@@ -409,12 +409,12 @@ namespace Excalibur.MultiCam
 					foreach(Track vTrack in Vegas.Project.Tracks)
 					{
 						if (vTrack.Selected && (vTrack.Name.Length>0)
-							&& (vTrack.Name.Substring(0,1).ToUpper()==cmlabel.Substring(0,1)))
+							&& (vTrack.Name.Substring(0,1).ToUpper()==cmlabel.Substring(0,1).ToUpper()))
 						{
 							foreach (TrackEvent ltrackEvent in vTrack.Events)
 							{
-								if (ltrackEvent.Start <= sOff
-									&& ltrackEvent.Start + ltrackEvent.Length >= sOff)
+								if (ltrackEvent.Start <= camStart
+									&& ltrackEvent.Start + ltrackEvent.Length >= camStart)
 								{
 									
 									selClp = ltrackEvent;
@@ -1105,10 +1105,11 @@ namespace Excalibur.MultiCam
                 Timecode aCutT = Vegas.Project.Length;
                 bool aFoundIt = false;
 
-                foreach (TrackEvent ltrackEvent in MasterTrack.Events)
+                foreach (TrackEvent ltrackEvent in new System.Collections.ArrayList(MasterTrack.Events))
                 {
                     // The copy runs only up to the next event after the removed one, or to the
-                    // project end if there is none.
+                    // project end if there is none. A copy of the list is walked, since the
+                    // removal below changes the track's own.
                     if (aFoundIt) { aCutT = ltrackEvent.Start; break; }
                     if (ltrackEvent.Start.ToMilliseconds() == currMark.ToMilliseconds())
                     {

@@ -184,7 +184,7 @@ namespace Excalibur.MultiCam
             }
             this.excalibur = this.EntryPointParent as Excalibur;
 
-            if (this.excalibur != null)
+            if (this.excalibur != null && !e.Cancel)
             {
                 this.excalibur.ShowTooltipsChanged += new EventHandler(this.Excalibur_ShowTooltipsChanged);
                 toolTip1.Active = this.excalibur.ShowTooltips;
@@ -244,6 +244,10 @@ namespace Excalibur.MultiCam
             if (this.EntryPointParent is Excalibur && this.CloseParent)
             {
                 ((Excalibur)this.EntryPointParent).Close();
+            }
+            if (this.excalibur != null)
+            {
+                this.excalibur.ShowTooltipsChanged -= new EventHandler(this.Excalibur_ShowTooltipsChanged);
             }
             base.OnClosing(e);
 		}
@@ -944,8 +948,8 @@ namespace Excalibur.MultiCam
 
         /// <summary>
         /// Turns the grid choice into a cell count: index 0..3 gives 4, 9, 16 or 25. An index of -1
-        /// keeps the default of 4. The render arrays are read at cmbSRenderType.SelectedIndex, so
-        /// that index has to be 0 or higher here.
+        /// keeps the default of 4. The render arrays are read at cmbSRenderType.SelectedIndex; with
+        /// no render type selected, no renderer or template is passed.
         /// </summary>
         private void BtnSyncClick(object sender, System.EventArgs e)
 		{
@@ -967,7 +971,7 @@ namespace Excalibur.MultiCam
             }
 			String sTColor = cmbTColor.Text;
 			MultiCam SyncWiz = new MultiCam(VegasInfo.Vegas);
-			SyncWiz.SyncWizard(chkAutoPIP.Checked, PIPcount, chkSAutoSel.Checked, chkSyncISA.Checked, chkAddOverlay.Checked, scriptFile, sTColor, chkVolEnv.Checked, chkMM.Checked, chkSRenderPIP.Checked, FullVRenderer[cmbSRenderType.SelectedIndex], FullVTemplate[cmbSRenderType.SelectedIndex]);
+			SyncWiz.SyncWizard(chkAutoPIP.Checked, PIPcount, chkSAutoSel.Checked, chkSyncISA.Checked, chkAddOverlay.Checked, scriptFile, sTColor, chkVolEnv.Checked, chkMM.Checked, chkSRenderPIP.Checked, cmbSRenderType.SelectedIndex < 0 ? null : FullVRenderer[cmbSRenderType.SelectedIndex], cmbSRenderType.SelectedIndex < 0 ? null : FullVTemplate[cmbSRenderType.SelectedIndex]);
             // Setting CloseParent before Close makes OnClosing close the Excalibur host as well.
             CloseParent = true;
             this.Close();
@@ -1057,7 +1061,7 @@ namespace Excalibur.MultiCam
         {
             while (lstCams.SelectedItems.Count > 0)
             {
-                lstCams.Items.Remove(lstCams.SelectedItem);
+                lstCams.Items.RemoveAt(lstCams.SelectedIndex);
             }
             SetNumCams(lstCams.Items.Count);
         }
@@ -1340,12 +1344,12 @@ namespace Excalibur.MultiCam
 					}
 					catch
 					{}
-					// This runs after each renderer, not once at the end. Until a Video for
-					// Windows template has been added, setting index 1 throws. The enclosing catch
-					// then ends the loop over the remaining renderers.
+					// This runs after each renderer, not once at the end. While nothing is selected,
+					// the second template is chosen, or the first when only one is listed; an
+					// empty list stays unselected.
 					if(cmbSRenderType.SelectedIndex < 0)
 					{
-						cmbSRenderType.SelectedIndex = 1;
+						cmbSRenderType.SelectedIndex = Math.Min(1, cmbSRenderType.Items.Count - 1);
 					}
 				}
 			}

@@ -104,7 +104,7 @@ namespace Excalibur.PipTwirl
 				goOn = false;
 			}
 
-			// Any exception inside, including a missing plug-in, is swallowed without a message.
+			// Any exception inside, including a missing plug-in, stops the wall with its message.
 			try
 			{
 				if (goOn)
@@ -324,8 +324,9 @@ namespace Excalibur.PipTwirl
 					Vegas.UpdateUI();
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
 			}
 		}
 
@@ -426,7 +427,7 @@ namespace Excalibur.PipTwirl
 							if (rpBlur)
 							{
 								fxName = "Sony Gaussian Blur";
-								presetName = "Meduim Blur";
+								presetName = "Medium Blur";
 						
 								bpin = Vegas.VideoFX;
 								childPlugInNode = bpin.GetChildByName(fxName);
@@ -601,8 +602,8 @@ namespace Excalibur.PipTwirl
 							else
 							{
 								// The border is applied only for a whole-clip inset, not the
-								// selection-ramp version.
-								if (pipborder > 0)
+								// selection-ramp version, and only when its plug-in was found.
+								if (pipborder > 0 && fx != null)
 								{
 									Effect bord = new Effect(fx);
 									vEv.Effects.Add(bord);

@@ -138,9 +138,10 @@ namespace Excalibur.Properties
 				#endregion
 			}
 			// This is reached both when the creg check fails and when the form stays open as a
-			// docked panel.
+			// docked panel; only a panel that stays open follows the parent's tooltips, until
+			// OnClosing.
 			excalibur = this.EntryPointParent as Excalibur;
-			if(excalibur != null)
+			if(excalibur != null && !e.Cancel)
 			{
 				excalibur.ShowTooltipsChanged += new EventHandler(Excalibur_ShowTooltipsChanged);
 				toolTip1.Active = excalibur.ShowTooltips;
@@ -197,6 +198,8 @@ namespace Excalibur.Properties
 			if(this.EntryPointParent is Excalibur && CloseParent)
 				((Excalibur)this.EntryPointParent).Close();
 
+			if(excalibur != null)
+				excalibur.ShowTooltipsChanged -= new EventHandler(Excalibur_ShowTooltipsChanged);
 			base.OnClosing (e);
 		}
 		private void InitializeComponent() 

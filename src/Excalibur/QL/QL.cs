@@ -64,11 +64,11 @@ namespace Excalibur.QL
             //Regions
             if (DoRegions)
             {
-                // Leaving here skips the counter and the logo, but the new track has already been
-                // added.
+                // Leaving here skips the counter and the logo, and takes back the new track.
                 if (Vegas.Project.Regions.Count < 1)
                 {
                     MessageBox.Show("There are no regions on the timeline.");
+                    Vegas.Project.Tracks.Remove(newTrack);
                     return;
                 }
                 foreach (Sony.Vegas.Region regLabel in Vegas.Project.Regions)
@@ -113,15 +113,16 @@ namespace Excalibur.QL
                     Inc = new Sony.Vegas.Timecode(0) - Inc;
                 }
                 // The label step's sign must match the direction from tStart to tEnd, or the loop
-                // condition never fails. For example, start 00:00:10:00, end 00:00:00:00 and step
-                // 00:00:01:00 gives a step of minus one second.
-                if (tEnd < tStart && tCInc > new Sony.Vegas.Timecode(0)) //check to see if negative
+                // condition never fails; an end equal to the start counts down. For example, start
+                // 00:00:10:00, end 00:00:00:00 and step 00:00:01:00 gives a step of minus one
+                // second, and start 0, end 10 and step minus one second gives plus one second.
+                if ((tEnd <= tStart) == (tCInc > new Sony.Vegas.Timecode(0))) //check to see if the sign is wrong
                 {
                     tCInc = new Sony.Vegas.Timecode(0) - tCInc; //flip it
                 }
                 // Counting down over a selection always uses a negative label step, whatever sign
                 // was entered.
-                if (doRegDown && tCInc > new Sony.Vegas.Timecode(0)) //check to see if this is used with labels going down
+                if (doRegion && doRegDown && tCInc > new Sony.Vegas.Timecode(0)) //check to see if this is used with labels going down
                 {
                     tCInc = new Sony.Vegas.Timecode(0) - tCInc; //flip it
                 }
@@ -170,8 +171,9 @@ namespace Excalibur.QL
             Filep.Dispose();
 
 
-            // The saved image is sized exactly to the first line's measured text.
-            Filep = new Bitmap((int)strSize1.Width, (int)strSize1.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            // The saved image is sized exactly to the measured text of both lines (the second is
+            // empty for a label of up to 40 characters), and to one pixel for an empty label.
+            Filep = new Bitmap(Math.Max(1, (int)Math.Max(strSize1.Width, strSize2.Width)), Math.Max(1, (int)(strSize1.Height + strSize2.Height)), System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             g = Graphics.FromImage(Filep);
             if (CKBG)
             {
@@ -192,14 +194,22 @@ namespace Excalibur.QL
             System.Drawing.Brush textBrush = new SolidBrush(QLFontColor);
 
             // A black copy offset down-right and a white copy offset up-left frame the coloured
-            // text drawn last.
-            g.DrawString(Line1, QLFont, System.Drawing.Brushes.Black, x + 1, y + 1, strFormat);            
-            g.DrawString(Line1, QLFont, System.Drawing.Brushes.White, x - 1, y - 1, strFormat);
-            g.DrawString(Line1, QLFont, textBrush, x, y, strFormat);
+            // text drawn last. The second line is drawn under the first.
+            g.DrawString(Line1 + "\n" + Line2, QLFont, System.Drawing.Brushes.Black, x + 1, y + 1, strFormat);            
+            g.DrawString(Line1 + "\n" + Line2, QLFont, System.Drawing.Brushes.White, x - 1, y - 1, strFormat);
+            g.DrawString(Line1 + "\n" + Line2, QLFont, textBrush, x, y, strFormat);
 
-            Filep.Save(FilePath, System.Drawing.Imaging.ImageFormat.Png);
-            g.Dispose();
-            Filep.Dispose();
+            try
+            {
+                Filep.Save(FilePath, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            finally
+            {
+                g.Dispose();
+                Filep.Dispose();
+                textBrush.Dispose();
+                strFormat.Dispose();
+            }
             return FilePath;
         }
         private void SetImage(Sony.Vegas.Track Mtrack, string myLabel, Sony.Vegas.Timecode lPos, Sony.Vegas.Timecode lLen, string QLDir, string BaseFile, int count, Font QLFont, Color QLFontColor, 

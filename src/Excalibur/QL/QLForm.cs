@@ -72,6 +72,12 @@ namespace Excalibur.QL
             }
             else
             {
+                // Maximum must be set to the project size before the position text is filled in,
+                // since its TextChanged handlers clamp to Maximum and set Value. Otherwise a saved
+                // position beyond the designer limits (480/720) would be replaced by the limit.
+                tbY.Maximum = VegasInfo.Vegas.Project.Video.Height;
+                tbX.Maximum = VegasInfo.Vegas.Project.Video.Width;
+
                 txtXPos.Text = configInfo.xPos;
                 txtYPos.Text = configInfo.yPos;
                 chkAutoRegion.Checked = configInfo.chkAutoRegion;
@@ -88,11 +94,6 @@ namespace Excalibur.QL
                 chkQLRegion.Checked = configInfo.chkQLRegion;
                 chkQLRegDown.Checked = configInfo.chkQLRegDown;
                 chkComment.Checked = configInfo.chkComment;
-
-                // Maximum must be set to the project size before Value is assigned. Otherwise a
-                // saved position beyond the designer limits (480/720) would be out of range.
-                tbY.Maximum = VegasInfo.Vegas.Project.Video.Height;
-                tbX.Maximum = VegasInfo.Vegas.Project.Video.Width;
 
                 // The vertical trackbar runs bottom-up while the Y text is the distance down from
                 // the top, so its value is stored inverted. With a height of 480 and a Y of 100,
@@ -150,9 +151,10 @@ namespace Excalibur.QL
             }
           
             excalibur = EntryPointParent as Excalibur;
-            if (excalibur != null)
+            if (excalibur != null && !e.Cancel)
             {
                 // This keeps this form's tooltips in step with the parent's tooltip setting.
+                // OnClosing removes the handler again.
                 excalibur.ShowTooltipsChanged += new EventHandler(Excalibur_ShowTooltipsChanged);
                 toolTip1.Active = excalibur.ShowTooltips;
             }
@@ -191,6 +193,7 @@ namespace Excalibur.QL
                 configInfo.Update();
             }
             if (EntryPointParent is Excalibur && CloseParent) ((Excalibur)EntryPointParent).Close();
+            if (this.excalibur != null) this.excalibur.ShowTooltipsChanged -= new EventHandler(Excalibur_ShowTooltipsChanged);
             base.OnClosing(e);
         }
 
@@ -612,9 +615,11 @@ namespace Excalibur.QL
                 Tl.MarkerWizard(true, false, "00:00:00:00", false, true, true, false, false, false, false, "1", chkComment.Checked);
             }
 
-            // These parse with the current culture and throw on empty or non-numeric text.
-            float xIn = Convert.ToSingle(this.txtXPos.Text);
-            float yIn = Convert.ToSingle(this.txtYPos.Text);
+            // These parse with the current culture; empty or non-numeric text takes the position
+            // the trackbars show.
+            float xIn, yIn;
+            if (!float.TryParse(this.txtXPos.Text, out xIn)) xIn = tbX.Value;
+            if (!float.TryParse(this.txtYPos.Text, out yIn)) yIn = VegasInfo.Vegas.Project.Video.Height - tbY.Value;
 
             QlObj.QckL(xIn,
                        yIn,

@@ -106,7 +106,7 @@ namespace Excalibur.VidEff
 			}
 			
             excalibur = EntryPointParent as Excalibur;
-            if (excalibur != null)
+            if (excalibur != null && !e.Cancel)
             {
                 excalibur.ShowTooltipsChanged += Excalibur_ShowTooltipsChanged;
                 toolTip1.Active = excalibur.ShowTooltips;
@@ -148,6 +148,8 @@ namespace Excalibur.VidEff
 			// too.
 			if (EntryPointParent is Excalibur && CloseParent)
 				((Excalibur)EntryPointParent).Close();
+			if (excalibur != null)
+				excalibur.ShowTooltipsChanged -= Excalibur_ShowTooltipsChanged;
 			
 			base.OnClosing (e);
 		}
@@ -597,7 +599,7 @@ namespace Excalibur.VidEff
         	// The selection is read again on each pass because removing an item shifts the
         	// indices.
         	while (cmbVidEff.SelectedItems.Count > 0)
-        		cmbVidEff.Items.Remove(cmbVidEff.SelectedItem);
+        		cmbVidEff.Items.RemoveAt(cmbVidEff.SelectedIndex);
         }
         
 	}
