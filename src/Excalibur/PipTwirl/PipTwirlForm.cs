@@ -120,7 +120,7 @@ namespace Excalibur.PipTwirl
 			}
 
 			excalibur = EntryPointParent as Excalibur;
-			if (excalibur != null)
+			if (excalibur != null && !e.Cancel)
 			{
 				excalibur.ShowTooltipsChanged += Excalibur_ShowTooltipsChanged;
 				toolTip1.Active = excalibur.ShowTooltips;
@@ -176,6 +176,10 @@ namespace Excalibur.PipTwirl
 			if (EntryPointParent is Excalibur && CloseParent)
 			{
 				((Excalibur)EntryPointParent).Close();
+			}
+			if (excalibur != null)
+			{
+				excalibur.ShowTooltipsChanged -= Excalibur_ShowTooltipsChanged;
 			}
 			base.OnClosing(e);
 		}

@@ -213,7 +213,7 @@ namespace Excalibur.Timeline
 			}
 
 			excalibur = EntryPointParent as Excalibur;
-			if (excalibur != null)
+			if (excalibur != null && !e.Cancel)
 			{
 				excalibur.ShowTooltipsChanged += Excalibur_ShowTooltipsChanged;
 				toolTip1.Active = excalibur.ShowTooltips;

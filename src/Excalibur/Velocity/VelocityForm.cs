@@ -71,7 +71,7 @@ namespace Excalibur.Velocity
 			}
 
 			excalibur = EntryPointParent as Excalibur;
-			if (excalibur != null)
+			if (excalibur != null && !e.Cancel)
 			{
 				excalibur.ShowTooltipsChanged += Excalibur_ShowTooltipsChanged;
 				toolTip1.Active = excalibur.ShowTooltips;
@@ -109,6 +109,10 @@ namespace Excalibur.Velocity
 			if (EntryPointParent is Excalibur && CloseParent)
 			{
 				((Excalibur)EntryPointParent).Close();
+			}
+			if (excalibur != null)
+			{
+				excalibur.ShowTooltipsChanged -= Excalibur_ShowTooltipsChanged;
 			}
 			base.OnClosing(e);
 		}
