@@ -1286,9 +1286,9 @@ namespace Excalibur
                 double orgStart = MyEvent.Start.ToMilliseconds();
                 double orgLength = MyEvent.Length.ToMilliseconds();
                 Timecode dtime = DefaultDissolveLength;
-                double dither = dtime.ToMilliseconds() / 2;
-                // The length, explicit or default, is split in half, once for each side. For
-                // example, "xD00:00:01:00" moves each side by half a second.
+                double dither = dtime.ToMilliseconds();
+                // An explicit length is split in half, once for each side. The default length is
+                // not halved. For example, "xD00:00:01:00" moves each side by half a second.
                 if (!strMtext.Substring(2).Equals(""))
                 {
                     dtime = new Timecode(strMtext.Substring(2));

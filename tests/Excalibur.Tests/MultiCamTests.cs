@@ -279,10 +279,10 @@ namespace Excalibur.Tests
         [Theory]
         [InlineData("A", 0, 0, 0, 0)]          // one letter: no dissolve
         [InlineData("AC", 0, 0, 0, 0)]
-        [InlineData("AD", 0, 1, 1, 0)]         // centred: this head and the previous tail by half the length each
+        [InlineData("AD", 0, 1, 1, 0)]         // centred: this head and the previous tail by one length each
         [InlineData("AB", 0, 2, 0, 0)]         // this head only, by twice
         [InlineData("AA", 0, 0, 2, 0)]         // the previous tail only, by twice
-        [InlineData("AD00:00:02:00", 0, 1, 1, 2)]   // an explicit length
+        [InlineData("AD00:00:02:00", 0, 1, 1, 2)]   // an explicit length, halved
         [InlineData("A00:00:02:00", 1, 2, 0, 2)]    // no code: DissPos picks it (1 = B)
         public void DissolveCodesOverlapTheCutAtTheCameraMarker(string label, int dissPos, int head, int tail, int explicitSeconds)
         {
@@ -291,7 +291,7 @@ namespace Excalibur.Tests
             TrackEvent prev = t.Events[0], ev = prev.Split(new Timecode(5000));
             prev.FadeOut.Length = ev.FadeIn.Length = new Timecode(300);
             new Common(vegas).ProcessDissolve(label, ev, true, false, new Timecode(500), dissPos, "B");
-            double d = (explicitSeconds == 0 ? 500 : new Timecode("00:00:0" + explicitSeconds + ":00").ToMilliseconds()) / 2;
+            double d = explicitSeconds == 0 ? 500 : new Timecode("00:00:0" + explicitSeconds + ":00").ToMilliseconds() / 2;
             Assert.Equal(5000 - head * d, ev.Start.ToMilliseconds(), 3);
             Assert.Equal(15000 + head * d, ev.Length.ToMilliseconds(), 3);
             Assert.Equal(5000 - head * d, ev.ActiveTake.Offset.ToMilliseconds(), 3);
