@@ -195,9 +195,10 @@ namespace Excalibur.QL
 
             // A black copy offset down-right and a white copy offset up-left frame the coloured
             // text drawn last. The second line is drawn under the first.
-            g.DrawString(Line1 + "\n" + Line2, QLFont, System.Drawing.Brushes.Black, x + 1, y + 1, strFormat);            
-            g.DrawString(Line1 + "\n" + Line2, QLFont, System.Drawing.Brushes.White, x - 1, y - 1, strFormat);
-            g.DrawString(Line1 + "\n" + Line2, QLFont, textBrush, x, y, strFormat);
+            string text = Line1 + "\n" + Line2;
+            g.DrawString(text, QLFont, System.Drawing.Brushes.Black, x + 1, y + 1, strFormat);            
+            g.DrawString(text, QLFont, System.Drawing.Brushes.White, x - 1, y - 1, strFormat);
+            g.DrawString(text, QLFont, textBrush, x, y, strFormat);
 
             try
             {
