@@ -41,7 +41,8 @@ namespace Excalibur.Tests
                 box.Text = text;
                 var ok = Harness.Find<Button>(f, "actionButton");
                 ((ContainerControl)f).ActiveControl = ok;
-                ok.PerformClick();
+                // pressed after this timer tick, so that the message it may show is answered too
+                f.BeginInvoke(new Action(ok.PerformClick));
                 pressed = true;
                 return true;
             });
@@ -104,12 +105,35 @@ namespace Excalibur.Tests
         }
 
         [Fact]
+        public void QuarteringAnEventAtRateTwoPutsWhatPassesTheRateCapOnItsVelocity()
+        {
+            // Playback rate preferred: v1 reaches the cap of 4, and the other 2 goes to the velocity envelope.
+            Vegas vegas = RunTimeBandit(0, 0, true, false, true, 4, "25", Retimed);
+            Assert.Equal(new[] { 0, 500.5, 4.0 }, StartLengthRate(vegas, "v1"));
+            Assert.Equal(2, Velocity(Event(vegas, "v1")), 6);
+            // Playback rate only: v1 stops at the cap, and the message counts it alone.
+            RunTimeBandit(0, 2, true, false, true, 4, "25", Retimed);
+            Assert.Equal(new[] { "1 events reached their max and could not be adjusted further." }, Harness.Messages);
+        }
+
+        [Fact]
         public void QuantizedLengthInSecondsGivesWhatTheSameLengthInMillisecondsGives()
         {
             string project = Retimed.Replace(" PlaybackRate='2'", "");
             Vegas seconds = RunTimeBandit(0, 2, true, false, true, 7, "2.5", project);
             Vegas ms = RunTimeBandit(0, 2, true, false, true, 3, "2500", project);
             Assert.Equal(StartLengthRate(ms, "v2"), StartLengthRate(seconds, "v2"));
+        }
+
+        [Fact]
+        public void SlicingThreeFramesAtRateTwoKeepsTwoFramesOfIt()
+        {
+            // Not quantized, so the rate stays 2: 3 frames / 2 rounds to 2 kept frames, one frame apart.
+            Vegas vegas = RunTimeBandit(0, 4, true, false, false, 5, "2", "<Project><Video FrameRate='30'/><Track><Event Start='0' Length='100'><Take Media='a.png' Name='v'/></Event></Track></Project>");
+            var slices = ((Track)vegas.Project.Tracks[0]).Events.Cast<TrackEvent>().ToList();
+            Assert.Equal(new[] { 0L, 1 }, slices.Select(s => s.Start.FrameCount));
+            Assert.Equal(new[] { 0L, 1 }, slices.Select(s => s.ActiveTake.Offset.FrameCount));
+            Assert.All(slices, s => Assert.Equal(1, s.Length.FrameCount));
         }
 
         [Fact]

@@ -67,8 +67,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
           Tracer.WriteLine("SliceSpeedup Frame=" + frame);
           Tracer.WriteLine("StartingEvent Start=" + trackEventToAdjust.Start + " Length=" + trackEventToAdjust.Length);          
           // Splits after interval minus one frames, so the kept frame is the last frame of each
-          // interval.
-          TrackEvent eventSlice = trackEventToAdjust.Split(frameStepper - oneFrame);
+          // interval. An interval of one frame keeps the event's first frame with no split.
+          TrackEvent eventSlice = frameInterval > 1 ? trackEventToAdjust.Split(frameStepper - oneFrame) : trackEventToAdjust;
           if (eventSlice == null)
           {
             break;
@@ -81,7 +81,10 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
           // take offset stays, so it keeps showing the frame it was cut at.
           eventSlice.AdjustStartLength(trackEventToAdjust.Start, eventSlice.Length, false);
           Tracer.WriteLine("After Adjust eventSlice Start=" + eventSlice.Start + " Length=" + eventSlice.Length);
-          track.Events.Remove(trackEventToAdjust);
+          if (eventSlice != trackEventToAdjust)
+          {
+            track.Events.Remove(trackEventToAdjust);
+          }
           if (nextEvent == null)
           {
             trackEventToAdjust = null;

@@ -691,7 +691,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
                     }
                     // The count is shown after closing, so the message is not tied to the closed
                     // panel.
-                    MessageBox.Show(status.AdjustedEvents + " events reached their max and could not be adjusted further.", "Max Adjustement Reached");
+                    MessageBox.Show(status.MaxedEvents.Length + " events reached their max and could not be adjusted further.", "Max Adjustement Reached");
                     break;
             }
         }
