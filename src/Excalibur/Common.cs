@@ -1659,7 +1659,6 @@ namespace Excalibur
             Double velocityAvg = 0;
             Timecode tmbase = new Timecode("00:00:00:00");
             double marklengthstart = 0;
-            double marklengthend = 0;
             if (prevMarkLoc == null)
             {
                 //'adjust up to START
@@ -1678,7 +1677,6 @@ namespace Excalibur
                                 tmbase = currMark - trackEvent.Start;
 
                                 marklengthstart = tmbase.ToMilliseconds() / velocityAvg;
-                                marklengthend = currMark.ToMilliseconds();
                                 trackEvent.Length = new Timecode(trackEvent.Length.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds());
                             }
                         }
@@ -1690,7 +1688,6 @@ namespace Excalibur
                 velocityAvg = (Convert.ToDouble(prevMarkSpeed) + Convert.ToDouble(currLabel)) / 2 / 100;
                 tmbase = currMark - prevMarkLoc;
                 marklengthstart = tmbase.ToMilliseconds() / velocityAvg;
-                marklengthend = currMark.ToMilliseconds();
                 foreach (Track track in Vegas.Project.Tracks)
                 {
                     if (track.IsVideo())
