@@ -28,7 +28,6 @@ namespace Excalibur
             Timecode tcl;
             Timecode split;
             TrackEvent ev2;
-            double dbl;
             Timecode tcl1;
 
             foreach (TrackEvent evnt in track.Events)
@@ -42,8 +41,7 @@ namespace Excalibur
                     split = currMark - tcl;
                     ev2 = evnt.Split(split);
 
-                    dbl = ev2.Start.ToMilliseconds();
-                    tcl1 = new Timecode(dbl);
+                    tcl1 = new Timecode(ev2.Start.ToMilliseconds());
 
                     // The right-hand piece is copied back to its own start time, and the original
                     // piece is then removed from the collection. Returning at once avoids
@@ -58,8 +56,7 @@ namespace Excalibur
 
         public TrackEvent DuplicateClip(TrackEvent MyEvent, Track DestTrack)
         {
-            double dbl = MyEvent.Start.ToMilliseconds();
-            Timecode newStart = new Timecode(dbl);
+            Timecode newStart = new Timecode(MyEvent.Start.ToMilliseconds());
             TrackEvent evnt = MyEvent.Copy(DestTrack, newStart);
 
             return evnt;
@@ -240,15 +237,15 @@ namespace Excalibur
         /// </summary>
         public Track FindTrack(string WhichTrack)
         {
-            Track pTrk = null;
+            Track prevTrack = null;
             
             foreach (Track pTrack in Vegas.Project.Tracks)
             {
-                // pTrk always holds the track before the current one, and it is seeded with the
+                // prevTrack always holds the track before the current one, and it is seeded with the
                 // first track so "Previous" never returns null when the selected track is first.
-                if (pTrk == null)
+                if (prevTrack == null)
                 {
-                    pTrk = pTrack;
+                    prevTrack = pTrack;
                 }
                 if (WhichTrack == "Current" && pTrack.Selected)
                 {
@@ -256,13 +253,13 @@ namespace Excalibur
                 }
                 if (WhichTrack == "Previous" && pTrack.Selected)
                 {
-                    return pTrk;
+                    return prevTrack;
                 }
                 if (pTrack.Name == WhichTrack)
                 {
                     return pTrack;
                 }
-                pTrk = pTrack;
+                prevTrack = pTrack;
             }
 
             return null;
@@ -275,15 +272,15 @@ namespace Excalibur
         /// </summary>
         public Track FindTrackType(String WhichTrack, Boolean vidtrack)
         {
-            Track pTrk = null;
+            Track prevTrack = null;
 
             foreach (Track pTrack in Vegas.Project.Tracks)
             {
                 if ((vidtrack && pTrack.IsVideo()) || (!vidtrack && pTrack.IsAudio()))
                 {
-                    if (pTrk == null)
+                    if (prevTrack == null)
                     {
-                        pTrk = pTrack;
+                        prevTrack = pTrack;
                     }
                     if (WhichTrack == "Current" && pTrack.Selected)
                     {
@@ -291,13 +288,13 @@ namespace Excalibur
                     }
                     if (WhichTrack == "Previous" && pTrack.Selected)
                     {
-                        return pTrk;
+                        return prevTrack;
                     }
                     if (pTrack.Name == WhichTrack)
                     {
                         return pTrack;
                     }
-                    pTrk = pTrack;
+                    prevTrack = pTrack;
                 }
             }
 
@@ -321,8 +318,7 @@ namespace Excalibur
 
         public TrackEvent CopyEvent(TrackEvent MyEvent, Track TargetTrack)
         {
-            double dbl = MyEvent.Start.ToMilliseconds();
-            Timecode newStart = new Timecode(dbl);
+            Timecode newStart = new Timecode(MyEvent.Start.ToMilliseconds());
             TrackEvent evnt = MyEvent.Copy(TargetTrack, newStart);
 
             return evnt;
@@ -440,8 +436,7 @@ namespace Excalibur
              * that's used to set a keyframe corner coordinates (used only to hold the
              * X and Y-coordinates to resize by)
              */
-            float borderProp = 1 / (szChange / 100);
-            VideoMotionVertex zoomCoords = new VideoMotionVertex(ratio, borderProp);
+            VideoMotionVertex zoomCoords = new VideoMotionVertex(ratio, ratio);
             /*
              * resize the keyframe corners by calling the ScaleBy method
              * and passing a reference to this "VideoMotionVertex" object
@@ -450,7 +445,7 @@ namespace Excalibur
             /*
              * rotate the keyframe by rotAngle, converted from degrees to radians
              */
-            keyframe.RotateBy(rotAngle * 0.017453292519943295);
+            keyframe.RotateBy(rotAngle * (Math.PI / 180));
         } //End ScaleKeyframe
 
         /// <summary>
@@ -612,20 +607,19 @@ namespace Excalibur
         /// </summary>
         public void MatchOutputAspect(VideoMotionKeyframe keyframe, double dMediaPixelAspect, double dAspectOut)
         {
-            VideoMotionKeyframe oldVal = keyframe;
             try
             {
                 double rotation = keyframe.Rotation;
 
                 keyframe.RotateBy(-rotation);
 
-                float xKFwidth = Math.Abs(keyframe.TopRight.X - keyframe.TopLeft.X);
-                float xKFheight = Math.Abs(keyframe.BottomLeft.Y - keyframe.TopLeft.Y);
+                float kfWidth = Math.Abs(keyframe.TopRight.X - keyframe.TopLeft.X);
+                float kfHeight = Math.Abs(keyframe.BottomLeft.Y - keyframe.TopLeft.Y);
 
                 // For example, a 1920x1080 frame with pixel aspect 1 against an output of 4/3 has
                 // a keyframe aspect of 1.78, which is wider than the output, so X is scaled by
                 // 0.75.
-                double dAspectKeyframe = dMediaPixelAspect * xKFwidth / xKFheight;
+                double dAspectKeyframe = dMediaPixelAspect * kfWidth / kfHeight;
 
                 float center_Y = keyframe.Center.Y;
                 float center_X = keyframe.Center.X;
@@ -658,9 +652,7 @@ namespace Excalibur
             }
             catch
             {
-                // Assigning to the parameter only changes the local reference. The keyframe object
-                // keeps whatever edits were made before the failure.
-                keyframe = oldVal;
+                // The keyframe keeps whatever edits were made before the failure.
             }
 
         }// End MatchOutputAspect
@@ -982,17 +974,15 @@ namespace Excalibur
         /// </summary>
         public void RemovePIP(TrackEvent MyEvent, Boolean RemPIP)
         {
-            TrackEvent pMyEvent = MyEvent;
             VideoEvent mevnt = null;
             if (RemPIP)
             {
                 //signal to remove pip
-                mevnt = (VideoEvent)pMyEvent;
+                mevnt = (VideoEvent)MyEvent;
                 VideoMotionKeyframes mVideoMC = mevnt.VideoMotion.Keyframes;
-                int count = mVideoMC.Count;
-                for (int i = count - 1; i >= 0; i--)
+                for (int i = mVideoMC.Count - 1; i >= 0; i--)
                 {
-                    VideoMotionKeyframe pVideoMC = mVideoMC[i] as VideoMotionKeyframe;
+                    VideoMotionKeyframe pVideoMC = mVideoMC[i];
                     mVideoMC.Remove(pVideoMC);
                 }
 
@@ -1128,8 +1118,8 @@ namespace Excalibur
         public void ProcessTransition(String MText, TrackEvent MyEvent, String t1, String t2, String t3, String t4)
         {
             String strMtext = MText;
-            String dlyr = "";
-            String dpreset = "";
+            String transitionName = "";
+            String presetName = "";
             if (strMtext.ToUpper().IndexOf("T:") > 0)
             {
                 //special case
@@ -1163,11 +1153,11 @@ namespace Excalibur
                     }
                     else if (inLabel)
                     {
-                        dlyr = dlyr + strMtext.Substring(ctr, 1);
+                        transitionName = transitionName + strMtext.Substring(ctr, 1);
                     }
                     else
                     {
-                        dpreset = dpreset + strMtext.Substring(ctr, 1);
+                        presetName = presetName + strMtext.Substring(ctr, 1);
                     }
 
                 }
@@ -1176,27 +1166,24 @@ namespace Excalibur
 
             // A name or preset of one character is ignored, because the length must be over 1.
             // GetChildByName may return null for an unknown name.
-            if (dlyr.Length > 1)
+            if (transitionName.Length > 1)
             {
-                String ylrname = dlyr;
-                string presetname = dpreset;
-                PlugInNode plugInNode = Vegas.Transitions;
                 /*
                  * find the specific transition we want to use from the
                  * collection of installed transitions
                  */
 
-                PlugInNode generatorPlugIn = plugInNode.GetChildByName(ylrname);
+                PlugInNode transitionPlugIn = Vegas.Transitions.GetChildByName(transitionName);
 
                 /*
                  * use the plugIn object to create a new transition effect
                  */
 
-                Effect desiredTransition = new Effect(generatorPlugIn);
+                Effect desiredTransition = new Effect(transitionPlugIn);
 
 
                 MyEvent.FadeIn.Transition = desiredTransition;
-                if (presetname.Length > 1) { desiredTransition.Preset = presetname; }
+                if (presetName.Length > 1) { desiredTransition.Preset = presetName; }
 
             }
 
@@ -1213,7 +1200,7 @@ namespace Excalibur
         {
 
             String strMtext = MText;
-            Boolean trend = false;
+            Boolean hasTransition = false;
             if (RemFade == "B")
             {
                 MyEvent.FadeIn.Length = new Timecode(0);
@@ -1229,7 +1216,7 @@ namespace Excalibur
             }
             if (strMtext.ToUpper().IndexOf("T:") > 0)
             {
-                trend = true;
+                hasTransition = true;
                 // Anything from "T:" on belongs to ProcessTransition and is cut off here. A
                 // transition in the text also forces a default dissolve.
                 strMtext = strMtext.Substring(0, strMtext.ToUpper().IndexOf("T:"));
@@ -1261,7 +1248,7 @@ namespace Excalibur
             if (!(strMtext.Length > 1)) { strMtext = strMtext.Substring(0, 1) + "C"; }
             else
             {
-                if ((DefDis || trend) && !strMtext.ToUpper().Substring(1, 1).Equals("D") && !strMtext.ToUpper().Substring(1, 1).Equals("A") && !strMtext.ToUpper().Substring(1, 1).Equals("B") && !strMtext.ToUpper().Substring(1, 1).Equals("C"))
+                if ((DefDis || hasTransition) && !strMtext.ToUpper().Substring(1, 1).Equals("D") && !strMtext.ToUpper().Substring(1, 1).Equals("A") && !strMtext.ToUpper().Substring(1, 1).Equals("B") && !strMtext.ToUpper().Substring(1, 1).Equals("C"))
                 {
                     switch (DissPos)
                     {
@@ -1285,30 +1272,26 @@ namespace Excalibur
             {
                 double orgStart = MyEvent.Start.ToMilliseconds();
                 double orgLength = MyEvent.Length.ToMilliseconds();
-                Timecode dtime = DefaultDissolveLength;
-                double dither = dtime.ToMilliseconds();
+                double dissolveMs = DefaultDissolveLength.ToMilliseconds();
                 // An explicit length is split in half, once for each side. The default length is
                 // not halved. For example, "xD00:00:01:00" moves each side by half a second.
                 if (!strMtext.Substring(2).Equals(""))
                 {
-                    dtime = new Timecode(strMtext.Substring(2));
-                    dither = dtime.ToMilliseconds() / 2;
-                    dtime = new Timecode(dither);
+                    dissolveMs = new Timecode(strMtext.Substring(2)).ToMilliseconds() / 2;
                 }
 
                 // D and B move this event's start earlier. B moves it by twice the half length,
                 // and the take offset shifts with it so the picture does not slide.
-                orgStart -= (dither);
-                orgLength += (dither);
+                orgStart -= (dissolveMs);
+                orgLength += (dissolveMs);
 
                 Take swapTake = MyEvent.ActiveTake;
-                Timecode swapOffset = swapTake.Offset;
-                swapOffset = new Timecode(swapOffset.ToMilliseconds() - dither);
+                Timecode swapOffset = new Timecode(swapTake.Offset.ToMilliseconds() - dissolveMs);
                 if (strMtext.ToUpper().Substring(1, 1).Equals("B"))
                 {
-                    orgStart -= (dither);
-                    orgLength += (dither);
-                    swapOffset = new Timecode(swapOffset.ToMilliseconds() - dither);
+                    orgStart -= (dissolveMs);
+                    orgLength += (dissolveMs);
+                    swapOffset = new Timecode(swapOffset.ToMilliseconds() - dissolveMs);
                 }
 
                 if (!strMtext.ToUpper().Substring(1, 1).Equals("A"))
@@ -1336,10 +1319,10 @@ namespace Excalibur
 
                         orgStart = prevEvent.Start.ToMilliseconds();
                         orgLength = prevEvent.Length.ToMilliseconds();
-                        orgLength += (dither);
+                        orgLength += (dissolveMs);
                         if (strMtext.ToUpper().Substring(1, 1).Equals("A"))
                         {
-                            orgLength += (dither);
+                            orgLength += (dissolveMs);
                         }
                         if (!strMtext.ToUpper().Substring(1, 1).Equals("B"))
                         {
@@ -1352,13 +1335,13 @@ namespace Excalibur
 
         public TrackEvent FindSelectedEvent()
         {
-            foreach (Track selectedTrack in Vegas.Project.Tracks)
+            foreach (Track track in Vegas.Project.Tracks)
             {
-                foreach (TrackEvent mySelEvnt in selectedTrack.Events)
+                foreach (TrackEvent evnt in track.Events)
                 {
-                    if (mySelEvnt.Selected)
+                    if (evnt.Selected)
                     {
-                        return mySelEvnt;
+                        return evnt;
                     }
                 }
             }//end for each
@@ -1373,19 +1356,19 @@ namespace Excalibur
         {
             TrackEvent retval = null;
 
-            foreach (Track selectedTrack in Vegas.Project.Tracks)
+            foreach (Track track in Vegas.Project.Tracks)
             {
-                foreach (TrackEvent mySelEvnt in selectedTrack.Events)
+                foreach (TrackEvent evnt in track.Events)
                 {
                     if (retval == null)
                     {
-                        retval = mySelEvnt;
+                        retval = evnt;
                     }
-                    if (mySelEvnt.Selected)
+                    if (evnt.Selected)
                     {
                         return retval;
                     }
-                    retval = mySelEvnt;
+                    retval = evnt;
                 }
             }//end for each
             return null;
@@ -1421,14 +1404,13 @@ namespace Excalibur
                         if (evnt.Start.ToMilliseconds() <= pos.ToMilliseconds() && (evnt.Start.ToMilliseconds() + evnt.Length.ToMilliseconds()) > pos.ToMilliseconds())
                         {
                             MyEvent = evnt;
-                            VideoEvent mevnt = (VideoEvent)MyEvent;
-                            mevnt.Loop = false;
+                            ((VideoEvent)MyEvent).Loop = false;
                         }
                     }
                     if (MyEvent != null)
                     {
                         String mcpath = MyEvent.ActiveTake.MediaPath;
-                        Boolean takeaddedvid = false;
+                        Boolean masterSeenVid = false;
                         foreach (Track currTrack in Vegas.Project.Tracks)
                         {
                             if (currTrack.Selected)
@@ -1438,7 +1420,7 @@ namespace Excalibur
                                     if (evt.Start.ToMilliseconds() <= pos.ToMilliseconds() && (evt.Start.ToMilliseconds() + evt.Length.ToMilliseconds()) > pos.ToMilliseconds())
                                     {
                                         Take etake = evt.ActiveTake;
-                                        String xtrname = etake.Name;
+                                        String takeName = etake.Name;
                                        
                                         if (mcpath != etake.MediaPath)
                                         {
@@ -1446,7 +1428,7 @@ namespace Excalibur
                                             // Mtrack's media has been seen, so tracks above it
                                             // contribute nothing. The audio pass below adds only
                                             // before that point.
-                                            if (takeaddedvid)
+                                            if (masterSeenVid)
                                             {
                                                 Media media = new Media(etake.MediaPath);
                                                 foreach (MediaStream stream in media.Streams)
@@ -1456,16 +1438,14 @@ namespace Excalibur
                                                         /*
                                                          * add a take (representing the media) to the event
                                                          */
-                                                        Take take = new Take(stream, false, xtrname);
+                                                        Take take = new Take(stream, false, takeName);
 
                                                         MyEvent.Takes.Add(take);
                                                         Timecode tmpoffset = pos - MyEvent.Start;
-                                                        take.Offset = pos - evt.Start;
                                                         // The new take offset is the source take offset plus
                                                         // the source's time to the marker, minus the Mtrack
                                                         // event's time to the marker. This keeps both takes
-                                                        // aligned at pos. The assignment just before it is
-                                                        // overwritten.
+                                                        // aligned at pos.
                                                         take.Offset = etake.Offset - tmpoffset + (pos - evt.Start);
                                                     }
                                                 }
@@ -1473,13 +1453,13 @@ namespace Excalibur
                                         }
                                         else
                                         {
-                                            takeaddedvid = true;
+                                            masterSeenVid = true;
                                         }
                                     }
                                 }
                             }
                         }
-                        Boolean takeaddedaud = false;
+                        Boolean masterSeenAud = false;
                         foreach (Track currTrack in Vegas.Project.Tracks)
                         {
                             if (currTrack.Selected)
@@ -1489,10 +1469,10 @@ namespace Excalibur
                                     if (evt.Start.ToMilliseconds() <= pos.ToMilliseconds() && (evt.Start.ToMilliseconds() + evt.Length.ToMilliseconds()) > pos.ToMilliseconds())
                                     {
                                         Take etake = evt.ActiveTake;
-                                        String xtrname = etake.Name;
+                                        String takeName = etake.Name;
                                         if (mcpath != etake.MediaPath)
                                         {
-                                            if (!takeaddedaud)
+                                            if (!masterSeenAud)
                                             {
                                                 Media media = new Media(etake.MediaPath);
                                                 foreach (MediaStream stream in media.Streams)
@@ -1502,11 +1482,10 @@ namespace Excalibur
                                                         /*
                                                          * add a take (representing the media) to the event
                                                          */
-                                                        Take take = new Take(stream, false, xtrname);
+                                                        Take take = new Take(stream, false, takeName);
 
                                                         MyEvent.Takes.Add(take);
                                                         Timecode tmpoffset = pos - MyEvent.Start;
-                                                        take.Offset = pos - evt.Start;
                                                         take.Offset = etake.Offset - tmpoffset + (pos - evt.Start);
                                                     }
                                                 }
@@ -1514,7 +1493,7 @@ namespace Excalibur
                                         }
                                         else
                                         {
-                                            takeaddedaud = true;
+                                            masterSeenAud = true;
                                         }
                                     }
                                 }
@@ -1535,18 +1514,18 @@ namespace Excalibur
         /// </summary>
         public void RemoveExtraMarkers(bool LMark)
         {
-            Markers ClearMarkers = Vegas.Project.Markers;
+            Markers markers = Vegas.Project.Markers;
 
             for (int ctr = Vegas.Project.Markers.Count - 1; ctr >= 0; ctr--)
             {
-                String mlabel = ClearMarkers[ctr].Label.Substring(0, 1).ToUpper();
-                if (mlabel.Equals(">"))
+                String firstChar = markers[ctr].Label.Substring(0, 1).ToUpper();
+                if (firstChar.Equals(">"))
                 {
-                    if (!LMark) { ClearMarkers[ctr].Label = ClearMarkers[ctr].Label.Substring(1); }
+                    if (!LMark) { markers[ctr].Label = markers[ctr].Label.Substring(1); }
                 }
                 else
                 {
-                    Vegas.Project.Markers.Remove((Marker)ClearMarkers[ctr]);
+                    Vegas.Project.Markers.Remove(markers[ctr]);
                 }
             }
         }//End RemoveExtraMarkers
@@ -1636,7 +1615,7 @@ namespace Excalibur
                                     env.Points.Add(ePoint);
                                 }
                                 else
-                                { ePoint.Y = (double)envSpeed; }
+                                { ePoint.Y = envSpeed; }
                             }
                         }
                     }
@@ -1657,8 +1636,8 @@ namespace Excalibur
         public Timecode AdjustMarkers(Timecode prevMarkLoc, Timecode currMark, String prevMarkSpeed, String currLabel)
         {
             Double velocityAvg = 0;
-            Timecode tmbase = new Timecode("00:00:00:00");
-            double marklengthstart = 0;
+            Timecode span = new Timecode("00:00:00:00");
+            double stretchedMs = 0;
             if (prevMarkLoc == null)
             {
                 //'adjust up to START
@@ -1674,10 +1653,10 @@ namespace Excalibur
                                 // example, a label of 50 gives an average of 0.75, so 3 s of
                                 // source takes 4 s and the event gains 1 s.
                                 velocityAvg = (100 + Convert.ToDouble(currLabel)) / 2 / 100;
-                                tmbase = currMark - trackEvent.Start;
+                                span = currMark - trackEvent.Start;
 
-                                marklengthstart = tmbase.ToMilliseconds() / velocityAvg;
-                                trackEvent.Length = new Timecode(trackEvent.Length.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds());
+                                stretchedMs = span.ToMilliseconds() / velocityAvg;
+                                trackEvent.Length = new Timecode(trackEvent.Length.ToMilliseconds() + stretchedMs - span.ToMilliseconds());
                             }
                         }
                     }
@@ -1686,8 +1665,8 @@ namespace Excalibur
             else
             {
                 velocityAvg = (Convert.ToDouble(prevMarkSpeed) + Convert.ToDouble(currLabel)) / 2 / 100;
-                tmbase = currMark - prevMarkLoc;
-                marklengthstart = tmbase.ToMilliseconds() / velocityAvg;
+                span = currMark - prevMarkLoc;
+                stretchedMs = span.ToMilliseconds() / velocityAvg;
                 foreach (Track track in Vegas.Project.Tracks)
                 {
                     if (track.IsVideo())
@@ -1696,7 +1675,7 @@ namespace Excalibur
                         {
                             if (trackEvent.Selected && trackEvent.Start.ToMilliseconds() < currMark.ToMilliseconds() && (trackEvent.Start.ToMilliseconds() + trackEvent.Length.ToMilliseconds()) > currMark.ToMilliseconds())
                             {
-                                trackEvent.Length = new Timecode(trackEvent.Length.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds());
+                                trackEvent.Length = new Timecode(trackEvent.Length.ToMilliseconds() + stretchedMs - span.ToMilliseconds());
                             }
                         }
                     }
@@ -1704,18 +1683,15 @@ namespace Excalibur
             }
 
 
-            int ctr = Vegas.Project.Markers.Count - 1;
             Timecode tmark = null;
-            double locMarkLength;
             // Every marker at or after currMark moves, the first one too. The return value is
             // currMark's new time, whether or not a marker lies there.
-            for (int i = ctr; i >= 0; i--)
+            for (int i = Vegas.Project.Markers.Count - 1; i >= 0; i--)
             {
-                Marker pMarker = (Marker)Vegas.Project.Markers[i];
+                Marker pMarker = Vegas.Project.Markers[i];
                 if (pMarker.Position >= currMark)
                 {
-                    locMarkLength = pMarker.Position.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds();
-                    tmark = new Timecode(locMarkLength);
+                    tmark = new Timecode(pMarker.Position.ToMilliseconds() + stretchedMs - span.ToMilliseconds());
                     if (tmark.ToMilliseconds() != pMarker.Position.ToMilliseconds())
                     {
                         pMarker.Position = tmark;
@@ -1724,7 +1700,7 @@ namespace Excalibur
                 }
             }
 
-            return new Timecode(currMark.ToMilliseconds() + marklengthstart - tmbase.ToMilliseconds());
+            return new Timecode(currMark.ToMilliseconds() + stretchedMs - span.ToMilliseconds());
         }
 
         /// <summary>
@@ -1743,7 +1719,7 @@ namespace Excalibur
             }
             else
             {
-                ePoint.Y = (double)PVal;
+                ePoint.Y = PVal;
             }
             Vegas.Project.Ruler.StartTime = origStartTime;
         }
@@ -1788,9 +1764,7 @@ namespace Excalibur
         /// </summary>
         public String LeadingZero(Int32 count)
         {
-            String rtns = "";
-            rtns = String.Format("{0:d4}", count);
-            return rtns;
+            return String.Format("{0:d4}", count);
         }
 
         /// <summary>
@@ -2055,11 +2029,11 @@ namespace Excalibur
             * final cleanup is any points surrounding a 2 min or less flat line is -60, are removed.
             */
 
-            double test = System.Convert.ToDouble(BCSen);
+            double threshold = System.Convert.ToDouble(BCSen);
             // This is a two-frame window in timecode notation, so its length in milliseconds
             // depends on the project frame rate.
-            Timecode test2 = new Timecode("00:00:00:02");
-            Timecode test3 = new Timecode("00:00:00:20");
+            Timecode twoFrames = new Timecode("00:00:00:02");
+            Timecode twentyFrames = new Timecode("00:00:00:20");
 
             try
             {
@@ -2069,19 +2043,19 @@ namespace Excalibur
                     // becomes -60, so later passes only ever compare these two values. For
                     // example, with BCSen -30, a point at -12 becomes 0 and a point at -45 becomes
                     // -60.
-                    if (point.Y > test) { point.Y = 0; } else { point.Y = -60; }
+                    if (point.Y > threshold) { point.Y = 0; } else { point.Y = -60; }
                 }
                 // The first pass drops a middle point when both neighbours share a level and the
                 // middle point either matches them or lies less than two frames before its right
                 // neighbour. This removes very short blips between equal levels.
                 for (int x = env.Points.Count - 2; x > 0; x--)
                 {
-                    EnvelopePoint pt1 = (EnvelopePoint)(env.Points[x - 1]);
-                    EnvelopePoint pt3 = (EnvelopePoint)(env.Points[x + 1]);
-                    EnvelopePoint pt2 = (EnvelopePoint)(env.Points[x]);
+                    EnvelopePoint pt1 = env.Points[x - 1];
+                    EnvelopePoint pt3 = env.Points[x + 1];
+                    EnvelopePoint pt2 = env.Points[x];
                     if (pt1.Y == pt3.Y)
                     {
-                        if (pt2.Y == pt3.Y || pt3.X - pt2.X < test2)
+                        if (pt2.Y == pt3.Y || pt3.X - pt2.X < twoFrames)
                         {
                             env.Points.Remove(pt2);
                         }
@@ -2091,9 +2065,9 @@ namespace Excalibur
                 // one level, so a flat run keeps only its ends.
                 for (int x = env.Points.Count - 2; x > 0; x--)
                 {
-                    EnvelopePoint pt1 = (EnvelopePoint)(env.Points[x - 1]);
-                    EnvelopePoint pt3 = (EnvelopePoint)(env.Points[x + 1]);
-                    EnvelopePoint pt2 = (EnvelopePoint)(env.Points[x]);
+                    EnvelopePoint pt1 = env.Points[x - 1];
+                    EnvelopePoint pt3 = env.Points[x + 1];
+                    EnvelopePoint pt2 = env.Points[x];
                     if (pt1.Y == pt3.Y && pt2.Y == pt3.Y)
                     {
                         env.Points.Remove(pt2);
@@ -2105,11 +2079,11 @@ namespace Excalibur
                 // before the one at x - 1, while both references are still valid.
                 for (int x = env.Points.Count - 2; x > 1; x--)
                 {
-                    EnvelopePoint pt0 = (EnvelopePoint)(env.Points[x - 2]);
-                    EnvelopePoint pt4 = (EnvelopePoint)(env.Points[x + 1]);
-                    EnvelopePoint pt2 = (EnvelopePoint)(env.Points[x]);
-                    EnvelopePoint pt1 = (EnvelopePoint)(env.Points[x - 1]);
-                    if (pt0.Y == 0 && pt4.Y == 0 && pt4.X - pt0.X < test3)
+                    EnvelopePoint pt0 = env.Points[x - 2];
+                    EnvelopePoint pt4 = env.Points[x + 1];
+                    EnvelopePoint pt2 = env.Points[x];
+                    EnvelopePoint pt1 = env.Points[x - 1];
+                    if (pt0.Y == 0 && pt4.Y == 0 && pt4.X - pt0.X < twentyFrames)
                     {
                         env.Points.Remove(pt2);
                         env.Points.Remove(pt1);
@@ -2121,9 +2095,9 @@ namespace Excalibur
                 // three equal levels next to each other.
                 for (int x = env.Points.Count - 2; x > 0; x--)
                 {
-                    EnvelopePoint pt1 = (EnvelopePoint)(env.Points[x - 1]);
-                    EnvelopePoint pt3 = (EnvelopePoint)(env.Points[x + 1]);
-                    EnvelopePoint pt2 = (EnvelopePoint)(env.Points[x]);
+                    EnvelopePoint pt1 = env.Points[x - 1];
+                    EnvelopePoint pt3 = env.Points[x + 1];
+                    EnvelopePoint pt2 = env.Points[x];
                     if (pt1.Y == pt3.Y)
                     {
                         if (pt2.Y == pt3.Y)
