@@ -21,30 +21,26 @@ namespace Excalibur.EventTools
 		public void MatchAspect()
 		{
 			Common c = new Common(Vegas);
-			float PrWidth = (float)Vegas.Project.Video.Width;
-			float PrHeight = (float)Vegas.Project.Video.Height;
+			float PrWidth = Vegas.Project.Video.Width;
+			float PrHeight = Vegas.Project.Video.Height;
 			double PrPixAsp = Vegas.Project.Video.PixelAspectRatio;
 			double PrAspR = PrPixAsp * PrWidth / PrHeight;
 			
 			float CntS = c.GetSelectionCount(MediaType.Video);
-			bool isSelChk;
 
 			foreach (Sony.Vegas.Track trk in Vegas.Project.Tracks) {
 				if (trk.IsVideo())  {
 					foreach (TrackEvent evnt in trk.Events) {
-						isSelChk = evnt.Selected;
-						if (CntS > 0 && isSelChk) {
+						if (CntS > 0 && evnt.Selected) {
 							MediaStream mStrm = c.GetActiveMediaStream(evnt);
 							if (mStrm != null) {
 								VideoStream vStrm = mStrm as VideoStream;
 								double evPixRatio = vStrm.PixelAspectRatio;
 								VideoEvent vEvent = evnt as VideoEvent;
 								VideoMotionKeyframes vKFs = vEvent.VideoMotion.Keyframes;
-								int KfCnt = vKFs.Count;
-
-								for(int num = KfCnt - 1; num >= 0; num--)
+								for(int num = vKFs.Count - 1; num >= 0; num--)
 								{
-									VideoMotionKeyframe vKF = vKFs[num] as VideoMotionKeyframe;
+									VideoMotionKeyframe vKF = vKFs[num];
 									c.MatchOutputAspect(vKF, evPixRatio, PrAspR);
 								}
 							}
@@ -65,31 +61,31 @@ namespace Excalibur.EventTools
 		public void Unsplit()
 		{
 			
-			bool SelECheck = false;
+			bool trackHasSelection = false;
 			
-			TrackEvent lastEvent = null;
+			TrackEvent firstSelected = null;
 			Timecode totalLength = new Timecode("00:00:00:00");
 			foreach (Track trk in Vegas.Project.Tracks) {
 				
 				bool haveFirst = false;
-				SelECheck = false;
+				trackHasSelection = false;
 				for (int eventIndex = 0; eventIndex < trk.Events.Count; eventIndex++)
 				{
-					TrackEvent evnt = (TrackEvent) trk.Events[eventIndex];
+					TrackEvent evnt = trk.Events[eventIndex];
 					if (evnt.Selected)
 					{
-						SelECheck = true;
+						trackHasSelection = true;
 						// Only selected events that follow the first selected one on the same
 						// track and share its media path are merged; the first selected event with
 						// a different path stops the scan for this track.
 						if (haveFirst)
 						{
 							Take take = evnt.ActiveTake;
-							Take lastTake = lastEvent.ActiveTake;
+							Take firstTake = firstSelected.ActiveTake;
 							// if they're the same clip we have work to do
-							if(take.MediaPath==lastTake.MediaPath)
+							if(take.MediaPath==firstTake.MediaPath)
 							{
-								// add the length to the last clip's length
+								// add the length to the first clip's length
 								totalLength += evnt.Length;
 								// delete the clip and its take
 								evnt.Takes.Remove(take);
@@ -105,23 +101,23 @@ namespace Excalibur.EventTools
 						}
 						else
 						{
-							lastEvent = evnt;
-							totalLength = lastEvent.Length;
+							firstSelected = evnt;
+							totalLength = firstSelected.Length;
 							haveFirst = true;
 						}
 					}
 				}
 				// The accumulated length is written back to the first selected event, so it grows
 				// to cover the removed pieces. Example: pieces of 2s and 3s leave one event of 5s.
-				if (SelECheck) {	
-					lastEvent.Length = totalLength;
+				if (trackHasSelection) {	
+					firstSelected.Length = totalLength;
 				}
 			
 			}
 			// This repeats the write for the last track that had a selection; it is applied to the
 			// same event with the same total.
-			if (SelECheck) {	
-				lastEvent.Length = totalLength;
+			if (trackHasSelection) {	
+				firstSelected.Length = totalLength;
 			}
 		}
 		
@@ -174,11 +170,11 @@ namespace Excalibur.EventTools
 			}
 			for (i = 1; i <= cnt; i++)
 			{
-				curr = System.Convert.ToInt32(rnd.Next(1, cnt+1));
+				curr = rnd.Next(1, cnt+1);
 				// if the number already exists in the list, get a new number
 				while (cntArray[curr] != 0)
 				{
-					curr = System.Convert.ToInt32(rnd.Next(1, cnt+1));
+					curr = rnd.Next(1, cnt+1);
 				}
 				cntArray[curr] = i;
 			}
@@ -361,8 +357,8 @@ namespace Excalibur.EventTools
 		public void ZoomWizard(string PBSDist, int zDir, bool doMatchAspect, bool doAutoPan, bool RIF, bool Rotate, int MaxAngle, int PctRotate)
 		{
 			Common c = new Common(Vegas);
-			float PrWidth = (float)Vegas.Project.Video.Width;
-			float PrHeight = (float)Vegas.Project.Video.Height;
+			float PrWidth = Vegas.Project.Video.Width;
+			float PrHeight = Vegas.Project.Video.Height;
 			double PrPixAsp = Vegas.Project.Video.PixelAspectRatio;
 			double PrAspR = PrPixAsp * PrWidth / PrHeight;
 			
@@ -402,7 +398,7 @@ namespace Excalibur.EventTools
 
 					// Width and height are read from the first keyframe before aspect matching, so
 					// the change in size can be measured afterwards.
-					VideoMotionKeyframe vKF0 = vKFs[0] as VideoMotionKeyframe;
+					VideoMotionKeyframe vKF0 = vKFs[0];
 					float Wd0 = Math.Abs(vKF0.TopRight.X - vKF0.TopLeft.X);
 					float Hg0 = Math.Abs(vKF0.BottomLeft.Y - vKF0.TopLeft.Y);
 	
@@ -418,13 +414,9 @@ namespace Excalibur.EventTools
 						{
 							VideoStream vStrm = mStrm as VideoStream;
 							double evPixRatio = vStrm.PixelAspectRatio;
-							VideoEvent vEvent1 = evnt as VideoEvent;
-							VideoMotionKeyframes vKFs1 = vEvent1.VideoMotion.Keyframes;
-							int KfCnt = vKFs1.Count;
-
-							for(int num = KfCnt - 1; num >= 0; num--)
+							for(int num = vKFs.Count - 1; num >= 0; num--)
 							{
-								VideoMotionKeyframe vKF = vKFs1[num] as VideoMotionKeyframe;
+								VideoMotionKeyframe vKF = vKFs[num];
 								c.MatchOutputAspect(vKF, evPixRatio, PrAspR);
 							}
 						}
@@ -453,83 +445,83 @@ namespace Excalibur.EventTools
 					}
 					if (ZoomIn)
 					{
-						vKF1 = vKFs[1] as VideoMotionKeyframe;
+						vKF1 = vKFs[1];
 						c.ScaleKeyframe(vKF1, outPIP, Angle1);
 						float Wd1 = Math.Abs(vKF1.TopRight.X - vKF1.TopLeft.X);
 						float Hg1 = Math.Abs(vKF1.BottomLeft.Y - vKF1.TopLeft.Y);
-						float hPan1;
-						float wPan1;
+						float zoomedSpare;
+						float plainSpare;
 						if (altPan != false)
 						{
-							hPan1 = (Hg0 - Hg1) / 2;
-							wPan1 = (Hg0 - Hg) / 2;
+							zoomedSpare = (Hg0 - Hg1) / 2;
+							plainSpare = (Hg0 - Hg) / 2;
 						}
 						else
 						{
-							hPan1 = (Wd0 - Wd1) / 2;
-							wPan1 = (Wd0 - Wd) / 2;
+							zoomedSpare = (Wd0 - Wd1) / 2;
+							plainSpare = (Wd0 - Wd) / 2;
 						}
 						// The pan is a random amount between half and the full spare border.
 						// Example: a spare of 40 gives a value from 20 up to 39. If the spare is
 						// negative or too small, Random.Next throws when its upper bound is below
 						// its lower one.
-						float RPan1 = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(hPan1 / 2), System.Convert.ToInt16(hPan1)));
-						float HPan1 = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(wPan1 / 2), System.Convert.ToInt16(wPan1))) * -1.0f;
+						float zoomedPan = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(zoomedSpare / 2), System.Convert.ToInt16(zoomedSpare)));
+						float plainPan = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(plainSpare / 2), System.Convert.ToInt16(plainSpare))) * -1.0f;
 						
 						// Roughly a quarter of the time both pans are flipped, so the motion runs
 						// the other way.
-						if ((System.Convert.ToInt32(rnd.Next(1, 100))) < 25)
+						if (rnd.Next(1, 100) < 25)
 						{
-							RPan1 = RPan1 * -1.0f;
-							HPan1 = HPan1 * -1.0f;
+							zoomedPan = zoomedPan * -1.0f;
+							plainPan = plainPan * -1.0f;
 						}
 
 						if (doAutoPan == false)
 						{
-							RPan1 = 0;
-							HPan1 = 0;
+							zoomedPan = 0;
+							plainPan = 0;
 						}
-						c.PanKeyframe(vKF1, RPan1, altPan);
-						vKF1 = vKFs[0] as VideoMotionKeyframe;
-						c.PanKeyframe(vKF1, HPan1, altPan);	
+						c.PanKeyframe(vKF1, zoomedPan, altPan);
+						vKF1 = vKFs[0];
+						c.PanKeyframe(vKF1, plainPan, altPan);	
 					}
 					else
 					{
-						VideoMotionKeyframe vKF2 = vKFs[0] as VideoMotionKeyframe;
+						VideoMotionKeyframe vKF2 = vKFs[0];
 						c.ScaleKeyframe(vKF2, outPIP, Angle1);
 						float Wd2 = Math.Abs(vKF2.TopRight.X - vKF2.TopLeft.X);
 						float Hg2 = Math.Abs(vKF2.BottomLeft.Y - vKF2.TopLeft.Y);
-						float RPan1;
-						float HPan1;
-						float hPan1;
-						float wPan1;
+						float zoomedPan;
+						float plainPan;
+						float zoomedSpare;
+						float plainSpare;
 						if (altPan != false && doAutoPan != false)
 						{
-							hPan1 = (Hg0 - Hg2) / 2;
-							wPan1 = (Hg0 - Hg) / 2;
+							zoomedSpare = (Hg0 - Hg2) / 2;
+							plainSpare = (Hg0 - Hg) / 2;
 						}
 						else
 						{
-							hPan1 = (Wd0 - Wd2) / 2;
-							wPan1 = (Wd0 - Wd) / 2;
+							zoomedSpare = (Wd0 - Wd2) / 2;
+							plainSpare = (Wd0 - Wd) / 2;
 						}
-						RPan1 = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(hPan1 / 2), System.Convert.ToInt16(hPan1)));
-						HPan1 = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(wPan1 / 2), System.Convert.ToInt16(wPan1))) * -1.0f;
+						zoomedPan = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(zoomedSpare / 2), System.Convert.ToInt16(zoomedSpare)));
+						plainPan = System.Convert.ToSingle(rnd.Next(System.Convert.ToInt16(plainSpare / 2), System.Convert.ToInt16(plainSpare))) * -1.0f;
 						
-						if ((System.Convert.ToInt32(rnd.Next(1, 100))) < 25)
+						if (rnd.Next(1, 100) < 25)
 						{
-							RPan1 = RPan1 * -1.0f;
-							HPan1 = HPan1 * -1.0f;
+							zoomedPan = zoomedPan * -1.0f;
+							plainPan = plainPan * -1.0f;
 						}
 
 						if (doAutoPan == false)
 						{
-							RPan1 = 0;
-							HPan1 = 0;
+							zoomedPan = 0;
+							plainPan = 0;
 						}
-						c.PanKeyframe(vKF2, RPan1, altPan);	
-						vKF2 = vKFs[1] as VideoMotionKeyframe;
-						c.PanKeyframe(vKF2, HPan1, altPan);
+						c.PanKeyframe(vKF2, zoomedPan, altPan);	
+						vKF2 = vKFs[1];
+						c.PanKeyframe(vKF2, plainPan, altPan);
 					}
 					// Direction 2 alternates zoom in and out from event to event; direction 3
 					// picks at random for each event.
@@ -539,7 +531,7 @@ namespace Excalibur.EventTools
 					}
 					if (zDir == 3 )
 					{
-						ZoomIn = (System.Convert.ToInt32(rnd.Next(1, 100)) >= 50) ;
+						ZoomIn = (rnd.Next(1, 100) >= 50) ;
 					}
 
 				}
@@ -620,7 +612,7 @@ namespace Excalibur.EventTools
 						{
 							// Draws from 90 up to aCount*100+14, then divides by 100, giving about
 							// 0 to aCount; results are clamped to 1..aCount.
-							AETransition = System.Convert.ToInt32(rnd.Next(90,(aCount * 100) + 15) / 100);
+							AETransition = rnd.Next(90,(aCount * 100) + 15) / 100;
 							if (AETransition < 1)
 							{
 								AETransition = 1;
@@ -645,8 +637,7 @@ namespace Excalibur.EventTools
 		public void Logo(bool doPos, float xPos, float yPos)
 		{
 			Common c = new Common(Vegas);
-			float PrWidth = (float)Vegas.Project.Video.Width;
-			float PrHeight = (float)Vegas.Project.Video.Height;
+			float PrWidth = Vegas.Project.Video.Width;
 			
 			// Keyframes are first matched to the output aspect so the scale below works from the
 			// corrected width.
@@ -662,13 +653,10 @@ namespace Excalibur.EventTools
 						{
 							VideoEvent vEvent = (VideoEvent)evnt;
 							VideoMotionKeyframes vKFs = vEvent.VideoMotion.Keyframes;
-							int KfCnt = vKFs.Count;
-
-							for(int num = KfCnt - 1; num >= 0; num--) 
+							for(int num = vKFs.Count - 1; num >= 0; num--) 
 							{
-								VideoMotionKeyframe vKF = vKFs[num] as VideoMotionKeyframe;
+								VideoMotionKeyframe vKF = vKFs[num];
 								float Wd = Math.Abs(vKF.TopRight.X - vKF.TopLeft.X);
-								float Hg = Math.Abs(vKF.BottomLeft.Y - vKF.TopLeft.Y);
 								// The scale is the keyframe width as a percentage of the project
 								// width. Example: a 960 wide frame in a 1920 wide project gives
 								// 50.
@@ -700,8 +688,7 @@ namespace Excalibur.EventTools
 						// marker exactly on an edge is ignored.
 						if (evnt.Selected && evnt.Start < Mpos && evnt.Start + evnt.Length > Mpos)
 						{
-							Timecode result = Mpos - evnt.Start ;
-							evnt.Split(result);
+							evnt.Split(Mpos - evnt.Start);
 						}
 					}
 				}

@@ -48,18 +48,11 @@ namespace Excalibur.Ref
 
 
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e) {
-            
-            Excalibur EP = EntryPointParent as Excalibur;
-            if (EP != null)
-            {
-                var saveDefaults = EP.SaveDefaults;
-            }
 
 			// The parent entry point is closed only when CloseParent is set. Otherwise closing
 			// this window leaves the parent open.
 			if( (EntryPointParent as Excalibur != null) && CloseParent) {
-				Excalibur EXParent = EntryPointParent as Excalibur;
-				EXParent.Close();
+				EntryPointParent.Close();
 			}
 
 			base.OnClosing (e);

@@ -53,8 +53,7 @@ namespace Excalibur.RepairMaint
 						VideoEvent vid = evnt as VideoEvent;
 						//remove effects
 						for(int i = vid.Effects.Count-1;i>=0;i--) {
-							Effect parent = vid.Effects[i] as Effect;
-							vid.Effects.Remove(parent);
+							vid.Effects.Remove(vid.Effects[i]);
 						}
 					}
 				}
@@ -85,16 +84,13 @@ namespace Excalibur.RepairMaint
 				foreach(TrackEvent evnt in track.Events) {
 					if(evnt.Selected && evnt.IsVideo()) {
 						VideoEvent vid = evnt as VideoEvent;
-						VideoMotionKeyframes Key = vid.VideoMotion.Keyframes;
-						int c = Key.Count;
-						for(int i = c-1; i >= 0; i--) {
-							VideoMotionKeyframe key = Key[i] as VideoMotionKeyframe;
-							Key.Remove(key);
+						VideoMotionKeyframes keyframes = vid.VideoMotion.Keyframes;
+						for(int i = keyframes.Count-1; i >= 0; i--) {
+							keyframes.Remove(keyframes[i]);
 						}
 						// Once every keyframe is removed, a single keyframe at time zero is added
 						// back.
-						VideoMotionKeyframe key2 = new VideoMotionKeyframe(new Timecode(0));
-						Key.Add(key2);
+						keyframes.Add(new VideoMotionKeyframe(new Timecode(0)));
 					} 
 				}
 			} 
@@ -445,7 +441,7 @@ namespace Excalibur.RepairMaint
 		public void Stitch() {
 			Timecode OneFrame = Timecode.FromFrames(1);
 			// This is one frame in milliseconds, about 33.3 at 30 fps.
-			double start = OneFrame.ToMilliseconds();
+			double oneFrameMs = OneFrame.ToMilliseconds();
 
 			foreach(Track track in Vegas.Project.Tracks) {
 				int i = 0;
@@ -454,11 +450,9 @@ namespace Excalibur.RepairMaint
 						// The first selected event in each track is left alone. Every later one
 						// loses one frame from its head, keeping its end in place.
 						if(i>0) {
-							double Start = evnt.Start.ToMilliseconds();
-							double Length = evnt.Length.ToMilliseconds();
-							Start += start;
-							Length -= start;
-							evnt.AdjustStartLength(new Timecode(Start), new Timecode(Length), false);
+							double newStart = evnt.Start.ToMilliseconds() + oneFrameMs;
+							double newLength = evnt.Length.ToMilliseconds() - oneFrameMs;
+							evnt.AdjustStartLength(new Timecode(newStart), new Timecode(newLength), false);
 						}
 						i++;
 					}
@@ -475,7 +469,7 @@ namespace Excalibur.RepairMaint
 			Sony.Vegas.Markers Reg = Vegas.Project.Regions;
 			Sony.Vegas.Markers CMs = Vegas.Project.CommandMarkers;
 			for(int i=0;i<Vegas.Project.Regions.Count;i++) {
-				Sony.Vegas.Marker reg = Reg[i] as Sony.Vegas.Marker;
+				Sony.Vegas.Marker reg = Reg[i];
 				Sony.Vegas.Timecode pos = reg.Position;
 				string label = reg.Label;
 				// Only the region's start and label carry over. Its length is dropped and the

@@ -231,10 +231,7 @@ namespace Excalibur.Timeline
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
-									Timecode PEvSt = new Timecode(E.Start.ToMilliseconds());
-									Timecode Splitpoint = Mtc - PEvSt; ;
-									
-									E.Split(Splitpoint);
+									E.Split(Mtc - E.Start);
 								}
 							}	
 						}
@@ -251,10 +248,7 @@ namespace Excalibur.Timeline
 								{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 										{
-												Timecode PEvSt = new Timecode(E.Start.ToMilliseconds());
-												Timecode Splitpoint =Mtc - PEvSt;
-												
-												E.Split(Splitpoint);
+												E.Split(Mtc - E.Start);
 										}
 										
 								}
@@ -271,10 +265,7 @@ namespace Excalibur.Timeline
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
-									Timecode PEvSt = new Timecode(E.Start.ToMilliseconds());
-									Timecode Splitpoint =Mtc - PEvSt;
-									
-									E.Split(Splitpoint);
+									E.Split(Mtc - E.Start);
 									
 								}
 							}	
@@ -290,10 +281,7 @@ namespace Excalibur.Timeline
 							{
 								if((E.Start<=Mtc) && (E.Start+E.Length>=Mtc))
 								{
-									Timecode PEvSt = new Timecode(E.Start.ToMilliseconds());
-									Timecode Splitpoint = Mtc - PEvSt;
-									
-									E.Split(Splitpoint );
+									E.Split(Mtc - E.Start);
 								}
 							}	
 						}
@@ -662,15 +650,15 @@ namespace Excalibur.Timeline
 			Marker NewMarker=null;
 			
 			Region NewRegion=null;
-			Timecode MarkIntTC = new Timecode("00:00:00:00");
+			Timecode markStart = new Timecode("00:00:00:00");
 			// FillQty is parsed even when doFill is off, so it must always hold a number. Example:
 			// 60000 ms project with FillQty 4 gives a 15000 ms step.
 			Timecode FQTC = new Timecode(Vegas.Project.Length.ToMilliseconds() / Convert.ToDouble(FillQty));
 
 
-				if (MarkCursor)  MarkIntTC = Vegas.Cursor;
+				if (MarkCursor)  markStart = Vegas.Cursor;
 				// Selection start overrides the cursor when both flags are set.
-				if (SelArea) MarkIntTC = Vegas.SelectionStart;
+				if (SelArea) markStart = Vegas.SelectionStart;
 
 
 			if (MarkEvents==true || MarkRenum==true)
@@ -693,7 +681,7 @@ namespace Excalibur.Timeline
 									}
 								}
 
-								if ( E.Start >= MarkIntTC )
+								if ( E.Start >= markStart )
 								{
 									if (evntfnd == true)
 									{
@@ -774,7 +762,7 @@ namespace Excalibur.Timeline
 			//***************** Automatic Marker Placing (possibly in conjunction with splitting)
 			Timecode IntTC = new Timecode(MarkInt);
 
-			Timecode DTime=MarkIntTC;
+			Timecode DTime=markStart;
 			Timecode EndTime = Vegas.Project.Length;
 			if ((MarkCursor)==true) {DTime=Vegas.Cursor;}
 			if (SelArea==true) {DTime=Vegas.SelectionStart; EndTime=Vegas.SelectionStart+Vegas.SelectionLength;
@@ -838,8 +826,7 @@ namespace Excalibur.Timeline
 								// them; a mark on an event edge needs no split.
 								if (E.Start < DTime && E.Start + E.Length > DTime)
 								{
-									Timecode PEvSt = DTime - E.Start;
-									E.Split(PEvSt);
+									E.Split(DTime - E.Start);
 								}
 							}
 						}
@@ -1107,7 +1094,7 @@ namespace Excalibur.Timeline
 							     && (E.Start + E.Length) > (Vegas.SelectionStart + Vegas.SelectionLength) 
 							    )
 							{
-								VideoEvent VE = (VideoEvent)E as VideoEvent; 
+								VideoEvent VE = (VideoEvent)E; 
 							
 								Envelope Vee = Common.FindVEEnvelope(VE,EnvelopeType.Velocity);
 								if (Vee == null) 

@@ -73,7 +73,7 @@ namespace Excalibur.Velocity
 					nval = Convert.ToSingle(VSpeedBox);
 				}
 				Timecode PMark = null;
-				Timecode Cursor = new Timecode("00:00:00:00");
+				Timecode eventStart = new Timecode("00:00:00:00");
 				string VLevel = null;
 				float nVlevel = 0;
 				if (Freeze == true) {
@@ -95,8 +95,7 @@ namespace Excalibur.Velocity
 							if (track.IsVideo()) {
 								foreach (TrackEvent evnt in track.Events) {
 									if (evnt.Selected) {
-										Timecode LenT = evnt.Length;
-										double LenD = LenT.ToMilliseconds();
+										double LenD = evnt.Length.ToMilliseconds();
 										VideoEvent vide = (VideoEvent)evnt;
 										Envelope vEnv = cv.FindVEEnvelope(vide, EnvelopeType.Velocity);
 										if (vEnv == null) {
@@ -104,7 +103,7 @@ namespace Excalibur.Velocity
 											vide.Envelopes.Add(vEnv);
 										}
 										double rval = nval / 100;
-										EnvelopePoint pt = vEnv.Points.GetPointAtX(Cursor);
+										EnvelopePoint pt = vEnv.Points.GetPointAtX(eventStart);
 										if (pt == null) {
 											cv.SetVelocityPoint(evnt.Start, rval.ToString());
 										} else {
@@ -124,7 +123,7 @@ namespace Excalibur.Velocity
 				if(VMark == true) {
 					Markers mkrsc = Vegas.Project.Markers;
 					for(int I=0; I<Vegas.Project.Markers.Count; I++) {
-						Marker mkri = mkrsc[I] as Marker;
+						Marker mkri = mkrsc[I];
 						Timecode PTmp = mkri.Position;
 						string TmpV = mkri.Label;
 						// Marker labels must parse as numbers; they are clamped to 1..300 here.
