@@ -477,12 +477,9 @@ namespace Excalibur.Asset
                             if (EVNT.Selected.Equals(true)) {
                                 VideoEvent VEVENT = EVNT as VideoEvent;
                                 VideoMotionKeyframes KEYFRAMES = VEVENT.VideoMotion.Keyframes;
-                                Int32 keyframecounter = KEYFRAMES.Count;
-                                for (int g = keyframecounter - 1; g >= 0; g--) {
-                                    VideoMotionKeyframe keyframe = KEYFRAMES[g] as VideoMotionKeyframe;
-                                    float _x = 0;
-                                    float _y = -1;
-                                    VideoMotionVertex v = new VideoMotionVertex(_x, _y);
+                                for (int g = KEYFRAMES.Count - 1; g >= 0; g--) {
+                                    VideoMotionKeyframe keyframe = KEYFRAMES[g];
+                                    VideoMotionVertex v = new VideoMotionVertex(0, -1);
                                     // Moves every keyframe of the event by (0, -1), so the whole
                                     // motion path shifts by the same amount vertically.
                                     keyframe.MoveBy(v);

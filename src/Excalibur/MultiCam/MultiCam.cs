@@ -24,11 +24,9 @@ namespace Excalibur.MultiCam
 		{ 
 		    Timecode df;
 			df = new Timecode(DefaultDissolveBox);
-			double lh;
 			// The dissolve length entered is halved before use. For example "00:00:02:00" is 2000
 			// ms, which gives a 1000 ms dissolve on each side of a cut.
-			lh = df.ToMilliseconds() / 2;
-			df = new Timecode (lh);
+			df = new Timecode(df.ToMilliseconds() / 2);
 		
 			bool setTransition = true;
 			bool setMuteTransition = false;
@@ -141,7 +139,7 @@ namespace Excalibur.MultiCam
 				string vLabel;
 				
 				
-				System.Text.StringBuilder xxx = new System.Text.StringBuilder("Consecutive markers were found at: \n");
+				System.Text.StringBuilder consecutiveMarkers = new System.Text.StringBuilder("Consecutive markers were found at: \n");
 				
 							
 				for (int im=0;im<=Vegas.Project.Markers.Count-1;im++)
@@ -161,16 +159,16 @@ namespace Excalibur.MultiCam
 							
 							// When im is 0, prevvLabel is still null, so markers[im-1] is only
 							// read for im of 1 or more.
-							xxx.Append(((Marker)markers[im-1]).Position.ToString() + " and " + ((Marker)markers[im]).Position.ToString() +"\n");
+							consecutiveMarkers.Append(((Marker)markers[im-1]).Position.ToString() + " and " + ((Marker)markers[im]).Position.ToString() +"\n");
 							errorOccurred=true;
 						}
 						prevvLabel=vLabel;
 					}
-				xxx.Append("Is this OK?");
+				consecutiveMarkers.Append("Is this OK?");
 				if (errorOccurred)
 				{
-					System.Windows.Forms.DialogResult xxxx = System.Windows.Forms.MessageBox.Show(xxx.ToString(),"Duplicates OK?", System.Windows.Forms.MessageBoxButtons.YesNo);
-					if (System.Windows.Forms.DialogResult.Yes == xxxx)
+					System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show(consecutiveMarkers.ToString(),"Duplicates OK?", System.Windows.Forms.MessageBoxButtons.YesNo);
+					if (System.Windows.Forms.DialogResult.Yes == answer)
 					{
 						errorOccurred = false;
 					}
@@ -324,12 +322,6 @@ namespace Excalibur.MultiCam
 									if (ltrackEvent.Start <= sOff
 										&& ltrackEvent.Start + ltrackEvent.Length >= sOff)
 									{
-										
-										Timecode tcPostion;
-										
-										Take activeCamTake = ltrackEvent.ActiveTake;
-										tcPostion = new Timecode(ltrackEvent.Start.ToMilliseconds());
-										Timecode tcAdjust = sOff - tcPostion;
 										
 										Clp = ltrackEvent;
 										hStar = sStar;
@@ -945,11 +937,9 @@ namespace Excalibur.MultiCam
 		{
 			Timecode df;
 			df = new Timecode(DefDisLenText);
-			double lh;
-			lh = df.ToMilliseconds() / 2;
-			df = new Timecode (lh);
+			df = new Timecode(df.ToMilliseconds() / 2);
               Track MasterTrack = null;
-              Track MT2Trackx = null;
+              Track MT2Track = null;
 			  foreach(Track tside in Vegas.Project.Tracks)
 				  {
 				  if (tside.Name == "MasterTally")
@@ -958,7 +948,7 @@ namespace Excalibur.MultiCam
 					  }
 				  if (tside.Name == "MasterTally2")
 				  {
-				  MT2Trackx = tside;
+				  MT2Track = tside;
 				  }
 				  }
 			  if (MasterTrack == null)
@@ -966,7 +956,7 @@ namespace Excalibur.MultiCam
 				  MessageBox.Show("The MasterTally track could not be found. Syncing must not have been done using Sync Media or the track was deleted.");
 				  return;
 			  }
-			  if (MT2Trackx == null)
+			  if (MT2Track == null)
 			  {
 				  MessageBox.Show("The MasterTally2 track could not be found. Syncing must not have been done using Sync Media or the track was deleted.");
 				  return;
@@ -981,10 +971,10 @@ namespace Excalibur.MultiCam
                     break;
                 }
             }
-			Markers markery = Vegas.Project.Markers;
+			Markers markers = Vegas.Project.Markers;
 			for (int im = 0;im <= Vegas.Project.Markers.Count-1; im++)
 				{
-				Marker s = markery[im] as Marker;
+				Marker s = markers[im];
 				Timecode mp = s.Position;
 				string ml = s.Label;
 				if (ml.Length < 1)
@@ -994,7 +984,7 @@ namespace Excalibur.MultiCam
 				// Markers whose labels start with ">" never change the tally.
 				if (ml.Substring(0,1) != ">")
 						{
-							SetTalley2( mp, ml, df, DissPos,MasterTrack,MT2Trackx);
+							SetTalley2( mp, ml, df, DissPos,MasterTrack,MT2Track);
 						}
 					
                 }
@@ -1018,9 +1008,7 @@ namespace Excalibur.MultiCam
                     if (ltrackEvent.Start <= currMark
                            && ltrackEvent.Start + ltrackEvent.Length >= currMark)
                     {
-                        Timecode tcPostion;
-                        tcPostion = new Timecode(ltrackEvent.Start.ToMilliseconds());
-                        Timecode tcAdjust = currMark - tcPostion;
+                        Timecode tcAdjust = currMark - ltrackEvent.Start;
                         // The tally event covering the mark is split there. The piece that now
                         // begins at the mark is removed just below.
                         ltrackEvent.Split(tcAdjust);
@@ -1095,9 +1083,7 @@ namespace Excalibur.MultiCam
                         if (ltrackEvent.Start <= currMark
                                && ltrackEvent.Start + ltrackEvent.Length >= currMark)
                         {
-                            Timecode tcPostion;
-                            tcPostion = new Timecode(ltrackEvent.Start.ToMilliseconds());
-                            Timecode tcAdjust = currMark - tcPostion;
+                            Timecode tcAdjust = currMark - ltrackEvent.Start;
                             ltrackEvent.Split(tcAdjust);
                             break;
                         }

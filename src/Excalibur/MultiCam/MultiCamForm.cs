@@ -54,7 +54,7 @@ namespace Excalibur.MultiCam
         System.Windows.Forms.ComboBox cmbDissPos;
         System.Windows.Forms.CheckBox chkRemTracks;
         System.Windows.Forms.CheckBox chkMM;
-        System.Windows.Forms.Button btnTalleyWiz;
+        System.Windows.Forms.Button btnTallyWiz;
         System.Windows.Forms.Label label3;
         System.Windows.Forms.Button btnAdd;
         System.Windows.Forms.ListBox lstCams;
@@ -149,7 +149,7 @@ namespace Excalibur.MultiCam
                             BtnSyncClick(this, System.EventArgs.Empty);
                             break;
                         case "Talley":
-                            BtnTalleyWizClick(this, System.EventArgs.Empty);
+                            BtnTallyWizClick(this, System.EventArgs.Empty);
                             break;
                         case "MultiCam":
                             buildTransList(t1box, t2box, t3box, t4box);
@@ -164,7 +164,7 @@ namespace Excalibur.MultiCam
                             // label. A command shorter than three characters throws here.
                             if (((object[])e.EntryArgs)[0].ToString().Substring(0, 3).ToUpper() == "CAM")
                             {
-                                SetCamTalley(((object[])e.EntryArgs)[0].ToString().Substring(3), DefaultDissolveBox.Text, cmbDissPos.SelectedIndex, txtTallyCam.Text);
+                                SetCamTally(((object[])e.EntryArgs)[0].ToString().Substring(3), DefaultDissolveBox.Text, cmbDissPos.SelectedIndex, txtTallyCam.Text);
                             }
                             break;
                     }
@@ -300,7 +300,7 @@ namespace Excalibur.MultiCam
             this.btnSync = new System.Windows.Forms.Button();
             this.groupBox15 = new System.Windows.Forms.GroupBox();
             this.picTally = new System.Windows.Forms.PictureBox();
-            this.btnTalleyWiz = new System.Windows.Forms.Button();
+            this.btnTallyWiz = new System.Windows.Forms.Button();
             this.groupBox14 = new System.Windows.Forms.GroupBox();
             this.txtTallyCam = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
@@ -769,7 +769,7 @@ namespace Excalibur.MultiCam
             // groupBox15
             // 
             this.groupBox15.Controls.Add(this.picTally);
-            this.groupBox15.Controls.Add(this.btnTalleyWiz);
+            this.groupBox15.Controls.Add(this.btnTallyWiz);
             this.groupBox15.Controls.Add(this.label28);
             this.groupBox15.Controls.Add(this.txtCamName);
             this.groupBox15.Controls.Add(this.btnNewCamera);
@@ -787,16 +787,16 @@ namespace Excalibur.MultiCam
             this.picTally.TabIndex = 10;
             this.picTally.TabStop = false;
             // 
-            // btnTalleyWiz
+            // btnTallyWiz
             // 
-            this.btnTalleyWiz.FlatStyle = System.Windows.Forms.FlatStyle.System;
-            this.btnTalleyWiz.Location = new System.Drawing.Point(632, 16);
-            this.btnTalleyWiz.Name = "btnTalleyWiz";
-            this.btnTalleyWiz.Size = new System.Drawing.Size(152, 32);
-            this.btnTalleyWiz.TabIndex = 2;
-            this.btnTalleyWiz.Text = "Tally Update";
-            this.toolTip1.SetToolTip(this.btnTalleyWiz, "Reset all tally indicators based on the current marker list.");
-            this.btnTalleyWiz.Click += new System.EventHandler(this.btnTalleyWiz_Click);
+            this.btnTallyWiz.FlatStyle = System.Windows.Forms.FlatStyle.System;
+            this.btnTallyWiz.Location = new System.Drawing.Point(632, 16);
+            this.btnTallyWiz.Name = "btnTallyWiz";
+            this.btnTallyWiz.Size = new System.Drawing.Size(152, 32);
+            this.btnTallyWiz.TabIndex = 2;
+            this.btnTallyWiz.Text = "Tally Update";
+            this.toolTip1.SetToolTip(this.btnTallyWiz, "Reset all tally indicators based on the current marker list.");
+            this.btnTallyWiz.Click += new System.EventHandler(this.btnTallyWiz_Click);
             // 
             // groupBox14
             // 
@@ -977,7 +977,7 @@ namespace Excalibur.MultiCam
             this.Close();
 		}
 
-		private void BtnTalleyWizClick(object sender, System.EventArgs e)
+		private void BtnTallyWizClick(object sender, System.EventArgs e)
 		{
 			MultiCam SyncWiz = new MultiCam(VegasInfo.Vegas);
 			SyncWiz.TalleyWizard(DefaultDissolveBox.Text, cmbDissPos.SelectedIndex);
@@ -1030,7 +1030,7 @@ namespace Excalibur.MultiCam
         
         }
 
-        private void btnTalleyWiz_Click(object sender, System.EventArgs e)
+        private void btnTallyWiz_Click(object sender, System.EventArgs e)
         {
             MultiCam SyncWiz = new MultiCam(VegasInfo.Vegas);
             SyncWiz.TalleyWizard(DefaultDissolveBox.Text, cmbDissPos.SelectedIndex);
@@ -1134,14 +1134,13 @@ namespace Excalibur.MultiCam
         /// updates the tallies. The dissolve length is halved: "00:00:00:16" becomes 8 frames'
         /// worth of milliseconds. TallyCam must parse as an integer, or Convert throws.
         /// </summary>
-        private void SetCamTalley(String Camera, String DefDisLenText, int DissPos, String TallyCam)
+        private void SetCamTally(String Camera, String DefDisLenText, int DissPos, String TallyCam)
         {
             Common com = new Common(VegasInfo.Vegas);
             MultiCam MCam = new MultiCam(VegasInfo.Vegas);
             Timecode dlentc = new Timecode(DefDisLenText);
-            double dlen = dlentc.ToMilliseconds() / 2;
             int camCount = Convert.ToInt32(TallyCam);
-            dlentc = new Timecode(dlen);
+            dlentc = new Timecode(dlentc.ToMilliseconds() / 2);
 
             com.selectNamedVideoTracks(true);
 

@@ -56,21 +56,21 @@ namespace Excalibur.PipTwirl
 			Track		tally	= null;
 			// Border style 0 adds no border effect. Style 1 keeps the Soft Edge preset, and styles
 			// 2 to 4 select other presets.
-			bool		adDSS	= ! (vwborder == 0);
-			String		dSsMT	= "Sony Border";
-			String		Pre		= "Soft Edge";
+			bool		addBorder		= ! (vwborder == 0);
+			String		borderName		= "Sony Border";
+			String		borderPreset	= "Soft Edge";
 
 			if (vwborder == 2)
 			{
-				Pre = "Bevel";
+				borderPreset = "Bevel";
 			}
 			if (vwborder == 3)
 			{
-				Pre = "Solid White Border";
+				borderPreset = "Solid White Border";
 			}
 			if (vwborder == 4)
 			{
-				Pre = "Reset to None";
+				borderPreset = "Reset to None";
 			}
 			
 			bool	goOn	= true;
@@ -110,12 +110,11 @@ namespace Excalibur.PipTwirl
 				if (goOn)
 				{
 					// Find the desired plug-in
-					PlugInNode bpin = Vegas.VideoFX;
-					PlugInNode Effect = bpin.GetChildByName(dSsMT);
+					PlugInNode borderPlugIn = Vegas.VideoFX.GetChildByName(borderName);
 					
-					if (Effect == null)
+					if (borderPlugIn == null)
 					{
-						throw new ArgumentException("could not find a plug-in", dSsMT);
+						throw new ArgumentException("could not find a plug-in", borderName);
 					}
 
 					foreach (Track t in Vegas.Project.Tracks)
@@ -139,49 +138,49 @@ namespace Excalibur.PipTwirl
 								// cell as the track it labels.
 								Timecode	tc	= new Timecode(Vegas.Project.Length.ToMilliseconds() / 2);
 
-								String		fp	= Path.Combine(Path.GetDirectoryName(ScriptFile), TColor);
+								String		tallyPath	= Path.Combine(Path.GetDirectoryName(ScriptFile), TColor);
 								
 								// Falls back to looking for the tally media two directory levels
 								// above the script's own folder.
-								if (! File.Exists(fp))
+								if (! File.Exists(tallyPath))
 								{
-									fp = Path.GetDirectoryName(ScriptFile);
-									fp = Path.GetDirectoryName(fp);
-									fp = Path.Combine(Path.GetDirectoryName(fp), TColor);
+									tallyPath = Path.GetDirectoryName(ScriptFile);
+									tallyPath = Path.GetDirectoryName(tallyPath);
+									tallyPath = Path.Combine(Path.GetDirectoryName(tallyPath), TColor);
 								}
 
-								Media	Med		= new Media(fp);
-								MediaStream		sBus	= Med.Streams[0] as MediaStream;
+								Media			tallyMedia	= new Media(tallyPath);
+								MediaStream		tallyStream	= tallyMedia.Streams[0];
 
 								if (tally.Length > tc)
 								{
 									tc	= tally.Length;
 								}
 
-								VideoEvent	vW		= new VideoEvent(tc, Timecode.FromSeconds(1.0));
+								VideoEvent	tallyEvent	= new VideoEvent(tc, Timecode.FromSeconds(1.0));
 								
-								tally.Events.Add(vW);
-								vW.MaintainAspectRatio = false;
+								tally.Events.Add(tallyEvent);
+								tallyEvent.MaintainAspectRatio = false;
 
-								Take take = new Take(sBus);
+								Take take = new Take(tallyStream);
 								
-								vW.Takes.Add(take);
-								vW.Name	= t.Name;
+								tallyEvent.Takes.Add(take);
+								tallyEvent.Name	= t.Name;
 								
-								MediaStream Stream					= Common.GetActiveMediaStream(vW);
+								MediaStream Stream					= Common.GetActiveMediaStream(tallyEvent);
 								Sony.Vegas.VideoStream Video		= Stream as Sony.Vegas.VideoStream;
 
 								int		wWidth		= Video.Width;
 								int		wHeight		= Video.Height;
-								double	wPAR		= (double) Video.PixelAspectRatio;
-								float	prjWidth	= (float) Vegas.Project.Video.Width; 
-								float	prjHeight	= (float) Vegas.Project.Video.Height; 
-								double	prjPAR		= (double) Vegas.Project.Video.PixelAspectRatio;
+								double	wPAR		= Video.PixelAspectRatio;
+								float	prjWidth	= Vegas.Project.Video.Width; 
+								float	prjHeight	= Vegas.Project.Video.Height; 
+								double	prjPAR		= Vegas.Project.Video.PixelAspectRatio;
 								// Display aspect of the project frame, e.g. 720 x 480 at PAR
 								// 0.9091 gives about 1.364.
 								double 	natAspect = prjPAR * prjWidth / prjHeight;
 
-								VideoMotionKeyframe	kf	= vW.VideoMotion.Keyframes[0] as VideoMotionKeyframe;
+								VideoMotionKeyframe	kf	= tallyEvent.VideoMotion.Keyframes[0];
 
 								Common.MatchOutputAspect(kf, wPAR, natAspect);
 								
@@ -212,15 +211,15 @@ namespace Excalibur.PipTwirl
 										int									width		= Video.Width;
 										int									height		= Video.Height;
 									
-										if (adDSS)
+										if (addBorder)
 										{
-											Sony.Vegas.Effect dSs		= new Sony.Vegas.Effect(Effect);
-											vidEvent.Effects.Add(dSs);
+											Effect border		= new Effect(borderPlugIn);
+											vidEvent.Effects.Add(border);
 							
-											if (Pre != null)
+											if (borderPreset != null)
 											{
-												dSs.Preset = Pre;
-												dSs.ApplyBeforePanCrop = true;
+												border.Preset = borderPreset;
+												border.ApplyBeforePanCrop = true;
 											}
 										}
 
@@ -922,7 +921,7 @@ namespace Excalibur.PipTwirl
 			float BegSize 	= Convert.ToSingle(tntBegSize);
 			float EndSize 	= Convert.ToSingle(tntEndSize);
 			float NumSpins	= Convert.ToSingle(tntNumSpins);
-			float ddSpin	= Convert.ToSingle(tNoSpin);
+			float holdPercent	= Convert.ToSingle(tNoSpin);
 
 			foreach (Track t in Vegas.Project.Tracks)
 			{
@@ -937,7 +936,7 @@ namespace Excalibur.PipTwirl
 							// The second keyframe is placed tNoSpin percent before the clip end,
 							// so the spin finishes early and then holds. For example, on a 10 s
 							// clip with a value of 20, it sits at 8 s.
-							double holdTC				= ev.Length.ToMilliseconds() - ev.Length.ToMilliseconds() * (ddSpin / 100d);
+							double holdTC				= ev.Length.ToMilliseconds() - ev.Length.ToMilliseconds() * (holdPercent / 100d);
 							Timecode nHold				= new Timecode(holdTC);
 							VideoMotionKeyframe NKey	= new VideoMotionKeyframe(nHold);
 							keyframes.Add(NKey);
@@ -945,7 +944,7 @@ namespace Excalibur.PipTwirl
 							VideoMotionKeyframe keyframe	= keyframes[0] as VideoMotionKeyframe;
 							// NumSpins whole turns are put on the first keyframe, and the second
 							// keyframe is at angle 0, so the clip unwinds to upright.
-							Common.ScaleKeyframe(keyframe, BegSize, (float) (360 * NumSpins));
+							Common.ScaleKeyframe(keyframe, BegSize, 360 * NumSpins);
 
 							keyframe = keyframes[1] as VideoMotionKeyframe;
 							Common.ScaleKeyframe(keyframe, EndSize, 0);

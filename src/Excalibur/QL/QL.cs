@@ -81,14 +81,14 @@ namespace Excalibur.QL
             if (doCount)
             {
                 // Counter labels start at the cursor, or at the selection start in selection mode.
-                Sony.Vegas.Timecode tLen = Vegas.Cursor;
+                Sony.Vegas.Timecode eventPos = Vegas.Cursor;
                 Sony.Vegas.Timecode Inc = new Sony.Vegas.Timecode(CInc);
                 Sony.Vegas.Timecode tStart = new Sony.Vegas.Timecode(CStart);
                 Sony.Vegas.Timecode tEnd = new Sony.Vegas.Timecode(CEnd);
                 Sony.Vegas.Timecode tCInc = new Sony.Vegas.Timecode(CInc);
                 if (doRegion)
                 {
-                    tLen = Vegas.SelectionStart;
+                    eventPos = Vegas.SelectionStart;
                     // In selection mode the entered end is ignored and the span is set by the
                     // selection. For example, start 00:00:05:00 with a ten-second selection ends
                     // at 00:00:15:00.
@@ -132,9 +132,9 @@ namespace Excalibur.QL
                 {
                     while (tStart <= tEnd)
                     {
-                        SetImage(newTrack, tStart.ToString(), tLen, Inc, QLDir, BaseFile, count, QLFont, QLFontColor, 
+                        SetImage(newTrack, tStart.ToString(), eventPos, Inc, QLDir, BaseFile, count, QLFont, QLFontColor, 
                              QLBGColor, CKBG, effect, presetName);
-                        tLen += Inc;
+                        eventPos += Inc;
                         tStart += tCInc;
                         count++;
                     }
@@ -144,9 +144,9 @@ namespace Excalibur.QL
                 {
                     while (tStart >= tEnd)
                     {
-                        SetImage(newTrack, tStart.ToString(), tLen, Inc, QLDir, BaseFile, count, QLFont, QLFontColor,
+                        SetImage(newTrack, tStart.ToString(), eventPos, Inc, QLDir, BaseFile, count, QLFont, QLFontColor,
                              QLBGColor, CKBG, effect, presetName);
-                        tLen += Inc;
+                        eventPos += Inc;
                         tStart += tCInc;
                         count++;
                     }

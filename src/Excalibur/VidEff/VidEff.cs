@@ -46,8 +46,8 @@ namespace Excalibur.VidEff
             float svOpacTop = Convert.ToSingle(tsvOpacTop);
             Track tSVM;
             Track tSVT;
-            TrackEvent AddM;
-            TrackEvent AddT;
+            TrackEvent topCopy;
+            TrackEvent midCopy;
             Timecode ShiftOffset;
             Take tk;
             Timecode tcTemp;
@@ -95,28 +95,24 @@ namespace Excalibur.VidEff
                                 tcTemp = ShiftOffset + ShiftOffset;
                                 tk.Offset = tcTemp;
                             }
-                            AddM = c.CopyEvent(v, tSVT);
+                            topCopy = c.CopyEvent(v, tSVT);
                             // Copies are deselected so they are not taken as selected input when
                             // the loop reaches their tracks.
-                            AddM.Selected = false;
-                            AddT = c.CopyEvent(v, tSVM);
-                            AddT.Selected = false;
+                            topCopy.Selected = false;
+                            midCopy = c.CopyEvent(v, tSVM);
+                            midCopy.Selected = false;
                             // Opacity percentages become gains from 0 to 1, e.g. 30 gives 0.3. The
                             // svt copy gets the top value and the svm copy the middle one.
-                            AddM.FadeIn.Gain = svOpacTop / 100;
-                            AddT.FadeIn.Gain = svOpacMid / 100;
+                            topCopy.FadeIn.Gain = svOpacTop / 100;
+                            midCopy.FadeIn.Gain = svOpacMid / 100;
 
                             // The svt copy's take offset becomes the original's minus 2S and the
                             // svm copy's minus S, so at the same timeline point each layer shows
                             // earlier media than the one it came from.
-                            tk = AddM.ActiveTake;
-                            tcTemp = tk.Offset;
-                            tcTemp = tcTemp - ShiftOffset - ShiftOffset;
-                            tk.Offset = tcTemp;
-                            tk = AddT.ActiveTake;
-                            tcTemp = tk.Offset;
-                            tcTemp = tcTemp - ShiftOffset;
-                            tk.Offset = tcTemp;
+                            tk = topCopy.ActiveTake;
+                            tk.Offset = tk.Offset - ShiftOffset - ShiftOffset;
+                            tk = midCopy.ActiveTake;
+                            tk.Offset = tk.Offset - ShiftOffset;
                             }
                             // Deselecting marks the clip as handled, including a refused one.
                             v.Selected = false;
@@ -215,7 +211,7 @@ namespace Excalibur.VidEff
             String tmpEff;
             String tmpPreset;
             Int32 ilp;
-            Boolean tmpBlu;
+            Boolean inEffectName;
             String tmpEffName;
             String tmpPresetName;
             PlugInNode tRoot;
@@ -233,18 +229,18 @@ namespace Excalibur.VidEff
                 tmpEff = "";
                 tmpPreset = "";
                 ilp = 0;
-                tmpBlu = true;
+                inEffectName = true;
 
                 while (ilp < tmpS.Length)
                 {
                 
                     if (tmpS.Substring(ilp, 1) == ":")
                     {
-                        tmpBlu = false;
+                        inEffectName = false;
                     }
                     else
                     {
-                        if (tmpBlu)
+                        if (inEffectName)
                         {
                             tmpEff += tmpS.Substring(ilp, 1);
                         }
@@ -287,10 +283,9 @@ namespace Excalibur.VidEff
                             {
                                 if (AddEff)
                                 {
-                                    Effect tmpTk;
-                                    tmpTk = new Effect(tChld);
-                                    tTrk.Effects.Add(tmpTk);
-                                    if (tmpPresetName.Length > 1) {tmpTk.Preset = tmpPresetName;}
+                                    Effect trackEffect = new Effect(tChld);
+                                    tTrk.Effects.Add(trackEffect);
+                                    if (tmpPresetName.Length > 1) {trackEffect.Preset = tmpPresetName;}
                                 }
                                 else
                                 {
