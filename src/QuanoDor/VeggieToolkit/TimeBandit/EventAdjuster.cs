@@ -111,15 +111,15 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
               // The start is scaled relative to the selection start, so the events keep their
               // relative spacing. For example, a start 4 seconds in at rate 2 moves to 2 seconds
               // in.
-              Timecode oldEventStart = trackEvent.Start - SelectionStart;
-              oldEventStart = ApplyRate(oldEventStart, rate);
+              Timecode scaledStart = trackEvent.Start - SelectionStart;
+              scaledStart = ApplyRate(scaledStart, rate);
               // Moving the start with AdjustStartLength can shift the take offset, so it is saved
               // and put back to keep the same media playing.
               Timecode oldOffset = trackEvent.ActiveTake.Offset;
-              trackEvent.AdjustStartLength(oldEventStart + this.SelectionStart, trackEvent.Length, true);
+              trackEvent.AdjustStartLength(scaledStart + this.SelectionStart, trackEvent.Length, true);
               trackEvent.ActiveTake.Offset = oldOffset;
               Tracer.WriteLine("Adjusted Start: " + trackEvent.ActiveTake.Name + 
-                " Old Start: " + (oldEventStart + this.SelectionStart) + " New Start: " +
+                " Old Start: " + (scaledStart + this.SelectionStart) + " New Start: " +
                 trackEvent.Start + " Length: " + trackEvent.Length);
               status.AdjustedEvent();
               
@@ -299,10 +299,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
           // Dividing by the rate makes rate 2 halve the time, for example 10,000,000 nanos becomes
           // 5,000,000.
           double nanos = ((double)new VegasTimecode(timecode).Nanos) / rate;
-          Int64 requestedNanos = Convert.ToInt64(nanos);
-          Timecode requestedTimecode = Timecode.FromNanos(requestedNanos);
-          requestedTimecode = Quantize(requestedTimecode);
-          return requestedTimecode;
+          return Quantize(Timecode.FromNanos(Convert.ToInt64(nanos)));
         }
 
         internal static Timecode Quantize(Timecode timecode)

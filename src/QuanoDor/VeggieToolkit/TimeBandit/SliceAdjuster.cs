@@ -32,7 +32,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit
         Track track = trackEvent.Track;
         long currentFrames = trackEvent.Length.FrameCount;
         // Rounds to the nearest frame, for example 10 frames at rate 3 gives 3 frames.
-        long desiredFrames = Convert.ToInt64(Convert.ToDouble(currentFrames)/rate);
+        long desiredFrames = Convert.ToInt64(currentFrames/rate);
       
         if (desiredFrames == 0)
         {

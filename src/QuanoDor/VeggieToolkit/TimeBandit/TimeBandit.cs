@@ -29,10 +29,10 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 		private Label adjustedTimeLengthLabel;
 		private Label startingTimeStartLabel;
 		private CheckBox videoOnlyCheckbox;
-		private Label label;
-		private Label lable3;
-		private Label lable2;
-		private Label lable1;
+		private Label adjustmentModeLabel;
+		private Label lengthLabel;
+		private Label endLabel;
+		private Label startLabel;
 		private Button actionButton;
 		private Label adjustedTimeEndLabel;
 		private QuanoDor.VUExcal.TimecodePicker timecodePickerEndTime;
@@ -213,10 +213,10 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 			this.adjustedTimeLabel = new System.Windows.Forms.Label();
 			this.adjustedTimeEndLabel = new System.Windows.Forms.Label();
 			this.actionButton = new System.Windows.Forms.Button();
-			this.lable1 = new System.Windows.Forms.Label();
-			this.lable2 = new System.Windows.Forms.Label();
-			this.lable3 = new System.Windows.Forms.Label();
-			this.label = new System.Windows.Forms.Label();
+			this.startLabel = new System.Windows.Forms.Label();
+			this.endLabel = new System.Windows.Forms.Label();
+			this.lengthLabel = new System.Windows.Forms.Label();
+			this.adjustmentModeLabel = new System.Windows.Forms.Label();
 			this.videoOnlyCheckbox = new System.Windows.Forms.CheckBox();
 			this.startingTimeStartLabel = new System.Windows.Forms.Label();
 			this.adjustedTimeLengthLabel = new System.Windows.Forms.Label();
@@ -268,37 +268,37 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 			this.actionButton.Text = "Ok";
 			this.actionButton.Click += new System.EventHandler(this.ActionButtonClick);
 			// 
-			// lable1
+			// startLabel
 			// 
-			this.lable1.Location = new System.Drawing.Point(312, 16);
-			this.lable1.Name = "lable1";
-			this.lable1.Size = new System.Drawing.Size(40, 23);
-			this.lable1.TabIndex = 9;
-			this.lable1.Text = "Start: ";
+			this.startLabel.Location = new System.Drawing.Point(312, 16);
+			this.startLabel.Name = "startLabel";
+			this.startLabel.Size = new System.Drawing.Size(40, 23);
+			this.startLabel.TabIndex = 9;
+			this.startLabel.Text = "Start: ";
 			// 
-			// lable2
+			// endLabel
 			// 
-			this.lable2.Location = new System.Drawing.Point(312, 32);
-			this.lable2.Name = "lable2";
-			this.lable2.Size = new System.Drawing.Size(40, 23);
-			this.lable2.TabIndex = 10;
-			this.lable2.Text = "End:";
+			this.endLabel.Location = new System.Drawing.Point(312, 32);
+			this.endLabel.Name = "endLabel";
+			this.endLabel.Size = new System.Drawing.Size(40, 23);
+			this.endLabel.TabIndex = 10;
+			this.endLabel.Text = "End:";
 			// 
-			// lable3
+			// lengthLabel
 			// 
-			this.lable3.Location = new System.Drawing.Point(312, 48);
-			this.lable3.Name = "lable3";
-			this.lable3.Size = new System.Drawing.Size(48, 23);
-			this.lable3.TabIndex = 11;
-			this.lable3.Text = "Length:";
+			this.lengthLabel.Location = new System.Drawing.Point(312, 48);
+			this.lengthLabel.Name = "lengthLabel";
+			this.lengthLabel.Size = new System.Drawing.Size(48, 23);
+			this.lengthLabel.TabIndex = 11;
+			this.lengthLabel.Text = "Length:";
 			// 
-			// label
+			// adjustmentModeLabel
 			// 
-			this.label.Location = new System.Drawing.Point(8, 136);
-			this.label.Name = "label";
-			this.label.Size = new System.Drawing.Size(96, 16);
-			this.label.TabIndex = 25;
-			this.label.Text = "Adjustment Mode";
+			this.adjustmentModeLabel.Location = new System.Drawing.Point(8, 136);
+			this.adjustmentModeLabel.Name = "adjustmentModeLabel";
+			this.adjustmentModeLabel.Size = new System.Drawing.Size(96, 16);
+			this.adjustmentModeLabel.TabIndex = 25;
+			this.adjustmentModeLabel.Text = "Adjustment Mode";
 			// 
 			// videoOnlyCheckbox
 			// 
@@ -484,7 +484,7 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 			this.Controls.Add(this.statusBar1);
 			this.Controls.Add(this.quantizeToFramesCheckbox);
 			this.Controls.Add(this.adjustmentModeCombobox);
-			this.Controls.Add(this.label);
+			this.Controls.Add(this.adjustmentModeLabel);
 			this.Controls.Add(this.adjustedTimeLengthLabel);
 			this.Controls.Add(this.adjustedTimeEndLabel);
 			this.Controls.Add(this.label6);
@@ -492,9 +492,9 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
 			this.Controls.Add(this.startingTimeLengthLabel);
 			this.Controls.Add(this.startingTimeEndLabel);
 			this.Controls.Add(this.startingTimeStartLabel);
-			this.Controls.Add(this.lable3);
-			this.Controls.Add(this.lable2);
-			this.Controls.Add(this.lable1);
+			this.Controls.Add(this.lengthLabel);
+			this.Controls.Add(this.endLabel);
+			this.Controls.Add(this.startLabel);
 			this.Controls.Add(this.startingTimeCombobox);
 			this.Controls.Add(this.startingTimeLabel);
 			this.Controls.Add(this.adjustedTimeLabel);
@@ -673,8 +673,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
             // NoAdjustmentMade keeps it open so the selection can be changed and retried.
             switch (status.Status) {
                 case AdjustStatus.Ok:
-                    if (this.CurrentEntryPointType == EntryPointType.Toolbar && EntryPointParent is Form) {
-                        ((Form)EntryPointParent).Close();
+                    if (this.CurrentEntryPointType == EntryPointType.Toolbar && EntryPointParent != null) {
+                        EntryPointParent.Close();
                     } else {
                         this.Close();
                     }
@@ -684,8 +684,8 @@ namespace QuanoDor.VeggieToolkit.TimeBandit {
                     // just let the user adjust their selection if no adjustments were made
                     break;
                 case AdjustStatus.EventsNotAdjusted:
-                    if (this.CurrentEntryPointType == EntryPointType.Toolbar && EntryPointParent is Form) {
-                        ((Form)EntryPointParent).Close();
+                    if (this.CurrentEntryPointType == EntryPointType.Toolbar && EntryPointParent != null) {
+                        EntryPointParent.Close();
                     } else {
                         this.Close();
                     }
