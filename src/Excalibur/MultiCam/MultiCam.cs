@@ -83,7 +83,7 @@ namespace Excalibur.MultiCam
 						// tempM becomes true when any marker lies at or before the end of the
 						// selection. In that case the END marker is placed one frame later so it
 						// does not sit on an existing marker.
-						if (((Marker)markers[i]).Position.ToMilliseconds() - eM < 0.01)
+						if (markers[i].Position.ToMilliseconds() - eM < 0.01)
 						{
 							tempM=true;
 						}
@@ -116,18 +116,18 @@ namespace Excalibur.MultiCam
 				
 				// The labels of the first two markers set the A/B pattern, so at least two markers
 				// must exist. Markers from index 2 on alternate between those two labels.
-				iAlt = ((Marker)markers[0]).Label.ToUpper();
-				iOpp = ((Marker)markers[1]).Label.ToUpper();
+				iAlt = markers[0].Label.ToUpper();
+				iOpp = markers[1].Label.ToUpper();
 				fT = Vegas.Project.Markers.Count;
 				for (int im=2;im<fT;im++)
 				{
 					if (altLeft)
 					{
-						((Marker)markers[im]).Label = iAlt;
+						markers[im].Label = iAlt;
 					}
 					else
 					{
-						((Marker)markers[im]).Label = iOpp;
+						markers[im].Label = iOpp;
 					}
 					altLeft = !altLeft;
 				}
@@ -146,20 +146,20 @@ namespace Excalibur.MultiCam
 					{
 						// Empty labels become ">". Later code calls Substring on the label, and
 						// ">" marks a position that is never used as a cut.
-						if (((Marker)markers[im]).Label.Length == 0)
+						if (markers[im].Label.Length == 0)
 						{
-							((Marker)markers[im]).Label=">";
+							markers[im].Label=">";
 						}
 						// Only the first character, uppercased, identifies the camera. "a1" and
 						// "A2" therefore count as the same camera and are reported as consecutive.
-						vLabel = ((Marker)markers[im]).Label.Substring(0,1).ToUpper();
+						vLabel = markers[im].Label.Substring(0,1).ToUpper();
 
 						if (vLabel==prevvLabel)
 						{
 							
 							// When im is 0, prevvLabel is still null, so markers[im-1] is only
 							// read for im of 1 or more.
-							consecutiveMarkers.Append(((Marker)markers[im-1]).Position.ToString() + " and " + ((Marker)markers[im]).Position.ToString() +"\n");
+							consecutiveMarkers.Append(markers[im-1].Position.ToString() + " and " + markers[im].Position.ToString() +"\n");
 							errorOccurred=true;
 						}
 						prevvLabel=vLabel;
@@ -213,7 +213,7 @@ namespace Excalibur.MultiCam
 				ToTrack.Selected = false;
 				// The project needs at least one marker here. A ">" marker at zero gives the first
 				// stretch of footage a starting marker without making it a cut.
-				Marker firstM = markers[0] as Marker;
+				Marker firstM = markers[0];
 				if (firstM.Position > new Timecode("00:00:00:00"))
 				{
 					Marker tempM=new Marker(new Timecode("00:00:00:00"));
@@ -232,7 +232,7 @@ namespace Excalibur.MultiCam
 							// start. It relies on the marker collection being in position order.
 							for (int hold = 0;hold < Vegas.Project.Markers.Count; hold++)
 								{
-									Marker holdMarker = markers[hold] as Marker;
+									Marker holdMarker = markers[hold];
 									sOff = holdMarker.Position;
 									if (sOff <= ltrackEvent.Start)
 									{
@@ -278,7 +278,7 @@ namespace Excalibur.MultiCam
 				}
 				for (int vMark = 0; vMark < Vegas.Project.Markers.Count; vMark++)
 				{
-					Marker m = markers[vMark] as Marker;
+					Marker m = markers[vMark];
 					
 					sOff = m.Position;
 					
@@ -291,21 +291,21 @@ namespace Excalibur.MultiCam
 					// cursor" only when both format identically.
 					if (sOff.ToString()==cursor.ToString())
 					{
-						cmlabel = ((Marker)markers[vMark]).Label;
+						cmlabel = markers[vMark].Label;
 						camStart = sOff;
 						cmlength = null;
 					}
-					if (((Marker)markers[vMark]).Label.Length == 0)
+					if (markers[vMark].Label.Length == 0)
 					{
-						((Marker)markers[vMark]).Label=">";
+						markers[vMark].Label=">";
 					}
 					// A marker produces a cut only when it lies after the cursor, does not start
 					// with ">", and comes before an END marker has been passed. Once END is
 					// reached, camstarts stops all further cuts.
-					if (sOff>cursor && !(camstarts) && !(((Marker)markers[vMark]).Label.Substring(0,1).ToUpper()==">"))
+					if (sOff>cursor && !(camstarts) && !(markers[vMark].Label.Substring(0,1).ToUpper()==">"))
 					{
 						Vegas.Cursor = sOff;
-						lastPriorCamp = ((Marker)markers[vMark]).Label;
+						lastPriorCamp = markers[vMark].Label;
 						if (lastPriorCamp=="END")
 						{
 							camstarts = true;
@@ -583,7 +583,7 @@ namespace Excalibur.MultiCam
 
 			for (int i = Vegas.Project.Markers.Count - 1; i >= 0; i--)
 			{
-				Marker m = wallmarkers[i] as Marker;
+				Marker m = wallmarkers[i];
 				// Labels shorter than two characters are padded to two spaces so Substring(1,1)
 				// below always has a character to read.
 				if (m.Label.Length < 2 || m.Label == null)
@@ -601,7 +601,7 @@ namespace Excalibur.MultiCam
 			Timecode sync = zero;
 			for (int i = Vegas.Project.CommandMarkers.Count - 1; i >= 0; i--)
 			{
-				Marker cm = commandmarkers[i] as Marker;
+				Marker cm = commandmarkers[i];
 				// The loop runs from the highest index down. The first command marker it reads,
 				// unless it sits at zero, sets the common sync point and overrides any "SYNC"
 				// marker.
@@ -613,7 +613,7 @@ namespace Excalibur.MultiCam
 			}
 			for (int i = Vegas.Project.Markers.Count - 1; i >= 0; i--)
 			{
-				Marker m = wallmarkers[i] as Marker;
+				Marker m = wallmarkers[i];
 
 				// This runs after the padding loop, so every label already has at least two
 				// characters.
@@ -757,7 +757,7 @@ namespace Excalibur.MultiCam
 				{
 					md = new Media(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(ScriptFile), "25.png"));
 				}
-				MediaStream mst = (MediaStream)md.Streams[0];
+				MediaStream mst = md.Streams[0];
 
 				// The overlay event covers the whole project length.
 				VideoEvent vE = new VideoEvent(new Timecode(0), Vegas.Project.Length);
@@ -769,7 +769,7 @@ namespace Excalibur.MultiCam
 			{
 				for (int i = Vegas.Project.Markers.Count - 1; i >= 0; i--)
 				{
-					Marker m = wallmarkers[i] as Marker;
+					Marker m = wallmarkers[i];
 					string mL;
 					mL = m.Label;
 					if (mL.Length < 1 || mL == null)
@@ -1004,7 +1004,7 @@ namespace Excalibur.MultiCam
 			}
 				for (int i = MTtrack.Events.Count - 1; i >= 0; i--)
                 {
-					TrackEvent ltrackEvent = (TrackEvent)MTtrack.Events[i];
+					TrackEvent ltrackEvent = MTtrack.Events[i];
                     if (ltrackEvent.Start <= currMark
                            && ltrackEvent.Start + ltrackEvent.Length >= currMark)
                     {
@@ -1019,7 +1019,7 @@ namespace Excalibur.MultiCam
 				TrackEvent CutD;
                 for (int i = MTtrack.Events.Count - 1; i >= 0; i--)
                 {
-					TrackEvent ltrackEvent = (TrackEvent)MTtrack.Events[i];
+					TrackEvent ltrackEvent = MTtrack.Events[i];
 					if (ltrackEvent.Start.ToMilliseconds() == currMark.ToMilliseconds())
 					{
 						MTtrack.Events.Remove(ltrackEvent);
@@ -1079,7 +1079,7 @@ namespace Excalibur.MultiCam
 
                 for (int i = MasterTrack.Events.Count - 1; i >= 0; i--)
                     {
-                        TrackEvent ltrackEvent = (TrackEvent)MasterTrack.Events[i];
+                        TrackEvent ltrackEvent = MasterTrack.Events[i];
                         if (ltrackEvent.Start <= currMark
                                && ltrackEvent.Start + ltrackEvent.Length >= currMark)
                         {
@@ -1136,14 +1136,14 @@ namespace Excalibur.MultiCam
 			}
 			Media TallyMedia = new Media(VidFile);
 
-			MediaStream TallyMediaStream = (MediaStream)TallyMedia.Streams[0];
+			MediaStream TallyMediaStream = TallyMedia.Streams[0];
 			foreach (TrackEvent t2Event in T2.Events)
 			{
 				VideoEvent t2video = (VideoEvent)t2Event;
 				Take def = new Take(TallyMediaStream);
 				// The first take on each MasterTally2 event is replaced with the chosen tally
 				// colour. Then the tally is rebuilt.
-				Take prev = (Take)t2video.Takes[0];
+				Take prev = t2video.Takes[0];
 				t2video.Takes.Add(def);
 				t2video.Takes.Remove(prev);
 			}

@@ -447,11 +447,11 @@ namespace Excalibur.PipTwirl
 							keyframes	= ev.VideoMotion.Keyframes;
 						
 							keyframes.Add(new VideoMotionKeyframe(e.Length));
-							keyframe = keyframes[0] as VideoMotionKeyframe;
+							keyframe = keyframes[0];
 						
 							Common.ScaleKeyframe(keyframe, NumBeg, BegAngle);
 						
-							keyframe = keyframes[1] as VideoMotionKeyframe;
+							keyframe = keyframes[1];
 						
 							Common.ScaleKeyframe(keyframe, NumEnd, EndAngle);
 						
@@ -460,7 +460,7 @@ namespace Excalibur.PipTwirl
 								fxName		= "Sony Solid Color";
 								Media m		= Common.CreateGeneratedMedia(fxName, "White");
 
-								MediaStream	g = m.Streams[0] as MediaStream;
+								MediaStream	g = m.Streams[0];
 						
 								ev			= new VideoEvent(e.Start, e.Length);
 								tBord.Events.Add(ev);
@@ -476,12 +476,12 @@ namespace Excalibur.PipTwirl
 								// border is at 55, so it shows as a frame around the clip. A
 								// negative NumBor skips the border clip.
 								float	num = NumBeg + NumBor;
-								keyframe = keyframes[0] as VideoMotionKeyframe;
+								keyframe = keyframes[0];
 
 								Common.ScaleKeyframe(keyframe, num, BegAngle);
 
 								num = NumEnd + NumBor;
-								keyframe = keyframes[1] as VideoMotionKeyframe;
+								keyframe = keyframes[1];
 						
 								Common.ScaleKeyframe(keyframe, num, EndAngle);
 							}
@@ -552,7 +552,7 @@ namespace Excalibur.PipTwirl
 								// duplicate existing ones at the same position.
 								for (int i = keyframes.Count -1; i >= 0; i--)
 								{
-									keyframe = (VideoMotionKeyframe) keyframes[i];
+									keyframe = keyframes[i];
 
 									if (keyframe.Position == Vegas.SelectionStart - ev.Start)
 									{
@@ -616,7 +616,7 @@ namespace Excalibur.PipTwirl
 							
 								for (int i = 0; i < keyframes.Count; i++)
 								{
-									VideoMotionKeyframe keyframe = keyframes[i] as VideoMotionKeyframe;
+									VideoMotionKeyframe keyframe = keyframes[i];
 									Common.ScaleKeyframe(keyframe, Size, 0);
 									Common.MoveKeyframe(keyframe, pipLoc, Size);
 								}
@@ -726,7 +726,7 @@ namespace Excalibur.PipTwirl
 								}
 							
 								keyframes=vid.VideoMotion.Keyframes;
-								keyframe = keyframes[0] as VideoMotionKeyframe;
+								keyframe = keyframes[0];
 								Common.ScaleKeyframe(keyframe, 23, 0);
 
 								float o1 = dist;
@@ -739,12 +739,12 @@ namespace Excalibur.PipTwirl
 								if (WS == 2)
 								{
 									keyframes.Add(new VideoMotionKeyframe(ev.Length));
-									keyframe = keyframes[1] as VideoMotionKeyframe;
+									keyframe = keyframes[1];
 									keyframe.MoveBy(o);
 								}
 								else
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									keyframe.MoveBy(o);
 								}
 							}
@@ -775,12 +775,12 @@ namespace Excalibur.PipTwirl
 
 								if (WS == 0 || WS == 2)
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									Common.ScaleKeyframe(keyframe, 23, 0);
 								}
 								else
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									Common.ScaleKeyframe(keyframe, 60, 0);
 								}
 							
@@ -800,12 +800,12 @@ namespace Excalibur.PipTwirl
 								if (WS == 2)
 								{
 									keyframes.Add(new VideoMotionKeyframe(ev.Length));
-									keyframe = keyframes[1] as VideoMotionKeyframe;
+									keyframe = keyframes[1];
 									keyframe.MoveBy(o);
 								}
 								else
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									keyframe.MoveBy(o);
 								}
 							}
@@ -832,12 +832,12 @@ namespace Excalibur.PipTwirl
 								keyframes=vid.VideoMotion.Keyframes;
 								if (WS == 0 || WS == 2)
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									Common.ScaleKeyframe(keyframe, 23, 0);
 								}
 								else
 								{
-									keyframe = keyframes[0] as VideoMotionKeyframe;
+									keyframe = keyframes[0];
 									Common.ScaleKeyframe(keyframe, 40, 0);
 								}
 							}
@@ -941,12 +941,12 @@ namespace Excalibur.PipTwirl
 							VideoMotionKeyframe NKey	= new VideoMotionKeyframe(nHold);
 							keyframes.Add(NKey);
 
-							VideoMotionKeyframe keyframe	= keyframes[0] as VideoMotionKeyframe;
+							VideoMotionKeyframe keyframe	= keyframes[0];
 							// NumSpins whole turns are put on the first keyframe, and the second
 							// keyframe is at angle 0, so the clip unwinds to upright.
 							Common.ScaleKeyframe(keyframe, BegSize, 360 * NumSpins);
 
-							keyframe = keyframes[1] as VideoMotionKeyframe;
+							keyframe = keyframes[1];
 							Common.ScaleKeyframe(keyframe, EndSize, 0);
 
 						}
@@ -976,7 +976,7 @@ namespace Excalibur.PipTwirl
 						// stays constant over the clip.
 						for (int i = 0; i < keyframes.Count; i++)
 						{
-							VideoMotionKeyframe keyframe = keyframes[i] as VideoMotionKeyframe;
+							VideoMotionKeyframe keyframe = keyframes[i];
 							Common.ScaleKeyframe(keyframe, 100, tAngle);
 						}
 					}

@@ -223,7 +223,7 @@ namespace Excalibur.Timeline
 						// Split at Markers
 						for(int Mrks=0; Mrks < Vegas.Project.Markers.Count; Mrks++)
 						{
-							Marker M = TP[Mrks] as Marker; 
+							Marker M = TP[Mrks]; 
 							Timecode Mtc = M.Position;
 							
 							
@@ -306,7 +306,7 @@ namespace Excalibur.Timeline
 						//move on marks
 						for(int Mrks=0; Mrks < Vegas.Project.Markers.Count; Mrks++)
 						{
-							Marker M = TP[Mrks] as Marker; 
+							Marker M = TP[Mrks]; 
 							Timecode Mtc = M.Position; 
 							foreach(TrackEvent E  in new ArrayList(TrackC.Events))
 							{
@@ -481,7 +481,7 @@ namespace Excalibur.Timeline
 		// visited.
 		for(int Mrks=Vegas.Project.Markers.Count -1; Mrks>=0; Mrks--)
 			{
-			Marker M = MPList[Mrks] as Marker; 
+			Marker M = MPList[Mrks]; 
 			Timecode Mtc = M.Position; 
 			if (dmSEL==true)
 			{
@@ -518,7 +518,7 @@ namespace Excalibur.Timeline
 		{
 		for(int Mrks=Vegas.Project.CommandMarkers.Count-1; Mrks>= 0; Mrks--)
 					{
-						Marker M = MGList[Mrks] as Marker; 
+						Marker M = MGList[Mrks]; 
 							
 						Timecode Mtc = M.Position; 
 
@@ -557,7 +557,7 @@ namespace Excalibur.Timeline
 		{
 		for(int Mrks=Vegas.Project.Regions.Count - 1; Mrks>=0; Mrks--)
 					{
-						Marker M = MRList[Mrks] as Marker; 
+						Marker M = MRList[Mrks]; 
 						Timecode Mtc = M.Position;  
 						if (dmSEL==true)
 						{
@@ -593,7 +593,7 @@ namespace Excalibur.Timeline
 		{
 		for(int Mrks=Vegas.Project.CDTracks.Count - 1; Mrks>=0; Mrks--)
 					{
-						Marker M = MCDList[Mrks] as Marker; 
+						Marker M = MCDList[Mrks]; 
 						Timecode Mtc = M.Position;  
 						if (dmSEL==true)
 						{
@@ -742,9 +742,9 @@ namespace Excalibur.Timeline
 					// time order.
 					for (int W = MarkCount - 1; W >= 0 ; W--)
 					{
-						EventTimes[W] = ((Marker)TimelineMarkers[W]).Position;
-						EventText[W] = ((Marker)TimelineMarkers[W]).Label; 
-						Vegas.Project.Markers.Remove((Marker)TimelineMarkers[W]);  
+						EventTimes[W] = TimelineMarkers[W].Position;
+						EventText[W] = TimelineMarkers[W].Label; 
+						Vegas.Project.Markers.Remove(TimelineMarkers[W]);  
 					}
 
 					// Recreate markers
@@ -863,7 +863,7 @@ namespace Excalibur.Timeline
 				Markers TM = Vegas.Project.CommandMarkers;
 				for(int Mrks=Vegas.Project.CommandMarkers.Count-1; Mrks>=0; Mrks--)
 				{
-					Marker M = TM[Mrks] as Marker; 
+					Marker M = TM[Mrks]; 
                 LastEndPoint = M.Position;
                 NewStart = LastEndPoint;
                 IgnoreGap = true;
@@ -933,7 +933,7 @@ namespace Excalibur.Timeline
 											//remove any previous gap between neighbouring events
 											for(int TEIndex = EL.Index; TEIndex < T.Events.Count; TEIndex++)
 											{
-												TE1T = (TrackEvent)T.Events[TEIndex];
+												TE1T = T.Events[TEIndex];
 												if (GapSel==false || (GapSel==true && TE1T.Selected==true))
 												{
 												if (TE1T.Start > EL.Start)
@@ -993,7 +993,7 @@ namespace Excalibur.Timeline
 												GapNecessary = new Timecode(0);
 												EFlag=false;
 										}
-										LE = (TrackEvent)T.Events[EL.Index];
+										LE = T.Events[EL.Index];
 										TempTake = LE.ActiveTake;
 										TempOffset = TempTake.Offset;
 										LE.Start = EL.Start - GapNecessary;
@@ -1018,11 +1018,11 @@ namespace Excalibur.Timeline
 							// go through events
 							for(int TEIndex = 0; TEIndex < T.Events.Count - 1; TEIndex++)
 							{
-								TE1T = (TrackEvent)T.Events[TEIndex];
+								TE1T = T.Events[TEIndex];
 								Timecode GapPos = TE1T.Start + TE1T.Length + GapLength;
 								if( TE1T.Start >= LastEndPoint) // if its time is greater or equal than the last end
 								{
-									TE = (TrackEvent)T.Events[TEIndex + 1]; // get the next event
+									TE = T.Events[TEIndex + 1]; // get the next event
 									// Example: event ends at 10 s, gap 2 s, next event at 11 s:
 									// GapPos 12 s, difference +1 s, so it and every later event
 									// move 1 s later. When the difference is negative the later
@@ -1034,7 +1034,7 @@ namespace Excalibur.Timeline
 										// so shuffle back
 										for (int G = T.Events.Count -1; G > TEIndex ; G--)
 										{
-											TE = (TrackEvent)T.Events[G]; // get the next event
+											TE = T.Events[G]; // get the next event
 											TempTake = TE.ActiveTake;
 											TempOffset = TempTake.Offset;
 											TE.Start = TE.Start + GapNecessary;
@@ -1047,7 +1047,7 @@ namespace Excalibur.Timeline
 										// so spread forward
 										for (int G = TEIndex + 1; G < T.Events.Count ; G++)
 										{
-											TE = (TrackEvent)T.Events[G]; // get the next event
+											TE = T.Events[G]; // get the next event
 											TempTake = TE.ActiveTake;
 											TempOffset = TempTake.Offset;
 											TE.Start = TE.Start + GapNecessary;
