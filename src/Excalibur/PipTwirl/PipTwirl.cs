@@ -729,9 +729,7 @@ namespace Excalibur.PipTwirl
 								keyframe = keyframes[0];
 								Common.ScaleKeyframe(keyframe, 23, 0);
 
-								float o1 = dist;
-								float o2 = 0;
-								VideoMotionVertex o = new VideoMotionVertex(o1, o2);
+								VideoMotionVertex o = new VideoMotionVertex(dist, 0);
 
 								// With WS 2 the side panels slide: the first keyframe stays
 								// centred and a keyframe added at the clip end carries the offset.
@@ -794,8 +792,7 @@ namespace Excalibur.PipTwirl
 									o1 = -(dist / 5);
 								}
 
-								float o2 = 0;
-								VideoMotionVertex o = new VideoMotionVertex(o1, o2);
+								VideoMotionVertex o = new VideoMotionVertex(o1, 0);
 							
 								if (WS == 2)
 								{
@@ -849,11 +846,8 @@ namespace Excalibur.PipTwirl
 							// with WS 0 each lasts 6 s.
 							if (WS == 0 || WS == 1)
 							{
-								Timecode s = ev.Start;
-								double sTC = s.ToMilliseconds();
-
-								Timecode len1 = ev.Length;
-								double lTC = len1.ToMilliseconds();
+								double sTC = ev.Start.ToMilliseconds();
+								double lTC = ev.Length.ToMilliseconds();
 								Timecode hold = new Timecode(lTC / 10);
 								double hTC = hold.ToMilliseconds();
 
